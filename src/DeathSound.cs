@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class DeathSound : MonoBehaviour
+{
+	public AudioClip[] sounds;
+
+	/// <summary>
+	/// Picks a random clip and a pitch from 0.6 to 1.5 on spawn. sounds must not be empty.
+	/// </summary>
+	public virtual void Awake()
+	{
+		((Component)this).audio.clip = sounds[UnityEngine.Random.Range(0, ((Array)sounds).Length)];
+		((Component)this).audio.pitch = UnityEngine.Random.Range(0.6f, 1.5f);
+		((Component)this).audio.Play();
+	}
+
+	public virtual void Update()
+	{
+	}
+}

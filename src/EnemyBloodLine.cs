@@ -1,0 +1,72 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class EnemyBloodLine   : MonoBehaviour{
+	public Renderer myRenderer ;
+	public Color myColor ;
+	public bool animate  = true;
+	public Vector3 finalScale ;
+	public float speed ;
+	private float lastShot  = -10f;
+
+	public virtual void  Start (){
+		// A Gore setting of 0 means gore is on. Any other value hides the line straight away.
+		if (PlayerPrefs.GetInt("Gore")  ==  0){
+			Spawn();
+		}else{
+			DeleteSplat();
+		}
+	}
+
+	public virtual void  Spawn (){
+
+		if (animate){
+                        myRenderer.material.color  = myColor;
+		}else{
+			CancelInvoke("DeleteSplat");
+			// Non-animated lines deactivate after 3 s.
+			Invoke("DeleteSplat", 3);	
+		}
+		var  pos  = myRenderer.material.color;
+		pos.a   = 1f;
+		myRenderer.material.color   = pos;
+	}
+
+	public virtual void  Update (){
+		if (PlayerPrefs.GetInt("Gore")  ==  0){
+			if (transform.localScale.x  <  finalScale.x){
+				var x  = transform.localScale.x + speed * Time.deltaTime ;
+				var  pos  = transform.localScale;
+				pos.x   = x;
+				transform.localScale   = pos;
+			}
+			if (transform.localScale.z  <  finalScale.z){
+				// x grows by speed per second, and z by speed × finalScale.z per second. For
+				// example, speed 1 and finalScale.z 4 give 4 units per second.
+				var z  = transform.localScale.z +speed * Time.deltaTime * finalScale.z ;
+				var  pos  = transform.localScale;
+				pos.z   = z;
+				transform.localScale   = pos;
+			}	
+		}else{
+			// With gore off, the line is kept collapsed every frame.
+			var z  = 0;
+			var  pos  = transform.localScale;
+			pos.z   = z;
+			transform.localScale   = pos;
+			var x  = 0;
+			var  pos2  = transform.localScale;
+			pos2.x   = x;
+			transform.localScale   = pos2;	
+		}
+	}
+
+	public virtual void  DeleteSplat (){
+		var offset  = 0;
+		var  pos  = myRenderer.material.mainTextureOffset;
+		pos.x   = offset;
+		myRenderer.material.mainTextureOffset   = pos;
+		gameObject.SetActiveRecursively(false);
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class EnemyWeapon : MonoBehaviour
+{
+	public float destroyTimer;
+
+	public virtual void Spawn(Vector3 pos, Quaternion rot, Vector3 velocity)
+	{
+		Debug.Log(RuntimeServices.op_Addition("Spawn", pos));
+		((Component)this).transform.position = pos;
+		((Component)this).transform.rotation = rot;
+		((Component)this).rigidbody.velocity = velocity;
+		// Clears the previous timer so a reused shot is not removed early.
+		CancelInvoke();
+		Invoke("RemoveBullet", destroyTimer);
+	}
+
+	public virtual void Update()
+	{
+		((Component)this).transform.Rotate(0f, 2000f * Time.deltaTime, 0f);
+	}
+
+	public virtual void OnCollisionEnter(Collision collision)
+	{
+		((Component)collision.transform).SendMessage("Hurt", SendMessageOptions.DontRequireReceiver);
+		CancelInvoke();
+		RemoveBullet();
+	}
+
+	/// <summary>
+	/// Parks the shot at a fixed spot and deactivates it for reuse.
+	/// </summary>
+	public virtual void RemoveBullet()
+	{
+		((Component)this).transform.position = new Vector3(-61.80394f, 0f, -0.03922749f);
+		((Component)this).gameObject.active = false;
+	}
+}

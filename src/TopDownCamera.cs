@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Min and max limits for each axis. x holds the world x range, and y holds the world z range.
+/// </summary>
+[Serializable]
+public class CameraBoundary
+{
+    public float[] x;
+    public float[] y;
+}
+
+[Serializable]
+public class TopDownCamera : MonoBehaviour
+{
+    public Transform player;
+    public float movementDamping;
+    public float cameraHeight;
+    private Transform thisTransform;
+    public CameraBoundary cameraBounds = new CameraBoundary();
+    public bool goToCameraHeight = true;
+
+    /// <summary>
+    /// thisTransform is set before the wait, so LateUpdate can use it on the first frame.
+    /// </summary>
+    public virtual IEnumerator Start()
+    {
+        thisTransform = transform;
+        yield return new WaitForSeconds(1);
+
+        goToCameraHeight = true;
+    }
+
+    public virtual void LateUpdate()
+    {
+        // Each axis follows the player directly, clamped to the bounds. movementDamping is not
+        // used in this code.
+        float newX = Mathf.Clamp(player.position.x, cameraBounds.x[0], cameraBounds.x[1]);
+        Vector3 vectorX = thisTransform.position;
+        float num = vectorX.x = newX;
+        Vector3 posX = thisTransform.position = vectorX;
+
+        if (goToCameraHeight)
+        {
+            // Eases toward cameraHeight by about 3 times deltaTime of the remaining distance each
+            // frame.
+            float newY = Mathf.Lerp(thisTransform.position.y, cameraHeight, 3 * Time.deltaTime);
+            Vector3 posY = thisTransform.position;
+            float num2 = posY.y = newY;
+            Vector3 vector = thisTransform.position = posY;
+        }
+        else
+        {
+            // Otherwise the camera snaps straight to the height.
+            float newY = cameraHeight;
+            Vector3 posY = thisTransform.position;
+            float num3 = posY.y = newY;
+            Vector3 vectorY = thisTransform.position = posY;
+        }
+
+        float newZ = Mathf.Clamp(player.position.z, cameraBounds.y[0], cameraBounds.y[1]);
+        Vector3 vectorZ = thisTransform.position;
+        float num4 = vectorZ.z = newZ;
+        Vector3 posZ = thisTransform.position = vectorZ;
+    }
+}
