@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 
 /// <summary>
 /// Collects perks unlocked during a run and shows them on the death screen; it survives scene loads

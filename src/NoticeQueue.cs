@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 
 [Serializable]
 public class NoticeQueue : MonoBehaviour

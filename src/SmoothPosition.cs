@@ -24,7 +24,7 @@ public class SmoothPosition : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator Start()
     {
         var _temp5 = new StartGenerator(this);
-        System.Collections.IEnumerator _temp4 = (System.Collections.IEnumerator)_temp5;
+        System.Collections.IEnumerator _temp4 = _temp5.GetEnumerator();
         return _temp4;
     }
 
@@ -46,7 +46,7 @@ public class SmoothPosition : UnityEngine.MonoBehaviour
             float temp_newPositionY_3 = UnityEngine.Mathf.SmoothDamp(((UnityEngine.Component)this).transform.position.y, endPosition.y, ref velocityY, smoothTime);
             UnityEngine.Vector3 _temp855;
             float _temp856;
-            UnityEngine.Vector3 _temp859;
+            float _temp859;
             float _temp860;
             UnityEngine.Vector3 _temp861;
             _temp860 = _temp856 = temp_newPositionX_2; _temp855 = ((UnityEngine.Component)(UnityEngine.Component)this).transform.position; _temp855.x = _temp860; ;

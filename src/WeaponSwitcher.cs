@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 
 /// <summary>
 /// Keeps the list of weapons the player owns and turns on only the selected one. It also cools the
