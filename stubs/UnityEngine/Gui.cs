@@ -41,7 +41,10 @@ namespace UnityEngine
         public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Type(text, maxLength); }
         internal static string Type(string text, int maxLength)
         {
-            string result = (text ?? "") + Input.inputString;
+            string result = text ?? "";
+            foreach (char c in Input.inputString) // typed in order: backspace deletes, Return is no text
+                if (c == '\b') result = result.Length > 0 ? result.Substring(0, result.Length - 1) : result;
+                else if (c != '\n' && c != '\r' && result.Length < maxLength) result += c;
             return result.Length > maxLength ? result.Substring(0, maxLength) : result;
         }
         public static void Label(Rect position, string text) { Shown.Add(text); }
@@ -87,9 +90,9 @@ namespace UnityEngine
 
         static async Task<string> Fetch(string url, WWWForm form)
         {
-            HttpResponseMessage response = form == null ? await client.GetAsync(url)
-                : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
-            string body = await response.Content.ReadAsStringAsync();
+            HttpResponseMessage response = await (form == null ? client.GetAsync(url)
+                : client.PostAsync(url, new FormUrlEncodedContent(form.fields))).ConfigureAwait(false);
+            string body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             if (!response.IsSuccessStatusCode) throw new HttpRequestException((int)response.StatusCode + " " + response.ReasonPhrase);
             return body;
         }
