@@ -1,0 +1,105 @@
+// Stand-in for the game's score server: the scripts behind NewScores', HSController's and
+// HSController1's URL fields and HighscoresPL's highscore_url. A small HTTP program on 127.0.0.1
+// that keeps names and scores in memory (lost when it stops) and answers what the code asks:
+//   GET  /add?name=N&score=S    adds a score, replies its id (a hash parameter is ignored)
+//   GET  /scores                the table, one "name|score" line each, best first
+//   GET  /first                 the first place, "name WITH score" ("NOBODY" when empty)
+//   GET  /rank?id=I             the rank of that id, 1 for the best
+//   POST /highscores.pl         form fields playerName and score (and game): adds it, replies the table
+// Run: dotnet run --project stubs/HighscoreServer -- PORT
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Web;
+
+public sealed class HighscoreServer : IDisposable
+{
+    readonly HttpListener listener = new HttpListener();
+    readonly List<(int id, string name, int score)> entries = new List<(int, string, int)>();
+
+    public static void Main(string[] args)
+    {
+        using (Start(int.Parse(args[0])))
+        {
+            Console.WriteLine("score server on http://127.0.0.1:" + args[0] + "/");
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+
+    /// <summary>Starts listening on 127.0.0.1 at the port; Dispose stops it.</summary>
+    public static HighscoreServer Start(int port)
+    {
+        HighscoreServer server = new HighscoreServer();
+        server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        server.listener.Start();
+        new Thread(server.Serve) { IsBackground = true }.Start();
+        return server;
+    }
+
+    public void Dispose() { listener.Close(); }
+
+    void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext context;
+            try { context = listener.GetContext(); }
+            catch (Exception) { return; } // closed
+            int status = 200;
+            string reply;
+            lock (entries) reply = Answer(context.Request, ref status);
+            byte[] body = Encoding.UTF8.GetBytes(reply);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "text/plain; charset=utf-8";
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+    }
+
+    string Answer(HttpListenerRequest request, ref int status)
+    {
+        NameValueCollection query = request.QueryString;
+        switch (request.Url.AbsolutePath)
+        {
+            case "/add": return Add(query["name"], query["score"], ref status);
+            case "/scores": return Table();
+            case "/first":
+                return entries.Count == 0 ? "NOBODY" : Ranked()[0].name + " WITH " + Ranked()[0].score;
+            case "/rank":
+                int rank = int.TryParse(query["id"], out int id) ? Ranked().FindIndex(e => e.id == id) + 1 : 0;
+                if (rank == 0) { status = 404; return "no such id"; }
+                return rank.ToString();
+            case "/highscores.pl":
+                if (request.HttpMethod != "POST") break;
+                string form = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+                NameValueCollection fields = HttpUtility.ParseQueryString(form);
+                string added = Add(fields["playerName"], fields["score"], ref status);
+                return status == 200 ? Table() : added;
+        }
+        status = 404;
+        return "not found";
+    }
+
+    string Add(string name, string score, ref int status)
+    {
+        if (name == null || !int.TryParse(score, out int points)) { status = 400; return "name and score needed"; }
+        int id = entries.Count + 1;
+        entries.Add((id, name, points));
+        return id.ToString();
+    }
+
+    List<(int id, string name, int score)> Ranked()
+    {
+        return entries.OrderByDescending(e => e.score).ThenBy(e => e.id).ToList();
+    }
+
+    string Table()
+    {
+        return string.Concat(Ranked().Select(e => e.name + "|" + e.score + "\n"));
+    }
+}
