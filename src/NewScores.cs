@@ -39,6 +39,7 @@ public class NewScores : MonoBehaviour {
 		myRank = "...";
 		enteringName = true;
 		StartCoroutine(getMoreScores());
+		StartCoroutine(getScores());
 		Screen.showCursor = true;
 
 	}
