@@ -45,20 +45,23 @@ public sealed class HighscoreServer : IDisposable
 
     void Serve()
     {
-        while (true)
+        while (listener.IsListening)
         {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); }
-            catch (Exception) { return; } // closed
-            int status = 200;
-            string reply;
-            lock (entries) reply = Answer(context.Request, ref status);
-            byte[] body = Encoding.UTF8.GetBytes(reply);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/plain; charset=utf-8";
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
+            try { Reply(listener.GetContext()); }
+            catch (Exception) { } // stopped, or the client went away
         }
+    }
+
+    void Reply(HttpListenerContext context)
+    {
+        int status = 200;
+        string reply;
+        lock (entries) reply = Answer(context.Request, ref status);
+        byte[] body = Encoding.UTF8.GetBytes(reply);
+        context.Response.StatusCode = status;
+        context.Response.ContentType = "text/plain; charset=utf-8";
+        context.Response.OutputStream.Write(body, 0, body.Length);
+        context.Response.Close();
     }
 
     string Answer(HttpListenerRequest request, ref int status)
