@@ -443,6 +443,27 @@ namespace UnityEngine
             return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
+        /// <summary>As Unity's serializer does, a script's serialized strings, arrays, lists and
+        /// serializable classes that are still null start empty.</summary>
+        internal static void InitSerialized(object target, int depth)
+        {
+            if (target.GetType().Assembly == typeof(Host).Assembly || depth > 7) return;
+            foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                Type t = f.FieldType;
+                if (f.IsInitOnly || f.GetValue(target) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                    || f.IsDefined(typeof(NonSerializedAttribute)) || t.IsValueType || typeof(Object).IsAssignableFrom(t) || !Serializable(t)) continue;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, System.Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object value = Activator.CreateInstance(t);
+                    InitSerialized(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         static object CopyValue(object value, Dictionary<Object, Object> map, bool engine)
         {
             switch (value)

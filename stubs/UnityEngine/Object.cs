@@ -111,6 +111,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
+            Host.InitSerialized(c, 0);
             c.gameObject = this;
             components.Add(c);
             if (!isPrefab) Host.ComponentAdded(c);
