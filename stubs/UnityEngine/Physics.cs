@@ -79,6 +79,7 @@ namespace UnityEngine
         {
             Bounds b = bounds;
             float tMin = 0f, tMax = max; normal = Vector3.zero; distance = 0;
+            if (b.Contains(origin)) return false; // a ray does not see the collider it starts in
             Vector3 n = Vector3.zero;
             for (int axis = 0; axis < 3; axis++)
             {
@@ -133,7 +134,7 @@ namespace UnityEngine
             Vector3 c = bounds.center, m = origin - c;
             float r = WorldRadius, b = Vector3.Dot(m, dir), cc = Vector3.Dot(m, m) - r * r;
             distance = 0; normal = Vector3.zero;
-            if (cc > 0 && b > 0) return false;
+            if (cc <= 0 || b > 0) return false;
             float disc = b * b - cc;
             if (disc < 0) return false;
             distance = Mathf.Max(0f, -b - Mathf.Sqrt(disc));
@@ -157,7 +158,8 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
+        /// <summary>The hit rigidbody's transform, else the collider's, as Unity documents it.</summary>
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
@@ -177,7 +179,18 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        internal static void Reset() { touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+        static HashSet<int> ignoredLayers = new HashSet<int>();
+
+        internal static void Reset() { touching.Clear(); ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+
+        /// <summary>The project's layer collision matrix: pairs of layers whose colliders never meet.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2));
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(LayerPair(layer1, layer2)); }
+        static int LayerPair(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
 
         static List<Collider> Colliders()
         {
@@ -206,6 +219,7 @@ namespace UnityEngine
                     Collider a = colliders[i], b = colliders[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (ra == null && rb == null || ra != null && ra == rb) continue;
+                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     if (!a.Overlaps(b) || !b.Overlaps(a)) continue;
                     now.Add((a, b));
                     if (!a.isTrigger && !b.isTrigger) Separate(a, ra, b, rb);
@@ -215,8 +229,9 @@ namespace UnityEngine
                 string phase = touching.Contains(pair) ? "Stay" : "Enter";
                 Notify(pair.Item1, pair.Item2, phase);
             }
+            // As in Unity, a collider that was disabled, deactivated or destroyed while touching sends no Exit.
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
-                if (pair.Item1 && pair.Item2) Notify(pair.Item1, pair.Item2, "Exit");
+                if (colliders.Contains(pair.Item1) && colliders.Contains(pair.Item2)) Notify(pair.Item1, pair.Item2, "Exit");
             touching = now;
         }
 
@@ -245,14 +260,13 @@ namespace UnityEngine
             Vector3 n = Normal(a, b, out float depth);
             float share = moveA && moveB ? 0.5f : 1f;
             if (moveA) { ra.transform.position += n * depth * share; ra.velocity -= n * Mathf.Min(0f, Vector3.Dot(ra.velocity, n)); }
-            if (moveB) { rb.transform.position -= n * depth * share; rb.velocity += n * Mathf.Max(0f, Vector3.Dot(rb.velocity, n)) * -1f * -1f * 0f + n * Mathf.Max(0f, -Vector3.Dot(rb.velocity, -n)) * 0f - n * Mathf.Max(0f, Vector3.Dot(rb.velocity, n)); }
+            if (moveB) { rb.transform.position -= n * depth * share; rb.velocity -= n * Mathf.Max(0f, Vector3.Dot(rb.velocity, n)); }
         }
 
         static void Notify(Collider a, Collider b, string phase)
         {
             if (a.isTrigger || b.isTrigger)
             {
-                if (phase == "Stay") phase = "Stay";
                 Send(a, "OnTrigger" + phase, b);
                 Send(b, "OnTrigger" + phase, a);
                 return;
