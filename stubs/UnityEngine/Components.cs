@@ -322,8 +322,11 @@ namespace UnityEngine
         {
             for (int i = 0; i < ages.Count; i++) ages[i] -= dt;
             ages.RemoveAll(a => a <= 0);
-            if (emit && enabled) Emit(Mathf.RoundToInt(Random.Range(minEmission, maxEmission) * dt));
+            if (!emit || !enabled) return;
+            pending += Random.Range(minEmission, maxEmission) * dt; // particles per second, fractions carried over
+            Emit((int)pending); pending -= (int)pending;
         }
+        float pending;
         internal override void OnCloned() { ages = new List<float>(ages); }
     }
     public class ParticleAnimator : Component
