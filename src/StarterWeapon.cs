@@ -60,10 +60,9 @@ public class Pistol : MonoBehaviour
 		// Boots widens the pistol's spread by inaccuracyIncrease.
 		if (perks.perks == AllPerks.Boots)
 			finalInaccuracy = levelAttributes[currentLevel].inaccuracy + inaccuracyIncrease;
-		// Suppression changes the `inaccuracy` field, which Shoot never reads, so the spread in
-		// finalInaccuracy stays the same.
+		// Suppression narrows the pistol's spread by inaccuracyDecrease.
 		if (perks.perks == AllPerks.Suppression)
-			inaccuracy -= inaccuracyDecrease;
+			finalInaccuracy -= inaccuracyDecrease;
 	}
 
 	public virtual void OnEnable()
