@@ -62,8 +62,7 @@ public class Flamethrower : MonoBehaviour
 
     public virtual void Update()
     {
-        // inputRotation is reset to zero every frame, so the block below stops the flames on every
-        // frame and only the emitting branch after it can run in between.
+        // inputRotation is reset to zero every frame, so only G fires; otherwise the flames stop.
         inputRotation = Vector3.zero;
 
         if (inputRotation.magnitude >= 0.25f || Input.GetKey("g"))
@@ -81,8 +80,7 @@ public class Flamethrower : MonoBehaviour
                 emitting = true;
             }
         }
-
-        if (inputRotation == Vector3.zero)
+        else
         {
             playerAudio.Stop();
 
