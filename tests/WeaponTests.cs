@@ -16,12 +16,12 @@ public class WeaponTests : HostTest
         if (f != null) f.SetValue(o, f.FieldType.IsPrimitive ? Convert.ChangeType(v, f.FieldType) : v);
     }
 
-    /// <summary>Level i needs 10(i+1) XP; every level fires each 0.21 s, three rounds a clip.</summary>
-    static Array Levels(Type weapon, float inaccuracy, int count = 10)
+    /// <summary>Ten levels; level i needs 10(i+1) XP; every level fires each 0.21 s, three rounds a clip.</summary>
+    static Array Levels(Type weapon, float inaccuracy)
     {
         Type t = weapon.GetField("levelAttributes").FieldType.GetElementType();
-        Array levels = Array.CreateInstance(t, count);
-        for (int i = 0; i < count; i++)
+        Array levels = Array.CreateInstance(t, 10);
+        for (int i = 0; i < 10; i++)
         {
             object level = Activator.CreateInstance(t);
             foreach (var (name, v) in new (string, object)[] { ("xpRequired", 10 * (i + 1)), ("bulletSpeed", 20), ("fireRate", 0.21f),
