@@ -345,7 +345,7 @@ namespace UnityEngine
         public Transform FindChild(string name) { return Find(name); }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalize(value); } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
         public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
         public Vector3 lossyScale
@@ -361,7 +361,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-            set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            set { localRot = Quaternion.Normalize(parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
