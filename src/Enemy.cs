@@ -31,7 +31,8 @@ public class Enemy  : MonoBehaviour{
 			InvokeRepeating("UpdateClosestPlayer",1.5f,1.5f);
 		}
 		
-		player  = (Player2)GameObject.Find("Player").GetComponent(typeof(Player2));
+		if (GameObject.Find("Player"))
+			player  = (Player2)GameObject.Find("Player").GetComponent(typeof(Player2));
 		
 		if (multiplayer){
 			// targets must already hold at least two slots.
@@ -83,10 +84,9 @@ public class Enemy  : MonoBehaviour{
 			hp  -=  damageData[0];
 		
 			if (hp  <=  0){
-				BroadcastMessage("Die");
 				// damageData[0] is the damage amount, and damageData[1] is the index into targets
-				// of the player who gets the credit.
-				StartCoroutine(Die(damageData[1]));
+				// of the player who gets the credit; the broadcast hands it to Die(int).
+				BroadcastMessage("Die", damageData[1]);
 			}
 		}
 	}
@@ -206,8 +206,7 @@ public class Enemy  : MonoBehaviour{
 		BroadcastMessage("ShowRedness");
 		
 		if (hp  <=  0){
-			BroadcastMessage("Die");
-			StartCoroutine(Die(damageData[1]));
+			BroadcastMessage("Die", damageData[1]);
 		}
 	}
 
