@@ -183,8 +183,7 @@ public class AISpider : MonoBehaviour {
 	}
 	
 	public void MoveTowards () {
-		// In single player the heading comes only from UpdateRaycast's turns; multiplayer snaps to
-		// targetRotation, which only OnEnable sets.
+		// The heading comes only from UpdateRaycast's turns, in single player and multiplayer.
 		if (target && !poolScriptLocal.multiplayer) {
 			fwd = thisTransform.TransformDirection(Vector3.forward);
 			fwd.Normalize();
@@ -194,8 +193,6 @@ public class AISpider : MonoBehaviour {
 		}
 		
 		if (poolScriptLocal.multiplayer) {
-			thisTransform.rotation = targetRotation;
-			
 			fwd = thisTransform.TransformDirection(Vector3.forward);
 			fwd.Normalize();
 			fwd *= speed * Time.deltaTime;
