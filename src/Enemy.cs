@@ -38,6 +38,8 @@ public class Enemy  : MonoBehaviour{
 			// targets must already hold at least two slots.
 			targets[0]  = (MultiPlayer)GameObject.Find("Player0").GetComponent(typeof(MultiPlayer));
 			targets[1]  = (MultiPlayer)GameObject.Find("Player1").GetComponent(typeof(MultiPlayer));
+			targets[0].AddEnemy(this);
+			targets[1].AddEnemy(this);
 		}
 		if (player) {
 			player.AddEnemy(this);
