@@ -145,6 +145,7 @@ public class MultiplayerTests : HostTest
         Assert.Equal(2, p[1].currentLevel);
         Assert.Equal(100, p[1].credits);
         Assert.Equal("LEVEL 2", p[1].level.text);
+        Assert.Single(p[1].noticeQueue.queueBuiltin);
         Assert.Equal(0, p[0].credits);
     }
 
@@ -191,5 +192,38 @@ public class MultiplayerTests : HostTest
         Host.Run(1f);
         Assert.Same(p[1], foe.closestPlayer);
         Assert.InRange(Aim(spider, p[1]), 0f, 20f);
+    }
+
+    [Theory]
+    [InlineData(0.5f, 10 + 10 * 2 * 2)]
+    [InlineData(1.5f, 10 + 10)]
+    public void J39_KillsCreditTheShooterNotTheClosestWithTheMatchMultiplier(float gap, int points)
+    {
+        MultiPlayer[] p = Pair();
+        p[1].comboMain.multiplier = 2;
+        Enemy first = Foe(-4, 3), second = Foe(-4, 5);
+        Host.Run(2f);
+        Assert.Same(p[0], second.closestPlayer);
+        first.SendMessage("ApplyDamage", new[] { 10, 1 });
+        Host.Run(gap);
+        second.SendMessage("ApplyDamage", new[] { 10, 1 });
+        Assert.Equal(points, p[1].points);
+        Assert.Equal(0, p[0].points);
+        Assert.True(second.dead);
+    }
+
+    [Fact]
+    public void J39_GrenadeKillsTheVisibleEnemiesWithoutPoints()
+    {
+        MultiPlayer[] p = Pair();
+        Enemy seen = Foe(0, 2), hidden = Foe(60, 0);
+        Host.Run(1f);
+        p[0].SendMessage("Grenade");
+        Assert.False(seen.gameObject.activeSelf);
+        Assert.True(hidden.gameObject.activeSelf);
+        Assert.Equal(0, p[0].points + p[1].points);
+        Assert.True(p[0].flash.gameObject.activeSelf);
+        Host.Run(0.5f);
+        Assert.False(p[0].flash.gameObject.activeSelf);
     }
 }
