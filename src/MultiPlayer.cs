@@ -143,6 +143,8 @@ public SpecialButton specialButton;
 				warp = 1;
 		}
 		pointsGUI.text = "" + points;
+		inputMovement = new Vector3(ouyaInput.movement.x, 0, ouyaInput.movement.y);
+		inputRotation = new Vector3(ouyaInput.rotation.x, 0, ouyaInput.rotation.y);
 		// Under 45 degrees plays Walk, 45 to 135 plays SideStepR, and over 135 plays Walk
 		// reversed. At exactly 45 or 135 the previous clip keeps playing. Clip speed is velocity /
 		// 3.5, so 7 units per second plays at double speed.

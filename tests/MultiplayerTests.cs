@@ -53,8 +53,10 @@ public class MultiplayerTests : HostTest
         p.hp = 3;
         p.xpSaver = saver;
         p.perks = perks;
+        p.ouyaInput = pad;
+        p.moveSpeed = 2000;
         p.meshAnimation = p.animation;
-        foreach (string clip in new[] { "ShootGun", "ShootPistol", "ShootShotgun", "Die" }) p.animation.AddClip(new AnimationClip(), clip);
+        foreach (string clip in new[] { "ShootGun", "ShootPistol", "ShootShotgun", "Die", "Walk", "SideStepR" }) p.animation.AddClip(new AnimationClip(), clip);
         p.mesh = new Material((Shader)null);
         p.blood = p.particleEmitter;
         p.heartParticle = p.particleSystem;
@@ -147,6 +149,9 @@ public class MultiplayerTests : HostTest
         Assert.Equal("LEVEL 2", p[1].level.text);
         Assert.Single(p[1].noticeQueue.queueBuiltin);
         Assert.Equal(0, p[0].credits);
+        Input.SetAxis("MovementX", 1);
+        Host.Run(0.5f);
+        Assert.True(p[0].transform.position.x > -4 && p[1].transform.position.x > 4);
     }
 
     static AISpider Spider(float x, float z)
