@@ -6,7 +6,7 @@ using Array = UnityScript.Lang.Array;
 
 /// <summary>
 /// Collects perks unlocked during a run and shows them on the death screen; it survives scene loads
-/// through DontDestroyOnLoad in Main.
+/// through DontDestroyOnLoad in Awake.
 /// </summary>
 [Serializable]
 public class GameUnlocks : MonoBehaviour
@@ -109,7 +109,7 @@ public class GameUnlocks : MonoBehaviour
 		}
 	}
 
-	public virtual void Main()
+	public virtual void Awake()
 	{
 		UnityEngine.Object.DontDestroyOnLoad(this);
 		InvokeRepeating("Cycle", 1.5f, 1.5f);

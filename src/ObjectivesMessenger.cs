@@ -148,7 +148,7 @@ public class ObjectivesMessenger : MonoBehaviour{
 	/// <summary>
 	/// Keeps this component across scene loads, which lets the death screen checks in Update run.
 	/// </summary>
-	public void Main () {
+	public void Awake () {
 		DontDestroyOnLoad(this);
 	}
 }

@@ -126,7 +126,7 @@ using System.Collections;
 			paused = false; //Check is in update
 		}
 		
-		public void Main(){
+		public void Awake(){
 			// The first call comes after one interval. Pausing only skips the body of SpawnEnemy;
 			// the repeat keeps firing.
 			InvokeRepeating("SpawnEnemy", spawnInterval, spawnInterval);
