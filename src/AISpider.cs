@@ -16,8 +16,8 @@ public class AISpider : MonoBehaviour {
 	public Renderer splatMesh;
 	
 	/// <summary>
-	/// Death and pooling are delegated to this Enemy component; hp here is only restored on
-	/// respawn.
+	/// Death, pooling and hp are delegated to this Enemy component; Respawn restores its hp to
+	/// the value it had at Awake.
 	/// </summary>
 	public Enemy poolScriptLocal;
 	
@@ -56,7 +56,7 @@ public class AISpider : MonoBehaviour {
 	public void Awake () {
 		thisTransform = transform;
 		thisRigidbody = rigidbody;
-		startingHP = hp;
+		startingHP = poolScriptLocal.hp;
 		GameObject go = GameObject.Find(splatPoolName);
 		splatPool = go.GetComponent<SplatPool>();
 		
@@ -169,7 +169,7 @@ public class AISpider : MonoBehaviour {
 			splatParticle.transform.parent = transform;
 			splatParticle.transform.localPosition = Vector3.zero;
 
-			hp = startingHP;
+			poolScriptLocal.hp = startingHP;
 		}
 	}
 	public void RotateTowards () {

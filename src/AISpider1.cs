@@ -56,7 +56,7 @@ public class AISpider1 : MonoBehaviour {
 	public void Awake () {
 		thisTransform = transform;
 		thisRigidbody = rigidbody;
-		startingHP = hp;
+		startingHP = poolScriptLocal.hp;
 		GameObject go = GameObject.Find(splatPoolName);
 		splatPool = go.GetComponent<SplatPool>();
 		
@@ -124,7 +124,7 @@ public class AISpider1 : MonoBehaviour {
 			splatParticle.transform.parent = transform;
 			splatParticle.transform.localPosition = Vector3.zero;
 
-			hp = startingHP;
+			poolScriptLocal.hp = startingHP;
 		}
 	}
 	public void RotateTowards () {
