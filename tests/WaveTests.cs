@@ -64,7 +64,7 @@ public abstract class SceneTest : HostTest
     protected static Enemy Body(string name)
     {
         GameObject go = new GameObject(name, typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource), typeof(Animation));
-        go.rigidbody.useGravity = false; go.rigidbody.drag = 5;
+        go.rigidbody.useGravity = false; go.rigidbody.drag = 5; go.GetComponent<BoxCollider>().size = new Vector3(2, 1, 2);
         Enemy e = go.AddComponent<Enemy>();
         e.targets = new MultiPlayer[2]; e.hp = 10; e.points = 10;
         return e;
