@@ -1,0 +1,241 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : HostTest
+{
+    /// <summary>A GUITexture element 40 px wide centred on the viewport point (x, y).</summary>
+    protected static T Gui<T>(float x, float y, GameObject parent = null) where T : Component
+    {
+        T c = typeof(T) == typeof(GUITexture) ? Make<T>("Gui") : Make<T>(typeof(T).Name, typeof(GUITexture));
+        c.transform.position = new Vector3(x, y, 0);
+        c.transform.localScale = Vector3.zero;
+        c.guiTexture.pixelInset = new Rect(-20, -20, 40, 40);
+        if (parent != null) c.transform.parent = parent.transform;
+        foreach (var f in typeof(T).GetFields())
+            if (f.FieldType == typeof(AudioSource)) f.SetValue(c, Audio());
+        return c;
+    }
+
+    protected static Vector3 At(float x, float y) { return new Vector3(x * Screen.width, y * Screen.height, 0); }
+
+    static AudioSource audio;
+    protected static AudioSource Audio() { return audio ? audio : (audio = new GameObject("Audio").AddComponent<AudioSource>()); }
+
+    protected static void Touch(TouchPhase phase, Vector2 at, float dx = 0)
+    {
+        Input.SetTouches(new Touch { phase = phase, position = at, deltaPosition = new Vector2(dx, 0) });
+        Host.Step();
+        Input.SetTouches();
+    }
+
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Host.Step();
+        Input.SetKey(key, false);
+        Host.Step();
+    }
+
+    protected static WhiteFade Fade()
+    {
+        WhiteFade fade = Make<WhiteFade>("Fade", typeof(GUITexture));
+        fade.fadeSpeed = 1f;
+        fade.guiTexture.color = new Color(1, 1, 1, 0);
+        return fade;
+    }
+
+    protected static MenuSwitch Menus(int count)
+    {
+        MenuSwitch ms = Make<MenuSwitch>("Menus", typeof(GUIText));
+        ms.resDisplay = ms.guiText;
+        ms.audioComponent = Audio();
+        ms.whiteFade = Fade();
+        ms.menus = new GameObject[count];
+        for (int i = 0; i < count; i++) ms.menus[i] = new GameObject("Menu" + i);
+        return ms;
+    }
+
+    [Fact]
+    public void J3_TouchMouseAndPadSwitchMenusAndEscapeStepsBack()
+    {
+        MenuSwitch ms = Menus(7);
+        OuyaController pad = Make<OuyaController>("Pad");
+        Make<SplashTouch>("Splash").screenSwitch = ms;
+        MainMenuButton play = Gui<MainMenuButton>(0.2f, 0.5f, ms.menus[1]);
+        play.gui = play.guiTexture; play.menuSwitch = ms; play.nextMenu = 3;
+        OuyaMainMenuSelect select = Make<OuyaMainMenuSelect>("Select", typeof(GUITexture));
+        select.transform.parent = ms.menus[1].transform;
+        select.ouyaInput = pad; select.menuSwitch = ms; select.audioComponent = Audio(); select.frameGUI = select.guiTexture;
+        select.selections = new[] { Gui<GUITexture>(0, 0), Gui<GUITexture>(0, 0), Gui<GUITexture>(0, 0) };
+        Host.Step();
+        Assert.True(ms.menus[0].active);
+        Assert.False(ms.menus[1].active);
+
+        Touch(TouchPhase.Began, At(0.9f, 0.9f));
+        Host.Step();
+        Assert.Equal(1, ms.currentMenu);
+        Assert.True(ms.menus[1].active && !ms.menus[0].active);
+
+        Click(At(0.2f, 0.5f));
+        Assert.Equal(3, ms.currentMenu);
+        Press(KeyCode.Escape);
+        Assert.Equal(1, ms.currentMenu);
+
+        Input.mousePosition = At(0.9f, 0.9f);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow);
+        Assert.True(select.selections[2].enabled && !select.selections[1].enabled);
+        Click(At(0.9f, 0.9f));
+        Assert.Equal(6, ms.currentMenu);
+        Assert.True(ms.menus[6].active && !ms.menus[1].active);
+    }
+
+    [Fact]
+    public void J4_CreditsScrollAndATouchAfterOneSecondGoesBack()
+    {
+        MenuSwitch ms = Menus(7);
+        ms.currentMenu = 6;
+        AboutText text = Make<AboutText>("About", typeof(GUIText));
+        text.transform.parent = ms.menus[6].transform;
+        AboutMenuItemScroll scroll = Make<AboutMenuItemScroll>("Scroll");
+        scroll.transform.parent = ms.menus[6].transform;
+        scroll.logo = Gui<GUITexture>(0.5f, 0.5f); scroll.aboutText = text.guiText; scroll.menuSwitch = ms; scroll.audioComponent = Audio();
+        scroll.logoStartY = -100; scroll.textStartY = -300; scroll.scrollSpeed = 60;
+        PlayerPrefs.SetInt("StartMenu", 6);
+        Host.Step(2);
+        Assert.StartsWith("RED is copyright", text.guiText.text);
+        Touch(TouchPhase.Began, At(0.5f, 0.5f));
+        Assert.Equal(6, ms.currentMenu);
+        Host.Run(1f);
+        Assert.InRange(scroll.aboutText.pixelOffset.y, -241f, -237f);
+        Assert.InRange(scroll.logo.pixelInset.y, -41f, -37f);
+        Touch(TouchPhase.Began, At(0.5f, 0.5f));
+        Assert.Equal(1, ms.currentMenu);
+    }
+
+    /// <summary>The briefing's objective lists (maps 0 and 1), on a menu that is not shown.</summary>
+    protected static Objectives Briefing()
+    {
+        Objectives o = Make<Objectives>("Briefing");
+        o.gameObject.active = false;
+        for (int i = 0; i < 4; i++)
+        {
+            o.mapOneObjectives[i] = new Objective { prefsName = "One" + i, name = "Office " + i };
+            o.mapTwoObjectives[i] = new Objective { prefsName = "Two" + i, name = "Street " + i };
+        }
+        return o;
+    }
+
+    protected static void Done(string map, int count)
+    {
+        for (int i = 0; i < 4; i++) PlayerPrefs.SetInt(map + i, i < count ? 1 : 0);
+    }
+
+    static OuyaLevelSelect MapSelect()
+    {
+        OuyaLevelSelect s = Make<OuyaLevelSelect>("Maps");
+        s.objectives = Briefing();
+        s.audioComponent = Audio();
+        s.selections = new[] { Gui<GUITexture>(0.5f, 0.5f), Gui<GUITexture>(0.5f, 0.5f), Gui<GUITexture>(0.5f, 0.5f) };
+        s.touchArea = Make<GUITexture>("Area");
+        s.touchArea.transform.position = new Vector3(0.5f, 0.5f, 0);
+        s.selectButton = new GameObject("Select");
+        s.cinematicButton = new GameObject("Cinematic");
+        s.streetLocked = new Texture();
+        s.forestLocked = new Texture();
+        return s;
+    }
+
+    [Fact]
+    public void J5_ArrowsAndDragsPickAnUnlockedMapAndTheCinematicReplaysItsComic()
+    {
+        PlayerPrefs.SetInt("One0", 1);
+        OuyaLevelSelect maps = MapSelect();
+        LeveSelectArrow right = Gui<LeveSelectArrow>(0.9f, 0.1f);
+        right.select = maps; right.direction = 1;
+        CinematicButton cinematic = Gui<CinematicButton>(0.1f, 0.1f, maps.cinematicButton);
+        Host.Step(2);
+        Assert.Equal(0, PlayerPrefs.GetInt("One0"));
+        Done("One", 4);
+        PlayerPrefs.SetInt("SeenStreetComic", 1);
+        Click(At(0.9f, 0.1f));
+        Assert.Equal(1, maps.curSelection);
+        Assert.Equal(1, PlayerPrefs.GetInt("Map"));
+        Assert.True(maps.selectButton.active && maps.cinematicButton.active);
+        Assert.Equal(670f, maps.selections[2].pixelInset.x);
+
+        Touch(TouchPhase.Moved, At(0.5f, 0.5f), -200);
+        Host.Step();
+        Assert.Equal(2, maps.curSelection);
+        Assert.Same(maps.forestLocked, maps.selections[2].texture);
+        Assert.False(maps.selectButton.active);
+        Assert.Equal(1, PlayerPrefs.GetInt("Map"));
+
+        Touch(TouchPhase.Moved, At(0.5f, 0.5f), 200);
+        Host.Step();
+        Click(At(0.1f, 0.1f));
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentComic"));
+        Assert.Equal(3, PlayerPrefs.GetInt("StartMenu"));
+        Assert.Equal("ComicsNonStory", Application.loadedLevelName);
+    }
+
+    [Theory]
+    [InlineData(1, 3, 4, false)]
+    [InlineData(1, 4, 0, true)]
+    [InlineData(2, 4, 3, false)]
+    [InlineData(2, 0, 4, true)]
+    public void MapUnlocksWhenAllFourObjectivesOfTheMapBeforeItAreDone(int map, int doneOne, int doneTwo, bool unlocked)
+    {
+        OuyaLevelSelect maps = MapSelect();
+        Host.Step();
+        Done("One", doneOne);
+        Done("Two", doneTwo);
+        maps.curSelection = map;
+        Host.Step();
+        Assert.Equal(unlocked ? map : 0, PlayerPrefs.GetInt("Map"));
+        Assert.Equal(unlocked, maps.selectButton.active);
+    }
+
+    [Fact]
+    public void J6_BriefingShowsTheMapsObjectivesAndPlayLoadsItsComicOnceAllAreDone()
+    {
+        MenuSwitch ms = Menus(0);
+        Objectives brief = Briefing();
+        brief.gameObject.active = true;
+        brief.messenger = Make<ObjectivesMessenger>("Messenger");
+        brief.fade = Fade();
+        for (int i = 0; i < 4; i++)
+            brief.objectiveSpacesGUI[i] = new ObjectiveSpace
+            {
+                icon = Gui<GUITexture>(0, 0), completionGreen = Gui<GUITexture>(0, 0),
+                title = Make<GUIText>("Title"), description = Make<GUIText>("Text"),
+            };
+        foreach (ObjectiveSpace space in brief.objectiveSpacesGUI) space.completionGreen.enabled = false;
+        PerkSelectButton play = Gui<PerkSelectButton>(0.5f, 0.1f);
+        play.menuSwitch = ms; play.objectivesMenu = brief; play.fade = brief.fade; play.backButton = new GameObject("Back");
+        ObjectiveGreen green = Make<ObjectiveGreen>("Green");
+        PlayerPrefs.SetInt("Map", 2);
+        Host.Step(2);
+        Assert.False(green.gameObject.active);
+
+        PlayerPrefs.SetInt("Map", 1);
+        Done("Two", 2);
+        Host.Step();
+        Assert.Equal("Street 3", brief.objectiveSpacesGUI[3].title.text);
+        Assert.True(brief.objectiveSpacesGUI[1].completionGreen.enabled);
+        Assert.False(brief.objectiveSpacesGUI[2].completionGreen.enabled);
+        Assert.Same(brief.mapTwoObjectives[2], brief.messenger.curObjectives[2]);
+        Assert.True(brief.messenger.receivedObjectives);
+        Click(At(0.5f, 0.1f));
+        Assert.Equal(2, ms.currentMenu);
+        Assert.False(brief.fade.fadingIn);
+
+        Done("Two", 4);
+        Click(At(0.5f, 0.1f));
+        Assert.True(brief.fade.fadingIn);
+        Host.Run(0.6f);
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentComic"));
+        Assert.Equal("Comics", Application.loadedLevelName);
+    }
+}
