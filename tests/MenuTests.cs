@@ -238,4 +238,173 @@ public class MenuTests : HostTest
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentComic"));
         Assert.Equal("Comics", Application.loadedLevelName);
     }
+
+    /// <summary>Perk select with a row of perks and of streaks needing these profile levels.</summary>
+    static OuyaPerkSelect PerkSelect(int[] perkLevels, int[] streakLevels)
+    {
+        OuyaPerkSelect p = Make<OuyaPerkSelect>("Perks");
+        p.currentLevel = Make<XPSaver>("XP");
+        p.itemSpacing = 0.25f;
+        p.audioComponent = Audio();
+        p.fade = Fade();
+        p.itemName = Make<GUIText>("Name"); p.itemDescription = p.temp = Make<GUIText>("Text");
+        p.selectedBoxPerks = Gui<GUITexture>(0, 0); p.selectedBoxStreaks = Gui<GUITexture>(0, 0);
+        p.touchAreaPerks = Gui<GUITexture>(0.5f, 0.7f); p.touchAreaStreaks = Gui<GUITexture>(0.5f, 0.3f);
+        p.perks = new GUITexture[perkLevels.Length]; p.perksData = new Item[perkLevels.Length];
+        p.streaks = new GUITexture[streakLevels.Length]; p.streaksData = new Item[streakLevels.Length];
+        for (int i = 0; i < perkLevels.Length; i++)
+        {
+            p.perks[i] = Gui<GUITexture>(0, 0.7f);
+            p.perksData[i] = new Item { id = i, name = "Perk " + i, image = new Texture(), levelRequired = perkLevels[i], lockedGUI = Gui<GUITexture>(0, 0) };
+        }
+        for (int i = 0; i < streakLevels.Length; i++)
+        {
+            p.streaks[i] = Gui<GUITexture>(0, 0.3f);
+            p.streaksData[i] = new Item { id = i, name = "Streak " + i, image = new Texture(), levelRequired = streakLevels[i], lockedGUI = Gui<GUITexture>(0, 0) };
+        }
+        return p;
+    }
+
+    [Fact]
+    public void J7_ArrowsPickAPerkAndStreakLockedOnesHidePlayAndPlayLoadsTheGame()
+    {
+        OuyaPerkSelect perks = PerkSelect(new[] { 1, 1, 1 }, new[] { 1, 2, 1 });
+        PlayButton play = Gui<PlayButton>(0.5f, 0.1f);
+        play.fade = perks.fade; play.backButton = new GameObject("Back");
+        perks.playButton = play.gameObject;
+        PerkArrow perkRight = Gui<PerkArrow>(0.9f, 0.7f), streakRight = Gui<PerkArrow>(0.9f, 0.3f);
+        perkRight.perks = streakRight.perks = perks;
+        perkRight.direction = streakRight.direction = 1;
+        streakRight.row = 1;
+        Host.Step(2);
+        Click(At(0.9f, 0.7f));
+        Host.Step();
+        Assert.Equal("Perk 1", perks.itemName.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("SelectedPerk"));
+
+        Click(At(0.9f, 0.3f));
+        Host.Step();
+        Assert.Equal(1, perks.curSelectionStreaks);
+        Assert.True(perks.streaksData[1].lockedGUI.enabled);
+        Assert.False(play.gameObject.active);
+        Assert.Equal(0, PlayerPrefs.GetInt("SelectedStreak"));
+
+        Touch(TouchPhase.Moved, At(0.5f, 0.3f), -100);
+        Host.Step();
+        Assert.Equal(2, perks.curSelectionStreaks);
+        Assert.Equal(2, PlayerPrefs.GetInt("SelectedStreak"));
+        Assert.Same(perks.streaksData[2].image, perks.selectedBoxStreaks.texture);
+        Click(At(0.5f, 0.1f));
+        Host.Run(0.6f);
+        Assert.Equal(2, Application.loadedLevel);
+    }
+
+    [Theory]
+    [InlineData(1, 1, true)]
+    [InlineData(2, 1, false)]
+    [InlineData(1, 2, false)]
+    public void ItemsAboveTheProfileLevelLockAndHidePlay(int perkLevel, int streakLevel, bool shown)
+    {
+        PlayerPrefs.SetInt("XP", 3000);
+        OuyaPerkSelect perks = PerkSelect(new[] { perkLevel }, new[] { streakLevel });
+        perks.playButton = new GameObject("Play");
+        Host.Step(2);
+        Assert.Equal(0, perks.currentLevel.currentLevel);
+        Assert.Equal(shown, perks.playButton.active);
+        Assert.Equal(perkLevel > 1, perks.perksData[0].lockedGUI.enabled);
+        Assert.Equal(shown, PlayerPrefs.HasKey("SelectedPerk"));
+    }
+
+    static OuyaOptionsSelect Options(GameObject videoPanel)
+    {
+        OuyaOptionsSelect o = Make<OuyaOptionsSelect>("Options");
+        o.audioComponent = Audio();
+        o.selections = new[] { Gui<GUITexture>(0, 0), Gui<GUITexture>(0, 0) };
+        o.soundValueGUI = Make<GUIText>("SoundText"); o.musicValueGUI = Make<GUIText>("MusicText");
+        for (int line = 0; line < 2; line++)
+            for (int d = -1; d <= 1; d += 2)
+            {
+                OptionsArrow a = Gui<OptionsArrow>(0.5f + 0.2f * d, 0.6f - 0.2f * line);
+                a.options = o; a.direction = d; a.line = line; a.videoPanel = videoPanel;
+            }
+        return o;
+    }
+
+    [Fact]
+    public void J8_ArrowsStepVolumesByATenthSavedShownAndFollowed()
+    {
+        AudioListener.volume = 1f;
+        GameObject panel = new GameObject("Video");
+        panel.active = false;
+        OuyaOptionsSelect options = Options(panel);
+        Make<SoundVolume>("Listener");
+        MusicVolume music = Make<MusicVolume>("Music");
+        music.theAudio = music.gameObject.AddComponent<AudioSource>();
+        music.theAudio.clip = new AudioClip();
+        Host.Step(2);
+        Assert.Equal("100", options.soundValueGUI.text);
+        Click(At(0.3f, 0.6f));
+        Click(At(0.3f, 0.4f));
+        Click(At(0.3f, 0.4f));
+        Assert.Equal(0.9f, PlayerPrefs.GetFloat("Sound"), 4);
+        Assert.Equal(0.8f, PlayerPrefs.GetFloat("Music"), 4);
+        Assert.Equal("90", options.soundValueGUI.text);
+        Assert.Equal("80", options.musicValueGUI.text);
+        Assert.Equal(0.9f, AudioListener.volume, 4);
+        Assert.Equal(0.8f, music.theAudio.volume, 4);
+        Assert.True(music.theAudio.isPlaying && music.theAudio.ignoreListenerVolume);
+    }
+
+    [Theory]
+    [InlineData(0, 0.95f, 1, 1, "100")]
+    [InlineData(1, 0.05f, -1, 1, "0")]
+    [InlineData(0, 0.3f, -1, 3, "0")]
+    [InlineData(1, 1.5f, -1, 0, "100")]
+    public void VolumesClampToZeroAndOne(int line, float start, int direction, int clicks, string shown)
+    {
+        PlayerPrefs.SetFloat(line == 0 ? "Sound" : "Music", start);
+        GameObject panel = new GameObject("Video");
+        panel.active = false;
+        OuyaOptionsSelect options = Options(panel);
+        Host.Step();
+        for (int i = 0; i < clicks; i++) Click(At(0.5f + 0.2f * direction, 0.6f - 0.2f * line));
+        Host.Step();
+        Assert.Equal(shown, (line == 0 ? options.soundValueGUI : options.musicValueGUI).text);
+        if (clicks > 0) Assert.InRange(PlayerPrefs.GetFloat(line == 0 ? "Sound" : "Music"), 0f, 1f);
+    }
+
+    [Fact]
+    public void J9_GoreToggleIsSavedAndGoreOffHidesBloodLinesAndStaticSplats()
+    {
+        GameObject panel = new GameObject("Video");
+        panel.active = false;
+        GoreCheckbox box = Gui<GoreCheckbox>(0.5f, 0.5f);
+        box.videoPanel = panel;
+        box.states = new[] { new Texture(), new Texture(), new Texture() };
+        EnemySplat splat = Make<EnemySplat>("Splat", typeof(MeshRenderer), typeof(AudioSource));
+        splat.myRenderer = splat.renderer;
+        splat.renderer.material = new Material((Shader)null);
+        SplatPool pool = Make<SplatPool>("Pool");
+        pool.cache = 2; pool.staticSplats = true; pool.restPoint = pool.cleanUpParent = pool.transform;
+        pool.splat = Host.Prefab(splat.gameObject).GetComponent<EnemySplat>();
+        Host.Step();
+        Click(At(0.5f, 0.5f));
+        Assert.Equal(1, PlayerPrefs.GetInt("Gore"));
+        Assert.Same(box.states[2], box.guiTexture.texture);
+
+        EnemyBloodLine line = Make<EnemyBloodLine>("Line", typeof(MeshRenderer));
+        line.myRenderer = line.renderer;
+        line.renderer.material = new Material((Shader)null);
+        line.finalScale = new Vector3(2, 1, 2);
+        line.speed = 1;
+        Host.Step();
+        pool.Spawn(Vector3.zero, 1, 1);
+        Assert.False(line.gameObject.active);
+        Assert.Empty(pool.GetComponentsInChildren(typeof(EnemySplat)));
+
+        Click(At(0.5f, 0.5f));
+        Assert.Equal(0, PlayerPrefs.GetInt("Gore"));
+        pool.Spawn(Vector3.zero, 1, 1);
+        Assert.Single(pool.GetComponentsInChildren(typeof(EnemySplat)));
+    }
 }
