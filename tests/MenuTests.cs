@@ -407,4 +407,113 @@ public class MenuTests : HostTest
         pool.Spawn(Vector3.zero, 1, 1);
         Assert.Single(pool.GetComponentsInChildren(typeof(EnemySplat)));
     }
+
+    /// <summary>The closed video panel with row arrows (x 0.3 back, 0.7 on; rows at y 0.7, 0.5, 0.3) and OK, Cancel.</summary>
+    static VideoOptionsManager VideoPanel()
+    {
+        Screen.resolutions = new[] { new Resolution { width = 800, height = 480 }, new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
+        VideoOptionsManager v = Make<VideoOptionsManager>("Video");
+        v.resolutionText = Make<GUIText>("Res"); v.distortionText = Make<GUIText>("Dist"); v.dofText = Make<GUIText>("Dof");
+        for (int row = 0; row < 3; row++)
+            foreach (bool right in new[] { false, true })
+            {
+                VideoPanelAdjust a = Gui<VideoPanelAdjust>(right ? 0.7f : 0.3f, 0.7f - 0.2f * row, v.gameObject);
+                a.videoPanel = v; a.row = row; a.right = right;
+            }
+        Gui<VideoOKButton>(0.4f, 0.1f, v.gameObject).videoPanel = v;
+        Gui<VideoCancelButton>(0.6f, 0.1f, v.gameObject).videoPanel = v;
+        v.gameObject.active = false;
+        Gui<GraphicsButton>(0.5f, 0.9f).videoPanel = v.gameObject;
+        return v;
+    }
+
+    [Fact]
+    public void J10_VideoOptionsCycleAndOkAppliesAndSavesWhichTheGameSceneFollows()
+    {
+        VideoOptionsManager video = VideoPanel();
+        Host.Step();
+        Click(At(0.5f, 0.9f));
+        Assert.True(video.gameObject.active);
+        Host.Step();
+        Assert.Equal("1280 x 720", video.resolutionText.text);
+        Assert.Equal("On", video.dofText.text);
+        Click(At(0.7f, 0.7f));
+        Click(At(0.3f, 0.3f));
+        Click(At(0.4f, 0.1f));
+        Assert.False(video.gameObject.active);
+        Assert.Equal(1920, Screen.width);
+        Assert.Equal(2, PlayerPrefs.GetInt("Distortion"));
+        Assert.Equal(1, PlayerPrefs.GetInt("dof"));
+
+        Host.RegisterScene(2, "Game", () =>
+        {
+            GameObject cam = new GameObject("Camera");
+            DepthOfField34 dof = cam.AddComponent<DepthOfField34>();
+            MapLoader loader = cam.AddComponent<MapLoader>();
+            loader.cameraDOF = dof;
+            loader.waveScript = new GameObject("Waves").AddComponent<WaveManagerIPad>();
+            loader.waveScript.gameObject.active = false;
+            cam.AddComponent<DepthofFieldOptions>().depthOfField = dof;
+            DistortionOptions distortion = cam.AddComponent<DistortionOptions>();
+            distortion.component = cam.AddComponent<LineRenderer>();
+            distortion.component.enabled = false;
+        });
+        Host.RegisterScene(5, "Forest", () => new GameObject("Forest floor"));
+        PlayerPrefs.SetInt("Map", 2);
+        Application.LoadLevel(2);
+        Host.Step();
+        Assert.NotNull(GameObject.Find("Forest floor"));
+        GameObject camera = GameObject.Find("Camera");
+        Assert.Equal(3, camera.GetComponent<MapLoader>().waveScript.mediumWavesStart);
+        Assert.False(camera.GetComponent<DepthOfField34>().enabled);
+        Assert.True(camera.GetComponent<LineRenderer>().enabled);
+    }
+
+    [Fact]
+    public void VideoCancelRevertsWhatChangedSinceThePanelOpenedAndRowsWrap()
+    {
+        PlayerPrefs.SetInt("dof", 1);
+        VideoOptionsManager video = VideoPanel();
+        Host.Step();
+        Click(At(0.5f, 0.9f));
+        Click(At(0.3f, 0.7f));
+        Click(At(0.3f, 0.7f));
+        Click(At(0.3f, 0.7f));
+        Click(At(0.7f, 0.5f));
+        Click(At(0.7f, 0.3f));
+        Assert.Equal(new[] { 1, 0, 1 }, new[] { video.curResolution, video.curDistortion, video.curDof });
+        Click(At(0.3f, 0.7f));
+        Click(At(0.6f, 0.1f));
+        Assert.False(video.gameObject.active);
+        Assert.Equal(new[] { 1, 1, 0 }, new[] { video.curResolution, video.curDistortion, video.curDof });
+        Assert.Equal(1280, Screen.width);
+        Assert.False(PlayerPrefs.HasKey("Distortion"));
+        Click(At(0.5f, 0.9f));
+        Host.Step();
+        Assert.Equal("Off", video.dofText.text);
+    }
+
+    [Theory]
+    [InlineData(1, 1)]
+    [InlineData(2, 1)]
+    [InlineData(3, 1)]
+    [InlineData(4, 3)]
+    [InlineData(5, 1)]
+    [InlineData(6, 1)]
+    public void EscapeStepsBackOncePerPressAndNotDuringTheFade(int menu, int back)
+    {
+        MenuSwitch ms = Menus(7);
+        ms.currentMenu = menu;
+        PlayerPrefs.SetInt("StartMenu", 2);
+        Host.Step();
+        Input.SetKey(KeyCode.Escape, true);
+        Host.Step(3);
+        Assert.Equal(back, ms.currentMenu);
+        Input.SetKey(KeyCode.Escape, false);
+        ms.currentMenu = menu;
+        ms.whiteFade.DoFade();
+        Host.Step();
+        Press(KeyCode.Escape);
+        Assert.Equal(menu, ms.currentMenu);
+    }
 }
