@@ -516,4 +516,62 @@ public class MenuTests : HostTest
         Press(KeyCode.Escape);
         Assert.Equal(menu, ms.currentMenu);
     }
+
+    [Fact]
+    public void J11_AdjustersApplyOnlyToTheirResolutionAndThePauseAreaTakesThreeQuarters()
+    {
+        PlayerPrefs.SetString("Resolution", "480p");
+        Font font = new Font();
+        Material material = new Material((Shader)null);
+        var text = Make<InGameGUITextResolutionAdjuster>("Text", typeof(GUIText), typeof(InGameFontResolutionAdjuster), typeof(InGameFontMaterialResolutionAdjuster));
+        text.myResolution = 1; text.newPosition = new Vector2(5, 6);
+        var fontAdjuster = text.GetComponent<InGameFontResolutionAdjuster>();
+        fontAdjuster.myResolution = 1; fontAdjuster.newFont = font;
+        text.GetComponent<InGameFontMaterialResolutionAdjuster>().newFontMaterial = material;
+        var texture = Gui<InGameGUITextureResolutionAdjuster>(0.5f, 0.5f);
+        texture.myResolution = 1; texture.newPosition = new Vector2(7, 8); texture.changeScale = true; texture.newScale = new Vector2(30, 40);
+        var pause = Gui<PauseAreaWidthAdjuster>(0.5f, 0.5f);
+        Host.Step();
+        Assert.Equal(new Vector2(5, 6), text.guiText.pixelOffset);
+        Assert.Same(font, text.guiText.font);
+        Assert.NotSame(material, text.guiText.material);
+        Assert.Equal(new Rect(7, 8, 30, 40).ToString(), texture.guiTexture.pixelInset.ToString());
+        Assert.Equal(960f, pause.guiTexture.pixelInset.width);
+    }
+
+    [Fact]
+    public void J12_OtherButtonsQuitSoundFadeAndLoadTheirScenes()
+    {
+        Gui<ExitButton>(0.1f, 0.1f);
+        BuyButton buy = Gui<BuyButton>(0.3f, 0.1f);
+        BuyWhiteFade fade = Make<BuyWhiteFade>("BuyFade", typeof(GUITexture));
+        fade.fadeSpeed = 1;
+        BasicButton basic = Gui<BasicButton>(0.5f, 0.1f);
+        basic.action = Action.SendMessage; basic.message = "DoFade"; basic.messageRecipient = fade.gameObject; basic.startingXPosition = -20;
+        Host.Step();
+        Click(At(0.3f, 0.1f));
+        Assert.Equal(1, buy.audioComponent.oneShots);
+        Click(At(0.1f, 0.1f));
+        Assert.True(Host.QuitRequested);
+        Touch(TouchPhase.Began, At(0.5f, 0.1f));
+        Touch(TouchPhase.Ended, At(0.5f, 0.1f));
+        Assert.True(fade.fadingIn);
+        Host.Run(0.6f);
+        Assert.Equal(1, Application.loadedLevel);
+
+        Gui<ContinueButton>(0.1f, 0.1f);
+        Click(At(0.1f, 0.1f));
+        Assert.Equal("Main Menu 1", Application.loadedLevelName);
+        basic = Gui<BasicButton>(0.5f, 0.1f);
+        basic.sceneName = "Shop";
+        Click(At(0.5f, 0.1f));
+        Assert.Equal("Shop", Application.loadedLevelName);
+        PlayButton2 play = Gui<PlayButton2>(0.5f, 0.1f);
+        play.levelIndex = 4; play.selected = play.guiTexture;
+        Touch(TouchPhase.Ended, At(0.5f, 0.1f));
+        Assert.Equal(4, Application.loadedLevel);
+        Make<Loading>("Loading");
+        Host.Step();
+        Assert.Equal(3, Application.loadedLevel);
+    }
 }

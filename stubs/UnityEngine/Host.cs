@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly List<string> sceneNames = new List<string>();
         static object levelToLoad;
+        static GameObject mouseDownOn;
         static bool inFrame;
         static float fixedTimeLeft;
 
@@ -41,7 +42,7 @@ namespace UnityEngine
             foreach (GameObject g in scene.ToList()) g.destroyed = true;
             scene.Clear(); pendingSync.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             builders.Clear(); sceneNames.Clear(); Exceptions.Clear(); MissingReceivers.Clear();
-            levelToLoad = null; inFrame = false; fixedTimeLeft = 0; QuitRequested = false;
+            levelToLoad = null; mouseDownOn = null; inFrame = false; fixedTimeLeft = 0; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Application.Reset(); Screen.Reset();
             Physics.Reset(); Random.InitState(1); Debug.Messages.Clear(); GUI.BeginFrame();
         }
@@ -107,6 +108,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in Running())
                 if (!mb.started) { mb.started = true; CallMessage(mb, "Start"); }
+            SendMouseEvents();
             foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "Update");
             RunInvokes();
             RunCoroutines();
@@ -126,6 +128,23 @@ namespace UnityEngine
                 if (d.Value <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.Key); }
             inFrame = false;
             if (levelToLoad != null) LoadPending();
+        }
+
+        /// <summary>OnMouseDown to the GUI element under the mouse as button 0 goes down; OnMouseUp to it on release.</summary>
+        static void SendMouseEvents()
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                GUIElement hit = scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<GUIElement>()
+                    .Where(e => e.enabled && e.HitTest(Input.mousePosition)).OrderBy(e => e.transform.position.z).LastOrDefault();
+                mouseDownOn = hit == null ? null : hit.gameObject;
+                if (mouseDownOn != null) Deliver(new[] { mouseDownOn }, "OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+            }
+            if (Input.GetMouseButtonUp(0) && mouseDownOn != null)
+            {
+                Deliver(new[] { mouseDownOn }, "OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+                mouseDownOn = null;
+            }
         }
 
         internal static IEnumerable<GameObject> SceneObjects() { return scene.Where(g => !g.destroyed).ToList(); }
