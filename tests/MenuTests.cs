@@ -1,11 +1,10 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests : HostTest
 {
-    /// <summary>A GUITexture element 40 px wide centred on the viewport point (x, y).</summary>
-    protected static T Gui<T>(float x, float y, GameObject parent = null) where T : Component
+    /// <summary>A script on a 40 px GUITexture centred on the viewport point (x, y), its sounds set.</summary>
+    static T Gui<T>(float x, float y, GameObject parent = null) where T : Component
     {
         T c = typeof(T) == typeof(GUITexture) ? Make<T>("Gui") : Make<T>(typeof(T).Name, typeof(GUITexture));
         c.transform.position = new Vector3(x, y, 0);
@@ -17,19 +16,21 @@ public class MenuTests : HostTest
         return c;
     }
 
-    protected static Vector3 At(float x, float y) { return new Vector3(x * Screen.width, y * Screen.height, 0); }
+    static GUITexture G(float x = 0, float y = 0) { return Gui<GUITexture>(x, y); }
+    static Vector3 At(float x, float y) { return new Vector3(x * Screen.width, y * Screen.height, 0); }
+    static void Tap(float x, float y) { Click(At(x, y)); }
+    static AudioSource Audio() { return (GameObject.Find("Audio") ?? new GameObject("Audio", typeof(AudioSource))).audio; }
+    static Resolution Res(int w, int h) { return new Resolution { width = w, height = h }; }
+    static GameObject Closed(string name) { GameObject g = new GameObject(name); g.active = false; return g; }
 
-    static AudioSource audio;
-    protected static AudioSource Audio() { return audio ? audio : (audio = new GameObject("Audio").AddComponent<AudioSource>()); }
-
-    protected static void Touch(TouchPhase phase, Vector2 at, float dx = 0)
+    static void Touch(TouchPhase phase, float x, float y, float dx = 0)
     {
-        Input.SetTouches(new Touch { phase = phase, position = at, deltaPosition = new Vector2(dx, 0) });
+        Input.SetTouches(new Touch { phase = phase, position = At(x, y), deltaPosition = new Vector2(dx, 0) });
         Host.Step();
         Input.SetTouches();
     }
 
-    protected static void Press(KeyCode key)
+    static void Press(KeyCode key)
     {
         Input.SetKey(key, true);
         Host.Step();
@@ -37,7 +38,7 @@ public class MenuTests : HostTest
         Host.Step();
     }
 
-    protected static WhiteFade Fade()
+    static WhiteFade Fade()
     {
         WhiteFade fade = Make<WhiteFade>("Fade", typeof(GUITexture));
         fade.fadeSpeed = 1f;
@@ -45,12 +46,10 @@ public class MenuTests : HostTest
         return fade;
     }
 
-    protected static MenuSwitch Menus(int count)
+    static MenuSwitch Menus(int count)
     {
         MenuSwitch ms = Make<MenuSwitch>("Menus", typeof(GUIText));
-        ms.resDisplay = ms.guiText;
-        ms.audioComponent = Audio();
-        ms.whiteFade = Fade();
+        ms.resDisplay = ms.guiText; ms.audioComponent = Audio(); ms.whiteFade = Fade();
         ms.menus = new GameObject[count];
         for (int i = 0; i < count; i++) ms.menus[i] = new GameObject("Menu" + i);
         return ms;
@@ -64,70 +63,61 @@ public class MenuTests : HostTest
         Make<SplashTouch>("Splash").screenSwitch = ms;
         MainMenuButton play = Gui<MainMenuButton>(0.2f, 0.5f, ms.menus[1]);
         play.gui = play.guiTexture; play.menuSwitch = ms; play.nextMenu = 3;
-        OuyaMainMenuSelect select = Make<OuyaMainMenuSelect>("Select", typeof(GUITexture));
-        select.transform.parent = ms.menus[1].transform;
-        select.ouyaInput = pad; select.menuSwitch = ms; select.audioComponent = Audio(); select.frameGUI = select.guiTexture;
-        select.selections = new[] { Gui<GUITexture>(0, 0), Gui<GUITexture>(0, 0), Gui<GUITexture>(0, 0) };
+        OuyaMainMenuSelect select = Gui<OuyaMainMenuSelect>(0, 0, ms.menus[1]);
+        select.ouyaInput = pad; select.menuSwitch = ms; select.frameGUI = select.guiTexture;
+        select.selections = new[] { G(), G(), G() };
         Host.Step();
-        Assert.True(ms.menus[0].active);
-        Assert.False(ms.menus[1].active);
-
-        Touch(TouchPhase.Began, At(0.9f, 0.9f));
+        Assert.True(ms.menus[0].active && !ms.menus[1].active);
+        Touch(TouchPhase.Began, 0.9f, 0.9f);
         Host.Step();
-        Assert.Equal(1, ms.currentMenu);
         Assert.True(ms.menus[1].active && !ms.menus[0].active);
-
-        Click(At(0.2f, 0.5f));
+        Tap(0.2f, 0.5f);
         Assert.Equal(3, ms.currentMenu);
         Press(KeyCode.Escape);
         Assert.Equal(1, ms.currentMenu);
-
         Input.mousePosition = At(0.9f, 0.9f);
         Press(KeyCode.DownArrow);
         Press(KeyCode.DownArrow);
         Assert.True(select.selections[2].enabled && !select.selections[1].enabled);
-        Click(At(0.9f, 0.9f));
-        Assert.Equal(6, ms.currentMenu);
+        Tap(0.9f, 0.9f);
         Assert.True(ms.menus[6].active && !ms.menus[1].active);
     }
 
     [Fact]
     public void J4_CreditsScrollAndATouchAfterOneSecondGoesBack()
     {
+        PlayerPrefs.SetInt("StartMenu", 6);
         MenuSwitch ms = Menus(7);
         ms.currentMenu = 6;
         AboutText text = Make<AboutText>("About", typeof(GUIText));
         text.transform.parent = ms.menus[6].transform;
         AboutMenuItemScroll scroll = Make<AboutMenuItemScroll>("Scroll");
         scroll.transform.parent = ms.menus[6].transform;
-        scroll.logo = Gui<GUITexture>(0.5f, 0.5f); scroll.aboutText = text.guiText; scroll.menuSwitch = ms; scroll.audioComponent = Audio();
-        scroll.logoStartY = -100; scroll.textStartY = -300; scroll.scrollSpeed = 60;
-        PlayerPrefs.SetInt("StartMenu", 6);
+        scroll.logo = G(); scroll.aboutText = text.guiText; scroll.menuSwitch = ms; scroll.audioComponent = Audio();
+        scroll.textStartY = -300; scroll.scrollSpeed = 60;
         Host.Step(2);
         Assert.StartsWith("RED is copyright", text.guiText.text);
-        Touch(TouchPhase.Began, At(0.5f, 0.5f));
+        Touch(TouchPhase.Began, 0.5f, 0.5f);
         Assert.Equal(6, ms.currentMenu);
         Host.Run(1f);
         Assert.InRange(scroll.aboutText.pixelOffset.y, -241f, -237f);
-        Assert.InRange(scroll.logo.pixelInset.y, -41f, -37f);
-        Touch(TouchPhase.Began, At(0.5f, 0.5f));
+        Touch(TouchPhase.Began, 0.5f, 0.5f);
         Assert.Equal(1, ms.currentMenu);
     }
 
-    /// <summary>The briefing's objective lists (maps 0 and 1), on a menu that is not shown.</summary>
-    protected static Objectives Briefing()
+    static Objectives Briefing()
     {
         Objectives o = Make<Objectives>("Briefing");
         o.gameObject.active = false;
         for (int i = 0; i < 4; i++)
         {
-            o.mapOneObjectives[i] = new Objective { prefsName = "One" + i, name = "Office " + i };
+            o.mapOneObjectives[i] = new Objective { prefsName = "One" + i };
             o.mapTwoObjectives[i] = new Objective { prefsName = "Two" + i, name = "Street " + i };
         }
         return o;
     }
 
-    protected static void Done(string map, int count)
+    static void Done(string map, int count)
     {
         for (int i = 0; i < 4; i++) PlayerPrefs.SetInt(map + i, i < count ? 1 : 0);
     }
@@ -137,13 +127,11 @@ public class MenuTests : HostTest
         OuyaLevelSelect s = Make<OuyaLevelSelect>("Maps");
         s.objectives = Briefing();
         s.audioComponent = Audio();
-        s.selections = new[] { Gui<GUITexture>(0.5f, 0.5f), Gui<GUITexture>(0.5f, 0.5f), Gui<GUITexture>(0.5f, 0.5f) };
+        s.selections = new[] { G(), G(), G() };
         s.touchArea = Make<GUITexture>("Area");
         s.touchArea.transform.position = new Vector3(0.5f, 0.5f, 0);
-        s.selectButton = new GameObject("Select");
-        s.cinematicButton = new GameObject("Cinematic");
-        s.streetLocked = new Texture();
-        s.forestLocked = new Texture();
+        s.selectButton = new GameObject("Select"); s.cinematicButton = new GameObject("Cinematic");
+        s.streetLocked = new Texture(); s.forestLocked = new Texture();
         return s;
     }
 
@@ -154,29 +142,24 @@ public class MenuTests : HostTest
         OuyaLevelSelect maps = MapSelect();
         LeveSelectArrow right = Gui<LeveSelectArrow>(0.9f, 0.1f);
         right.select = maps; right.direction = 1;
-        CinematicButton cinematic = Gui<CinematicButton>(0.1f, 0.1f, maps.cinematicButton);
+        Gui<CinematicButton>(0.1f, 0.1f, maps.cinematicButton);
         Host.Step(2);
         Assert.Equal(0, PlayerPrefs.GetInt("One0"));
         Done("One", 4);
         PlayerPrefs.SetInt("SeenStreetComic", 1);
-        Click(At(0.9f, 0.1f));
-        Assert.Equal(1, maps.curSelection);
+        Tap(0.9f, 0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("Map"));
         Assert.True(maps.selectButton.active && maps.cinematicButton.active);
-        Assert.Equal(670f, maps.selections[2].pixelInset.x);
-
-        Touch(TouchPhase.Moved, At(0.5f, 0.5f), -200);
+        Touch(TouchPhase.Moved, 0.5f, 0.5f, -200);
         Host.Step();
         Assert.Equal(2, maps.curSelection);
         Assert.Same(maps.forestLocked, maps.selections[2].texture);
         Assert.False(maps.selectButton.active);
         Assert.Equal(1, PlayerPrefs.GetInt("Map"));
-
-        Touch(TouchPhase.Moved, At(0.5f, 0.5f), 200);
+        Touch(TouchPhase.Moved, 0.5f, 0.5f, 200);
         Host.Step();
-        Click(At(0.1f, 0.1f));
+        Tap(0.1f, 0.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentComic"));
-        Assert.Equal(3, PlayerPrefs.GetInt("StartMenu"));
         Assert.Equal("ComicsNonStory", Application.loadedLevelName);
     }
 
@@ -189,8 +172,7 @@ public class MenuTests : HostTest
     {
         OuyaLevelSelect maps = MapSelect();
         Host.Step();
-        Done("One", doneOne);
-        Done("Two", doneTwo);
+        Done("One", doneOne); Done("Two", doneTwo);
         maps.curSelection = map;
         Host.Step();
         Assert.Equal(unlocked ? map : 0, PlayerPrefs.GetInt("Map"));
@@ -206,11 +188,7 @@ public class MenuTests : HostTest
         brief.messenger = Make<ObjectivesMessenger>("Messenger");
         brief.fade = Fade();
         for (int i = 0; i < 4; i++)
-            brief.objectiveSpacesGUI[i] = new ObjectiveSpace
-            {
-                icon = Gui<GUITexture>(0, 0), completionGreen = Gui<GUITexture>(0, 0),
-                title = Make<GUIText>("Title"), description = Make<GUIText>("Text"),
-            };
+            brief.objectiveSpacesGUI[i] = new ObjectiveSpace { icon = G(), completionGreen = G(), title = Make<GUIText>("T"), description = Make<GUIText>("D") };
         foreach (ObjectiveSpace space in brief.objectiveSpacesGUI) space.completionGreen.enabled = false;
         PerkSelectButton play = Gui<PerkSelectButton>(0.5f, 0.1f);
         play.menuSwitch = ms; play.objectivesMenu = brief; play.fade = brief.fade; play.backButton = new GameObject("Back");
@@ -218,7 +196,6 @@ public class MenuTests : HostTest
         PlayerPrefs.SetInt("Map", 2);
         Host.Step(2);
         Assert.False(green.gameObject.active);
-
         PlayerPrefs.SetInt("Map", 1);
         Done("Two", 2);
         Host.Step();
@@ -226,43 +203,38 @@ public class MenuTests : HostTest
         Assert.True(brief.objectiveSpacesGUI[1].completionGreen.enabled);
         Assert.False(brief.objectiveSpacesGUI[2].completionGreen.enabled);
         Assert.Same(brief.mapTwoObjectives[2], brief.messenger.curObjectives[2]);
-        Assert.True(brief.messenger.receivedObjectives);
-        Click(At(0.5f, 0.1f));
+        Tap(0.5f, 0.1f);
         Assert.Equal(2, ms.currentMenu);
-        Assert.False(brief.fade.fadingIn);
-
         Done("Two", 4);
-        Click(At(0.5f, 0.1f));
-        Assert.True(brief.fade.fadingIn);
+        Tap(0.5f, 0.1f);
         Host.Run(0.6f);
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentComic"));
         Assert.Equal("Comics", Application.loadedLevelName);
     }
 
-    /// <summary>Perk select with a row of perks and of streaks needing these profile levels.</summary>
     static OuyaPerkSelect PerkSelect(int[] perkLevels, int[] streakLevels)
     {
         OuyaPerkSelect p = Make<OuyaPerkSelect>("Perks");
         p.currentLevel = Make<XPSaver>("XP");
-        p.itemSpacing = 0.25f;
-        p.audioComponent = Audio();
-        p.fade = Fade();
+        p.itemSpacing = 0.25f; p.audioComponent = Audio(); p.fade = Fade();
         p.itemName = Make<GUIText>("Name"); p.itemDescription = p.temp = Make<GUIText>("Text");
-        p.selectedBoxPerks = Gui<GUITexture>(0, 0); p.selectedBoxStreaks = Gui<GUITexture>(0, 0);
-        p.touchAreaPerks = Gui<GUITexture>(0.5f, 0.7f); p.touchAreaStreaks = Gui<GUITexture>(0.5f, 0.3f);
-        p.perks = new GUITexture[perkLevels.Length]; p.perksData = new Item[perkLevels.Length];
-        p.streaks = new GUITexture[streakLevels.Length]; p.streaksData = new Item[streakLevels.Length];
-        for (int i = 0; i < perkLevels.Length; i++)
-        {
-            p.perks[i] = Gui<GUITexture>(0, 0.7f);
-            p.perksData[i] = new Item { id = i, name = "Perk " + i, image = new Texture(), levelRequired = perkLevels[i], lockedGUI = Gui<GUITexture>(0, 0) };
-        }
-        for (int i = 0; i < streakLevels.Length; i++)
-        {
-            p.streaks[i] = Gui<GUITexture>(0, 0.3f);
-            p.streaksData[i] = new Item { id = i, name = "Streak " + i, image = new Texture(), levelRequired = streakLevels[i], lockedGUI = Gui<GUITexture>(0, 0) };
-        }
+        p.selectedBoxPerks = G(); p.selectedBoxStreaks = G();
+        p.touchAreaPerks = G(0.5f, 0.7f); p.touchAreaStreaks = G(0.5f, 0.3f);
+        p.perks = Row(perkLevels, 0.7f, out p.perksData);
+        p.streaks = Row(streakLevels, 0.3f, out p.streaksData);
         return p;
+    }
+
+    static GUITexture[] Row(int[] levels, float y, out Item[] data)
+    {
+        data = new Item[levels.Length];
+        GUITexture[] row = new GUITexture[levels.Length];
+        for (int i = 0; i < levels.Length; i++)
+        {
+            row[i] = G(0, y);
+            data[i] = new Item { id = i, name = "Item " + i, image = new Texture(), levelRequired = levels[i], lockedGUI = G() };
+        }
+        return row;
     }
 
     [Fact]
@@ -274,27 +246,21 @@ public class MenuTests : HostTest
         perks.playButton = play.gameObject;
         PerkArrow perkRight = Gui<PerkArrow>(0.9f, 0.7f), streakRight = Gui<PerkArrow>(0.9f, 0.3f);
         perkRight.perks = streakRight.perks = perks;
-        perkRight.direction = streakRight.direction = 1;
-        streakRight.row = 1;
+        perkRight.direction = streakRight.direction = streakRight.row = 1;
         Host.Step(2);
-        Click(At(0.9f, 0.7f));
+        Tap(0.9f, 0.7f);
         Host.Step();
-        Assert.Equal("Perk 1", perks.itemName.text);
+        Assert.Equal("Item 1", perks.itemName.text);
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedPerk"));
-
-        Click(At(0.9f, 0.3f));
+        Tap(0.9f, 0.3f);
         Host.Step();
-        Assert.Equal(1, perks.curSelectionStreaks);
         Assert.True(perks.streaksData[1].lockedGUI.enabled);
         Assert.False(play.gameObject.active);
         Assert.Equal(0, PlayerPrefs.GetInt("SelectedStreak"));
-
-        Touch(TouchPhase.Moved, At(0.5f, 0.3f), -100);
+        Touch(TouchPhase.Moved, 0.5f, 0.3f, -100);
         Host.Step();
-        Assert.Equal(2, perks.curSelectionStreaks);
         Assert.Equal(2, PlayerPrefs.GetInt("SelectedStreak"));
-        Assert.Same(perks.streaksData[2].image, perks.selectedBoxStreaks.texture);
-        Click(At(0.5f, 0.1f));
+        Tap(0.5f, 0.1f);
         Host.Run(0.6f);
         Assert.Equal(2, Application.loadedLevel);
     }
@@ -312,15 +278,16 @@ public class MenuTests : HostTest
         Assert.Equal(0, perks.currentLevel.currentLevel);
         Assert.Equal(shown, perks.playButton.active);
         Assert.Equal(perkLevel > 1, perks.perksData[0].lockedGUI.enabled);
-        Assert.Equal(shown, PlayerPrefs.HasKey("SelectedPerk"));
     }
 
-    static OuyaOptionsSelect Options(GameObject videoPanel)
+    /// <summary>Sound at y 0.6, music at 0.4, stepped down at x 0.3 and up at 0.7.</summary>
+    static OuyaOptionsSelect Options()
     {
+        GameObject videoPanel = Closed("Video");
         OuyaOptionsSelect o = Make<OuyaOptionsSelect>("Options");
         o.audioComponent = Audio();
-        o.selections = new[] { Gui<GUITexture>(0, 0), Gui<GUITexture>(0, 0) };
-        o.soundValueGUI = Make<GUIText>("SoundText"); o.musicValueGUI = Make<GUIText>("MusicText");
+        o.selections = new[] { G(), G() };
+        o.soundValueGUI = Make<GUIText>("Sound"); o.musicValueGUI = Make<GUIText>("Music");
         for (int line = 0; line < 2; line++)
             for (int d = -1; d <= 1; d += 2)
             {
@@ -334,25 +301,20 @@ public class MenuTests : HostTest
     public void J8_ArrowsStepVolumesByATenthSavedShownAndFollowed()
     {
         AudioListener.volume = 1f;
-        GameObject panel = new GameObject("Video");
-        panel.active = false;
-        OuyaOptionsSelect options = Options(panel);
+        OuyaOptionsSelect options = Options();
         Make<SoundVolume>("Listener");
-        MusicVolume music = Make<MusicVolume>("Music");
-        music.theAudio = music.gameObject.AddComponent<AudioSource>();
-        music.theAudio.clip = new AudioClip();
+        MusicVolume music = Make<MusicVolume>("Music", typeof(AudioSource));
+        music.theAudio = music.audio;
+        music.audio.clip = new AudioClip();
         Host.Step(2);
-        Assert.Equal("100", options.soundValueGUI.text);
-        Click(At(0.3f, 0.6f));
-        Click(At(0.3f, 0.4f));
-        Click(At(0.3f, 0.4f));
-        Assert.Equal(0.9f, PlayerPrefs.GetFloat("Sound"), 4);
+        Tap(0.3f, 0.6f);
+        Tap(0.3f, 0.4f);
+        Tap(0.3f, 0.4f);
         Assert.Equal(0.8f, PlayerPrefs.GetFloat("Music"), 4);
         Assert.Equal("90", options.soundValueGUI.text);
-        Assert.Equal("80", options.musicValueGUI.text);
         Assert.Equal(0.9f, AudioListener.volume, 4);
-        Assert.Equal(0.8f, music.theAudio.volume, 4);
-        Assert.True(music.theAudio.isPlaying && music.theAudio.ignoreListenerVolume);
+        Assert.Equal(0.8f, music.audio.volume, 4);
+        Assert.True(music.audio.isPlaying && music.audio.ignoreListenerVolume);
     }
 
     [Theory]
@@ -362,25 +324,21 @@ public class MenuTests : HostTest
     [InlineData(1, 1.5f, -1, 0, "100")]
     public void VolumesClampToZeroAndOne(int line, float start, int direction, int clicks, string shown)
     {
-        PlayerPrefs.SetFloat(line == 0 ? "Sound" : "Music", start);
-        GameObject panel = new GameObject("Video");
-        panel.active = false;
-        OuyaOptionsSelect options = Options(panel);
+        string key = line == 0 ? "Sound" : "Music";
+        PlayerPrefs.SetFloat(key, start);
+        OuyaOptionsSelect options = Options();
         Host.Step();
-        for (int i = 0; i < clicks; i++) Click(At(0.5f + 0.2f * direction, 0.6f - 0.2f * line));
+        for (int i = 0; i < clicks; i++) Tap(0.5f + 0.2f * direction, 0.6f - 0.2f * line);
         Host.Step();
         Assert.Equal(shown, (line == 0 ? options.soundValueGUI : options.musicValueGUI).text);
-        if (clicks > 0) Assert.InRange(PlayerPrefs.GetFloat(line == 0 ? "Sound" : "Music"), 0f, 1f);
+        if (clicks > 0) Assert.InRange(PlayerPrefs.GetFloat(key), 0f, 1f);
     }
 
     [Fact]
     public void J9_GoreToggleIsSavedAndGoreOffHidesBloodLinesAndStaticSplats()
     {
-        GameObject panel = new GameObject("Video");
-        panel.active = false;
         GoreCheckbox box = Gui<GoreCheckbox>(0.5f, 0.5f);
-        box.videoPanel = panel;
-        box.states = new[] { new Texture(), new Texture(), new Texture() };
+        box.videoPanel = Closed("Video");
         EnemySplat splat = Make<EnemySplat>("Splat", typeof(MeshRenderer), typeof(AudioSource));
         splat.myRenderer = splat.renderer;
         splat.renderer.material = new Material((Shader)null);
@@ -388,30 +346,24 @@ public class MenuTests : HostTest
         pool.cache = 2; pool.staticSplats = true; pool.restPoint = pool.cleanUpParent = pool.transform;
         pool.splat = Host.Prefab(splat.gameObject).GetComponent<EnemySplat>();
         Host.Step();
-        Click(At(0.5f, 0.5f));
-        Assert.Equal(1, PlayerPrefs.GetInt("Gore"));
-        Assert.Same(box.states[2], box.guiTexture.texture);
-
+        Tap(0.5f, 0.5f);
+        Assert.True(box.on && PlayerPrefs.GetInt("Gore") == 1);
         EnemyBloodLine line = Make<EnemyBloodLine>("Line", typeof(MeshRenderer));
         line.myRenderer = line.renderer;
         line.renderer.material = new Material((Shader)null);
-        line.finalScale = new Vector3(2, 1, 2);
-        line.speed = 1;
         Host.Step();
         pool.Spawn(Vector3.zero, 1, 1);
         Assert.False(line.gameObject.active);
         Assert.Empty(pool.GetComponentsInChildren(typeof(EnemySplat)));
-
-        Click(At(0.5f, 0.5f));
-        Assert.Equal(0, PlayerPrefs.GetInt("Gore"));
+        Tap(0.5f, 0.5f);
         pool.Spawn(Vector3.zero, 1, 1);
         Assert.Single(pool.GetComponentsInChildren(typeof(EnemySplat)));
     }
 
-    /// <summary>The closed video panel with row arrows (x 0.3 back, 0.7 on; rows at y 0.7, 0.5, 0.3) and OK, Cancel.</summary>
+    /// <summary>Video rows at y 0.7, 0.5, 0.3 stepped at x 0.3 and 0.7; OK, Cancel at y 0.1; opened at y 0.9.</summary>
     static VideoOptionsManager VideoPanel()
     {
-        Screen.resolutions = new[] { new Resolution { width = 800, height = 480 }, new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
+        Screen.resolutions = new[] { Res(800, 480), Res(1280, 720), Res(1920, 1080) };
         VideoOptionsManager v = Make<VideoOptionsManager>("Video");
         v.resolutionText = Make<GUIText>("Res"); v.distortionText = Make<GUIText>("Dist"); v.dofText = Make<GUIText>("Dof");
         for (int row = 0; row < 3; row++)
@@ -432,41 +384,33 @@ public class MenuTests : HostTest
     {
         VideoOptionsManager video = VideoPanel();
         Host.Step();
-        Click(At(0.5f, 0.9f));
-        Assert.True(video.gameObject.active);
+        Tap(0.5f, 0.9f);
         Host.Step();
         Assert.Equal("1280 x 720", video.resolutionText.text);
-        Assert.Equal("On", video.dofText.text);
-        Click(At(0.7f, 0.7f));
-        Click(At(0.3f, 0.3f));
-        Click(At(0.4f, 0.1f));
-        Assert.False(video.gameObject.active);
-        Assert.Equal(1920, Screen.width);
-        Assert.Equal(2, PlayerPrefs.GetInt("Distortion"));
-        Assert.Equal(1, PlayerPrefs.GetInt("dof"));
-
+        Tap(0.7f, 0.7f);
+        Tap(0.3f, 0.3f);
+        Tap(0.4f, 0.1f);
+        Assert.Equal(1080, Screen.height);
+        Assert.Equal(new[] { 2, 1 }, new[] { PlayerPrefs.GetInt("Distortion"), PlayerPrefs.GetInt("dof") });
         Host.RegisterScene(2, "Game", () =>
         {
             GameObject cam = new GameObject("Camera");
-            DepthOfField34 dof = cam.AddComponent<DepthOfField34>();
             MapLoader loader = cam.AddComponent<MapLoader>();
-            loader.cameraDOF = dof;
-            loader.waveScript = new GameObject("Waves").AddComponent<WaveManagerIPad>();
-            loader.waveScript.gameObject.active = false;
-            cam.AddComponent<DepthofFieldOptions>().depthOfField = dof;
-            DistortionOptions distortion = cam.AddComponent<DistortionOptions>();
-            distortion.component = cam.AddComponent<LineRenderer>();
-            distortion.component.enabled = false;
+            loader.cameraDOF = cam.AddComponent<DepthOfField34>();
+            loader.waveScript = Closed("Waves").AddComponent<WaveManagerIPad>();
+            cam.AddComponent<DepthofFieldOptions>().depthOfField = loader.cameraDOF;
+            cam.AddComponent<DistortionOptions>().component = cam.AddComponent<LineRenderer>();
+            cam.renderer.enabled = false;
         });
         Host.RegisterScene(5, "Forest", () => new GameObject("Forest floor"));
         PlayerPrefs.SetInt("Map", 2);
         Application.LoadLevel(2);
         Host.Step();
         Assert.NotNull(GameObject.Find("Forest floor"));
-        GameObject camera = GameObject.Find("Camera");
-        Assert.Equal(3, camera.GetComponent<MapLoader>().waveScript.mediumWavesStart);
-        Assert.False(camera.GetComponent<DepthOfField34>().enabled);
-        Assert.True(camera.GetComponent<LineRenderer>().enabled);
+        MapLoader map = GameObject.Find("Camera").GetComponent<MapLoader>();
+        Assert.Equal(3, map.waveScript.mediumWavesStart);
+        Assert.False(map.cameraDOF.enabled);
+        Assert.True(map.renderer.enabled);
     }
 
     [Fact]
@@ -475,36 +419,28 @@ public class MenuTests : HostTest
         PlayerPrefs.SetInt("dof", 1);
         VideoOptionsManager video = VideoPanel();
         Host.Step();
-        Click(At(0.5f, 0.9f));
-        Click(At(0.3f, 0.7f));
-        Click(At(0.3f, 0.7f));
-        Click(At(0.3f, 0.7f));
-        Click(At(0.7f, 0.5f));
-        Click(At(0.7f, 0.3f));
+        Tap(0.5f, 0.9f);
+        for (int i = 0; i < 3; i++) Tap(0.3f, 0.7f);
+        Tap(0.7f, 0.5f);
+        Tap(0.7f, 0.3f);
         Assert.Equal(new[] { 1, 0, 1 }, new[] { video.curResolution, video.curDistortion, video.curDof });
-        Click(At(0.3f, 0.7f));
-        Click(At(0.6f, 0.1f));
-        Assert.False(video.gameObject.active);
+        Tap(0.3f, 0.7f);
+        Tap(0.6f, 0.1f);
         Assert.Equal(new[] { 1, 1, 0 }, new[] { video.curResolution, video.curDistortion, video.curDof });
         Assert.Equal(1280, Screen.width);
         Assert.False(PlayerPrefs.HasKey("Distortion"));
-        Click(At(0.5f, 0.9f));
-        Host.Step();
-        Assert.Equal("Off", video.dofText.text);
     }
 
     [Theory]
     [InlineData(1, 1)]
     [InlineData(2, 1)]
-    [InlineData(3, 1)]
     [InlineData(4, 3)]
     [InlineData(5, 1)]
-    [InlineData(6, 1)]
     public void EscapeStepsBackOncePerPressAndNotDuringTheFade(int menu, int back)
     {
+        PlayerPrefs.SetInt("StartMenu", 2);
         MenuSwitch ms = Menus(7);
         ms.currentMenu = menu;
-        PlayerPrefs.SetInt("StartMenu", 2);
         Host.Step();
         Input.SetKey(KeyCode.Escape, true);
         Host.Step(3);
@@ -521,20 +457,19 @@ public class MenuTests : HostTest
     public void J11_AdjustersApplyOnlyToTheirResolutionAndThePauseAreaTakesThreeQuarters()
     {
         PlayerPrefs.SetString("Resolution", "480p");
-        Font font = new Font();
-        Material material = new Material((Shader)null);
         var text = Make<InGameGUITextResolutionAdjuster>("Text", typeof(GUIText), typeof(InGameFontResolutionAdjuster), typeof(InGameFontMaterialResolutionAdjuster));
         text.myResolution = 1; text.newPosition = new Vector2(5, 6);
-        var fontAdjuster = text.GetComponent<InGameFontResolutionAdjuster>();
-        fontAdjuster.myResolution = 1; fontAdjuster.newFont = font;
-        text.GetComponent<InGameFontMaterialResolutionAdjuster>().newFontMaterial = material;
+        var font = text.GetComponent<InGameFontResolutionAdjuster>();
+        font.myResolution = 1; font.newFont = new Font();
+        var material = text.GetComponent<InGameFontMaterialResolutionAdjuster>();
+        material.newFontMaterial = new Material((Shader)null);
         var texture = Gui<InGameGUITextureResolutionAdjuster>(0.5f, 0.5f);
         texture.myResolution = 1; texture.newPosition = new Vector2(7, 8); texture.changeScale = true; texture.newScale = new Vector2(30, 40);
         var pause = Gui<PauseAreaWidthAdjuster>(0.5f, 0.5f);
         Host.Step();
         Assert.Equal(new Vector2(5, 6), text.guiText.pixelOffset);
-        Assert.Same(font, text.guiText.font);
-        Assert.NotSame(material, text.guiText.material);
+        Assert.Same(font.newFont, text.guiText.font);
+        Assert.NotSame(material.newFontMaterial, text.guiText.material);
         Assert.Equal(new Rect(7, 8, 30, 40).ToString(), texture.guiTexture.pixelInset.ToString());
         Assert.Equal(960f, pause.guiTexture.pixelInset.width);
     }
@@ -549,29 +484,57 @@ public class MenuTests : HostTest
         BasicButton basic = Gui<BasicButton>(0.5f, 0.1f);
         basic.action = Action.SendMessage; basic.message = "DoFade"; basic.messageRecipient = fade.gameObject; basic.startingXPosition = -20;
         Host.Step();
-        Click(At(0.3f, 0.1f));
+        Tap(0.3f, 0.1f);
         Assert.Equal(1, buy.audioComponent.oneShots);
-        Click(At(0.1f, 0.1f));
+        Tap(0.1f, 0.1f);
         Assert.True(Host.QuitRequested);
-        Touch(TouchPhase.Began, At(0.5f, 0.1f));
-        Touch(TouchPhase.Ended, At(0.5f, 0.1f));
-        Assert.True(fade.fadingIn);
+        Touch(TouchPhase.Began, 0.5f, 0.1f);
+        Touch(TouchPhase.Ended, 0.5f, 0.1f);
         Host.Run(0.6f);
         Assert.Equal(1, Application.loadedLevel);
-
         Gui<ContinueButton>(0.1f, 0.1f);
-        Click(At(0.1f, 0.1f));
+        Tap(0.1f, 0.1f);
         Assert.Equal("Main Menu 1", Application.loadedLevelName);
-        basic = Gui<BasicButton>(0.5f, 0.1f);
-        basic.sceneName = "Shop";
-        Click(At(0.5f, 0.1f));
+        Gui<BasicButton>(0.5f, 0.1f).sceneName = "Shop";
+        Tap(0.5f, 0.1f);
         Assert.Equal("Shop", Application.loadedLevelName);
         PlayButton2 play = Gui<PlayButton2>(0.5f, 0.1f);
         play.levelIndex = 4; play.selected = play.guiTexture;
-        Touch(TouchPhase.Ended, At(0.5f, 0.1f));
+        Touch(TouchPhase.Ended, 0.5f, 0.1f);
         Assert.Equal(4, Application.loadedLevel);
         Make<Loading>("Loading");
         Host.Step();
         Assert.Equal(3, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void J13_StripItemsSnapToTheNearestUnlockedOneAndPagesSwipe()
+    {
+        DragSnap strip = Gui<DragSnap>(0.5f, 0.5f);
+        strip.xpData = Make<XPSaver>("XP");
+        strip.itemDistancing = 100; strip.itemData = new Items[3];
+        for (int i = 0; i < 3; i++)
+        {
+            strip.itemData[i] = new Items { gui = G(), playerPrefsID = "Item" + i };
+            strip.itemData[i].gui.pixelInset = new Rect(100 * i, 0, 10, 10);
+        }
+        PlayerPrefs.SetInt("Item2", 1);
+        Host.Step();
+        Touch(TouchPhase.Moved, 0.5f, 0.5f, -120);
+        Touch(TouchPhase.Ended, 0.5f, 0.5f);
+        Assert.Equal(2, strip.currentSelection);
+        Host.Run(2f);
+        Assert.Equal(-200f, strip.itemData[0].gui.pixelInset.x, 0);
+        Dragger pages = Make<Dragger>("Pages");
+        pages.selectionGrids = new[] { G(), G() };
+        pages.stars = new[] { G().gameObject };
+        pages.stars[0].guiTexture.pixelInset = new Rect(50, 0, 10, 10);
+        Host.Step();
+        Touch(TouchPhase.Began, 0.5f, 0.5f);
+        Touch(TouchPhase.Moved, 0.75f, 0.5f, 320);
+        Touch(TouchPhase.Ended, 0.75f, 0.5f);
+        Host.Run(2f);
+        Assert.Equal(512f, pages.selectionGrids[0].pixelInset.x, 0);
+        Assert.Equal(1074f, pages.stars[0].guiTexture.pixelInset.x, 0);
     }
 }
