@@ -39,12 +39,12 @@ namespace UnityEngine
         /// <summary>Clears the scene, scenes, prefs, input and time, for a new run.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in scene.ToList()) g.destroyed = true;
+            foreach (GameObject g in scene.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             scene.Clear(); pendingSync.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             builders.Clear(); sceneNames.Clear(); Exceptions.Clear(); MissingReceivers.Clear();
             levelToLoad = null; mouseDownOn = null; inFrame = false; fixedTimeLeft = 0; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Application.Reset(); Screen.Reset();
-            Physics.Reset(); Random.InitState(1); Debug.Messages.Clear(); GUI.BeginFrame();
+            Physics.Reset(); Random.InitState(1); AudioListener.volume = 1f; Debug.Messages.Clear(); GUI.BeginFrame();
         }
 
         /// <summary>Registers the builder of a scene under its index in the build and its name.</summary>
