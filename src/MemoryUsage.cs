@@ -3,8 +3,12 @@ using UnityEngine;
 public class MemoryUsage : MonoBehaviour {
 
 
+	public virtual void Awake () {
+		Main ();
+	}
+
 	public virtual void Main () {
-		// Main is not a Unity message, so this only runs if another script calls it.
+		// UnityScript runs Main at load time, like Awake.
 		DontDestroyOnLoad (this);
 	}
 

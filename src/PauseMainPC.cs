@@ -42,9 +42,8 @@ public class PauseMainPC : MonoBehaviour
 		optionsElements [1].text = "Music < " + (Mathf.RoundToInt (musicValue * 100)).ToString () + " >";
 		crossHair.enabled = !open;
 		cursor.enabled = open;
-		// GetKey is true on every frame the key is held, so holding Escape opens the menu and then
-		// calls Continue on the next frame.
-		if (Input.GetKey (KeyCode.Escape)) {
+		// GetKeyDown is true only on the frame Escape goes down, so holding it toggles the menu once.
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 			if (!open) {
 				// A time scale of zero halts time-based gameplay while the menu is open; every
 				// exit path below restores it to 1.

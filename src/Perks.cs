@@ -132,7 +132,7 @@ public class Perks : MonoBehaviour
 			Color streaksColor = streaksGUI.color;
 			streaksColor.a -= 0.1f * Time.deltaTime;
 			streaksGUI.color = streaksColor;
-			if (perksGUI.color.a == 0f || streaksGUI.color.a == 0f)
+			if (perksGUI.color.a <= 0f || streaksGUI.color.a <= 0f)
 			{
 				perksGUI.gameObject.active = false;
 				streaksGUI.gameObject.active = false;

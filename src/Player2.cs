@@ -412,9 +412,8 @@ public class Player2 : MonoBehaviour
 		if(currentShield <= 0)
 		{
 			survivalManager.perfectWave = false;
-			// Random.Range with ints excludes the upper bound, so the last pain sound is never
-			// picked.
-			audio.PlayOneShot(painSounds[Random.Range(0,(painSounds.Length - 1))]);
+			// Random.Range with ints excludes the upper bound, so Length picks any pain sound.
+			audio.PlayOneShot(painSounds[Random.Range(0,painSounds.Length)]);
 			// Sets the shield for shieldTime seconds; further hits in that window do nothing.
 			currentShield = shieldTime;
 			heartParticle.Emit(1);

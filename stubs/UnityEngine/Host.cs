@@ -354,9 +354,12 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                foreach (Transform t in go.transform.Tree().Reverse().ToList())
+                List<Transform> tree = go.transform.Tree().Reverse().ToList();
+                // Scripts get OnDisable and OnDestroy while the tree's other components still exist, as in Unity.
+                foreach (Transform t in tree) foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList()) DestroyComponent(mb);
+                foreach (Transform t in tree)
                 {
-                    foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
+                    foreach (Component c in t.gameObject.components.Where(c => !c.destroyed).ToList()) DestroyComponent(c);
                     t.gameObject.destroyed = true;
                     scene.Remove(t.gameObject);
                 }
