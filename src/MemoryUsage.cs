@@ -4,11 +4,7 @@ public class MemoryUsage : MonoBehaviour {
 
 
 	public virtual void Awake () {
-		Main ();
-	}
-
-	public virtual void Main () {
-		// UnityScript runs Main at load time, like Awake.
+		// Runs at load time, as UnityScript's Main did.
 		DontDestroyOnLoad (this);
 	}
 
