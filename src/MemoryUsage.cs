@@ -3,8 +3,8 @@ using UnityEngine;
 public class MemoryUsage : MonoBehaviour {
 
 
-	public virtual void Main () {
-		// Main is not a Unity message, so this only runs if another script calls it.
+	public virtual void Awake () {
+		// Runs at load time, as UnityScript's Main did.
 		DontDestroyOnLoad (this);
 	}
 
