@@ -97,17 +97,17 @@ namespace UnityEngine
             Flush();
             inFrame = true;
             Time.BeginFrame(dt);
+            StartNew();
             fixedTimeLeft += Time.deltaTime;
             while (fixedTimeLeft >= Time.fixedDeltaTime && Time.timeScale > 0)
             {
                 fixedTimeLeft -= Time.fixedDeltaTime;
                 Time.inFixed = true;
-                foreach (MonoBehaviour mb in Running()) CallMessage(mb, "FixedUpdate");
+                foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
                 Time.inFixed = false;
             }
-            foreach (MonoBehaviour mb in Running())
-                if (!mb.started) { mb.started = true; CallMessage(mb, "Start"); }
+            StartNew();
             SendMouseEvents();
             foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "Update");
             RunInvokes();
@@ -145,6 +145,13 @@ namespace UnityEngine
                 Deliver(new[] { mouseDownOn }, "OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
                 mouseDownOn = null;
             }
+        }
+
+        /// <summary>Start runs once, before a script's first FixedUpdate or Update.</summary>
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Running())
+                if (!mb.started) { mb.started = true; CallMessage(mb, "Start"); }
         }
 
         internal static IEnumerable<GameObject> SceneObjects() { return scene.Where(g => !g.destroyed).ToList(); }
