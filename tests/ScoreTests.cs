@@ -209,6 +209,7 @@ public class ScoreTests : HostTest
         StepUntil(() => d.hs.postScoreResults == "There was an error posting the high score." && d.hs.firstPlace == "(Error)");
         Assert.True(d.hs.enteringName);
         Assert.Equal("Downloading Scores...", d.hs.scoreGUINames.text);
+        System.Threading.Thread.Sleep(300); // the retry in flight fails before the server starts
         Get(Serve(port) + "add?name=DEE&score=5");
         StepUntil(() => d.hs.scoreGUINames.text == "DEE\n");
         d.hs.Submit();
