@@ -328,6 +328,7 @@ public class GrenadeLauncher : MonoBehaviour
         reloading = true;
         // Ammo is refilled after reloadTime by AddBullets.
         Invoke("AddBullets", reloadTime);
+        reloadCircle.Reload(reloadTime);
 
         meshAnimation.CrossFade("Reload");
         playerAudio.PlayOneShot(reloadAudioClip);

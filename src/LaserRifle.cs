@@ -220,6 +220,7 @@ public class LaserRifle : MonoBehaviour
 		// leaves the clip as it was.
 		reloading = true;
 		Invoke ("AddBullets", reloadTime);
+		reloadCircle.Reload (reloadTime);
 		meshAnimation.CrossFade ("Reload");
 	}
 

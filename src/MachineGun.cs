@@ -281,6 +281,7 @@ public void Reload () {
 reloading = true;
 // AddBullets refills the whole magazine at once after reloadTime.
 Invoke("AddBullets", reloadTime);
+reloadCircle.Reload(reloadTime);
 meshAnimation.CrossFade("Reload");
 playerAudio.PlayOneShot(reloadAudioClip);
 }

@@ -25,6 +25,7 @@ int curFrameCount = 0;
 			// lasts reloadTime seconds, so a full reload takes eight times reloadTime.
 			InvokeRepeating("Cycle", 0, reloadTime);
 			reloading = true;
+			rend.enabled = true;
 		}
 	}
 	public virtual void Cycle () {

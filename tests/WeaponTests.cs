@@ -9,6 +9,7 @@ public class WeaponTests : HostTest
     const int Generosity = 0, Boots = 1, Rage = 2, Tank = 3, Suppression = 4;
     GameObject player;
     WaveManagerIPad wave;
+    ReloadCircle circle;
 
     static void Set(object o, string name, object v)
     {
@@ -73,6 +74,9 @@ public class WeaponTests : HostTest
         GameObject flash = new GameObject("Flash", typeof(MeshRenderer));
         flash.renderer.sharedMaterial = new Material((Shader)null);
         player = new GameObject("Player", typeof(AudioSource), typeof(Animation));
+        circle = Make<ReloadCircle>("ReloadCircle", typeof(MeshRenderer));
+        circle.rend = circle.renderer;
+        circle.mat = circle.rend.material = new Material((Shader)null);
         GameObject go = new GameObject(type.Name, typeof(AudioSource));
         go.transform.parent = player.transform;
         Component weapon = go.AddComponent(type);
@@ -80,7 +84,7 @@ public class WeaponTests : HostTest
         foreach (var (name, v) in new (string, object)[] { ("weapon", go.transform), ("bullet", projectile), ("grenade", projectile),
             ("cache", 12), ("restPoint", new GameObject("Rest").transform), ("cleanUpParent", new GameObject("Shots").transform),
             ("waveScript", wave), ("perks", PerksFor(perk)), ("playerAudio", player.audio), ("fireAudioClip", new AudioClip()),
-            ("reloadAudioClip", new AudioClip()), ("meshAnimation", player.animation), ("muzzleFlash", flash.renderer), ("xpBar", bar),
+            ("reloadAudioClip", new AudioClip()), ("meshAnimation", player.animation), ("muzzleFlash", flash.renderer), ("xpBar", bar), ("reloadCircle", circle),
             ("ammoText", new GameObject("Ammo").AddComponent<TextMesh>()), ("levelAttributes", Levels(type, inaccuracy)), ("clipSize", 3),
             ("reloadTime", 0.5f), ("bulletSpeed", 20), ("muzzles", new[] { go.transform, go.transform }),
             ("inaccuracyIncrease", 10), ("inaccuracyDecrease", 10) })
@@ -135,6 +139,7 @@ public class WeaponTests : HostTest
         Assert.Equal(3, wave.shotsFired);
         Assert.True(smg.reloading);
         Assert.Equal("Reloading...", smg.ammoText.text);
+        Assert.True(circle.reloading && circle.rend.enabled);
         Host.Run(0.2f);
         Assert.Equal(3, smg.ammoLeft);
         Hold(0.1f);
