@@ -9,10 +9,7 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public int width { get; set; } = 64;
-        public int height { get; set; } = 64;
     }
-    public class Texture2D : Texture { }
     public class Font : Object { }
     public class AudioClip : Object
     {
@@ -25,7 +22,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
@@ -44,8 +40,6 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public void SetColor(string name, Color value) { properties[name] = value; }
         public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
-        public void SetFloat(string name, float value) { properties[name] = value; }
-        public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
     }
 
     public class Renderer : Component
@@ -53,8 +47,6 @@ namespace UnityEngine
         Material[] materials = new Material[0];
         bool ownCopy;
         public bool enabled { get; set; } = true;
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
         public Material sharedMaterial
         {
             get { return materials.Length > 0 ? materials[0] : null; }
@@ -85,25 +77,17 @@ namespace UnityEngine
         internal override void OnCloned() { materials = (Material[])materials.Clone(); ownCopy = false; }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[2];
-        public bool useWorldSpace { get; set; } = true;
-        public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public void SetWidth(float start, float end) { }
-        public void SetColors(Color start, Color end) { }
         internal override void OnCloned() { base.OnCloned(); positions = (Vector3[])positions.Clone(); }
     }
 
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
-        public Font font { get; set; }
-        public float characterSize { get; set; } = 1f;
     }
 
     public class GUIElement : Behaviour
@@ -130,20 +114,12 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum TextAlignment { Left, Center, Right }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
     public class GUIText : GUIElement
     {
         public string text { get; set; } = "";
         public Material material { get; set; } = new Material((Shader)null);
         public Font font { get; set; }
-        public int fontSize { get; set; }
         public Vector2 pixelOffset { get; set; }
-        public Color color { get { return material.color; } set { material.color = value; } }
-        public TextAnchor anchor { get; set; }
-        public FontStyle fontStyle { get; set; }
         internal override void OnCloned() { material = new Material(material); }
     }
 
@@ -152,8 +128,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; }
-        public float depth { get; set; }
         public float nearClipPlane { get; set; } = 0.3f;
         public int cullingMask { get; set; } = -1;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -181,11 +155,6 @@ namespace UnityEngine
         }
         public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 p = WorldToScreenPoint(position);
-            return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        }
     }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -202,7 +171,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip == null ? 1f : clip.length; } }
-        public float normalizedTime { get { return time / length; } set { time = value * length; } }
         internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
     }
 
@@ -212,7 +180,6 @@ namespace UnityEngine
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public AnimationState this[string name] { get { return states.TryGetValue(name, out AnimationState s) ? s : null; } }
         public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
@@ -221,10 +188,6 @@ namespace UnityEngine
             states[name] = new AnimationState { name = name, clip = clip, wrapMode = wrapMode };
         }
         public void RemoveClip(string name) { states.Remove(name); }
-        public void RemoveClip(AnimationClip clip)
-        {
-            foreach (var s in states.Values.Where(s => s.clip == clip).ToList()) states.Remove(s.name);
-        }
         public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
         public bool IsPlaying(string name) { return this[name] != null && this[name].enabled; }
 
@@ -241,14 +204,9 @@ namespace UnityEngine
             return true;
         }
         public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fadeLength) { Play(name); }
-        public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
-        public void Blend(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = true; s.weight = 1f; } }
         public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0; } }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
         public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
-        public void Sample() { }
 
         internal void Advance(float dt)
         {
@@ -268,8 +226,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerVolume { get; set; }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
@@ -277,11 +233,8 @@ namespace UnityEngine
         public AudioClip lastOneShot { get; private set; }
         public int oneShots { get; private set; }
         public void Play() { isPlaying = clip != null; time = 0; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { lastOneShot = clip; oneShots++; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 
         internal void Advance(float dt)
         {
@@ -293,7 +246,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
     public class AudioLowPassFilter : Behaviour
     {
@@ -310,14 +262,9 @@ namespace UnityEngine
         public float maxEmission { get; set; } = 10f;
         public float minEnergy { get; set; } = 1f;
         public float maxEnergy { get; set; } = 1f;
-        public float minSize { get; set; } = 1f;
-        public float maxSize { get; set; } = 1f;
-        public Vector3 localVelocity { get; set; }
-        public Vector3 worldVelocity { get; set; }
         public int particleCount { get { return ages.Count; } }
         public void Emit() { Emit(Mathf.RoundToInt(Random.Range(minEmission, maxEmission))); }
         public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(Random.Range(minEnergy, maxEnergy)); }
-        public void ClearParticles() { ages.Clear(); }
         internal void Advance(float dt)
         {
             for (int i = 0; i < ages.Count; i++) ages[i] -= dt;
@@ -331,9 +278,7 @@ namespace UnityEngine
     }
     public class ParticleAnimator : Component
     {
-        public bool autodestruct { get; set; }
     }
-    public class ParticleRenderer : Renderer { }
 
     public class ParticleSystem : Component
     {
@@ -342,12 +287,6 @@ namespace UnityEngine
         public bool enableEmission { get; set; } = true;
         public float emissionRate { get; set; } = 10f;
         public float startLifetime { get; set; } = 1f;
-        public bool loop { get; set; } = true;
-        public bool playOnAwake { get; set; } = true;
-        public int particleCount { get { return ages.Count; } }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Clear() { ages.Clear(); }
         public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(startLifetime); }
         internal void Advance(float dt)
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
     }
 
     public static class GUI
@@ -38,7 +37,6 @@ namespace UnityEngine
         internal static bool Pressed(string text) { Shown.Add(text); return clicked.Contains(text); }
 
         public static string TextField(Rect position, string text, int maxLength) { return Type(text, maxLength); }
-        public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Type(text, maxLength); }
         internal static string Type(string text, int maxLength)
         {
             string result = text ?? "";
@@ -47,9 +45,6 @@ namespace UnityEngine
                 else if (c != '\n' && c != '\r' && result.Length < maxLength) result += c;
             return result.Length > maxLength ? result.Substring(0, maxLength) : result;
         }
-        public static void Label(Rect position, string text) { Shown.Add(text); }
-        public static void Label(Rect position, string text, GUIStyle style) { Shown.Add(text); }
-        public static bool Button(Rect position, string text) { return Pressed(text); }
     }
 
     public static class GUILayout
@@ -63,7 +58,6 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.Type(text, maxLength); }
     }

@@ -198,11 +198,6 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        internal static Type FindType(string name)
-        {
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-        }
-
         internal static MethodInfo FindMethod(Type type, string name, object value)
         {
             string key = type.FullName + "." + name + ":" + (value == null ? "" : value.GetType().FullName);
@@ -296,10 +291,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Any(i => i.target == (object)target && i.method == method);
-        }
 
         static void RunInvokes()
         {
@@ -324,15 +315,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner && (methodName == null || c.methodName == methodName)).ToList())
-            {
-                co.done = true;
-                coroutines.Remove(co);
-            }
         }
 
         static void Advance(Coroutine co)

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get { return extents * 2f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
         public bool Contains(Vector3 p)
@@ -34,18 +33,13 @@ namespace UnityEngine
     {
         internal Vector3 force;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool freezeRotation { get; set; }
         public int solverIterationCount { get; set; } = 6;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
         public void AddForce(Vector3 f, ForceMode mode)
         {
             switch (mode)
@@ -57,10 +51,6 @@ namespace UnityEngine
             }
         }
         public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f)); }
-        public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public abstract class Collider : Component
@@ -170,13 +160,11 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public const int DefaultRaycastLayers = ~4;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static HashSet<int> ignoredLayers = new HashSet<int>();
@@ -290,11 +278,7 @@ namespace UnityEngine
             Host.Deliver(receivers, message, argument, SendMessageOptions.DontRequireReceiver);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(origin, direction, out _, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Raycast(origin, direction, out _, distance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = default(RaycastHit);
@@ -311,9 +295,6 @@ namespace UnityEngine
             }
             return found;
         }
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out _, DefaultRaycastLayers); }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out _, layerMask); }
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
         {
             return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);

@@ -38,8 +38,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -67,13 +65,11 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return held.Contains(name) && !heldBefore.Contains(name); }
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
         public static bool GetKeyUp(string name) { return !held.Contains(name) && heldBefore.Contains(name); }
-        public static bool GetKeyUp(KeyCode key) { return GetKeyUp(Name(key)); }
         public static bool GetMouseButton(int button) { return GetKey("mouse " + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse " + button); }
         public static bool GetButton(string name) { return GetKey("button " + name); }
         public static bool GetButtonDown(string name) { return GetKeyDown("button " + name); }
-        public static bool GetButtonUp(string name) { return GetKeyUp("button " + name); }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
 
         // ---- the host's side: what the player does this frame ----
@@ -102,7 +98,6 @@ namespace UnityEngine
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
         public static void DeleteAll() { prefs.Clear(); }
         public static void Save() { }
         public static void SetInt(string key, int value) { prefs[key] = value; }
@@ -125,7 +120,6 @@ namespace UnityEngine
 
         public static void LoadLevel(int index) { Host.Load(index, false); }
         public static void LoadLevel(string name) { Host.Load(name, false); }
-        public static void LoadLevelAdditive(int index) { Host.Load(index, true); }
         public static void LoadLevelAdditive(string name) { Host.Load(name, true); }
         public static void Quit() { Host.QuitRequested = true; }
 
@@ -166,7 +160,6 @@ namespace UnityEngine
     {
         public static readonly List<string> Messages = new List<string>();
         public static void Log(object message) { Messages.Add(Convert.ToString(message)); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); Console.Error.WriteLine(message); }
     }
 }
