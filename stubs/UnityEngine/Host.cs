@@ -103,13 +103,13 @@ namespace UnityEngine
             {
                 fixedTimeLeft -= Time.fixedDeltaTime;
                 Time.inFixed = true;
-                foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "FixedUpdate");
+                SendToStarted("FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
                 Time.inFixed = false;
             }
             StartNew();
             SendMouseEvents();
-            foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "Update");
+            SendToStarted("Update");
             RunInvokes();
             RunCoroutines();
             foreach (GameObject g in scene.Where(g => g.activeInHierarchy).ToList())
@@ -120,9 +120,9 @@ namespace UnityEngine
                     else if (c is ParticleEmitter e) e.Advance(Time.deltaTime);
                     else if (c is ParticleSystem p) p.Advance(Time.deltaTime);
                 }
-            foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "LateUpdate");
+            SendToStarted("LateUpdate");
             GUI.BeginFrame();
-            foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, "OnGUI");
+            SendToStarted("OnGUI");
             Input.EndFrame();
             foreach (var d in destroyQueue.ToList())
                 if (d.Value <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.Key); }
@@ -145,6 +145,11 @@ namespace UnityEngine
                 Deliver(new[] { mouseDownOn }, "OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
                 mouseDownOn = null;
             }
+        }
+
+        static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour mb in Running()) if (mb.started) CallMessage(mb, message);
         }
 
         /// <summary>Start runs once, before a script's first FixedUpdate or Update.</summary>
