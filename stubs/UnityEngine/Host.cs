@@ -174,7 +174,9 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { scene.Add(go); }
 
-        internal static void ComponentAdded(Component c)
+        /// <summary>Brings a script's Awake, OnEnable and OnDisable up to date now, or at the next
+        /// frame for what is built outside one.</summary>
+        internal static void SyncOrDefer(Component c)
         {
             if (inFrame) Sync(c); else pendingSync.Add(c);
         }
@@ -182,12 +184,7 @@ namespace UnityEngine
         {
             if (!go.activeInHierarchy && wasActive)
                 coroutines.RemoveAll(co => co.owner.gameObject == go);
-            foreach (Component c in go.components.ToList())
-                if (inFrame) Sync(c); else pendingSync.Add(c);
-        }
-        internal static void EnabledChanged(Behaviour b, bool was)
-        {
-            if (inFrame) Sync(b); else pendingSync.Add(b);
+            foreach (Component c in go.components.ToList()) SyncOrDefer(c);
         }
 
         static void Sync(Component c)
@@ -406,7 +403,7 @@ namespace UnityEngine
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             foreach (Transform t in copy.transform.Tree().ToList())
-                foreach (Component c in t.gameObject.components.ToList()) ComponentAdded(c);
+                foreach (Component c in t.gameObject.components.ToList()) SyncOrDefer(c);
             return map[original];
         }
 

@@ -108,7 +108,7 @@ namespace UnityEngine
             Host.InitSerialized(c, 0);
             c.gameObject = this;
             components.Add(c);
-            if (!isPrefab) Host.ComponentAdded(c);
+            if (!isPrefab) Host.SyncOrDefer(c);
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -216,9 +216,8 @@ namespace UnityEngine
             set
             {
                 if (enabledFlag == value) return;
-                bool was = Host.Runs(this);
                 enabledFlag = value;
-                Host.EnabledChanged(this, was);
+                Host.SyncOrDefer(this);
             }
         }
     }
