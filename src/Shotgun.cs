@@ -113,7 +113,7 @@ fakeXP += 1;
 if (fakeXP >= xp)
 fakeXP = xp;
 
-if (fakeXP > levelAttributes[currentLevel - 1].xpRequired)
+if (currentLevel < 4 && currentLevel < levelAttributes.Length && fakeXP > levelAttributes[currentLevel - 1].xpRequired)
 ammoLeft = levelAttributes[currentLevel].clipSize + 4;
 
 // Only three thresholds are checked, so the level goes no higher than 4, capped at the array
