@@ -328,7 +328,7 @@ public class GrenadeLauncher : MonoBehaviour
         reloading = true;
         // Ammo is refilled after reloadTime by AddBullets.
         Invoke("AddBullets", reloadTime);
-        reloadCircle.Reload(reloadTime);
+        reloadCircle.Reload(reloadTime / 8);
 
         meshAnimation.CrossFade("Reload");
         playerAudio.PlayOneShot(reloadAudioClip);

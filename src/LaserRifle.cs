@@ -220,7 +220,7 @@ public class LaserRifle : MonoBehaviour
 		// leaves the clip as it was.
 		reloading = true;
 		Invoke ("AddBullets", reloadTime);
-		reloadCircle.Reload (reloadTime);
+		reloadCircle.Reload (reloadTime / 8);
 		meshAnimation.CrossFade ("Reload");
 	}
 

@@ -281,7 +281,7 @@ public void Reload () {
 reloading = true;
 // AddBullets refills the whole magazine at once after reloadTime.
 Invoke("AddBullets", reloadTime);
-reloadCircle.Reload(reloadTime);
+reloadCircle.Reload(reloadTime / 8);
 meshAnimation.CrossFade("Reload");
 playerAudio.PlayOneShot(reloadAudioClip);
 }

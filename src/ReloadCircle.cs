@@ -21,8 +21,8 @@ int curFrameCount = 0;
 			offset.y = .5f;
 			mat.mainTextureOffset = offset;
 			curFrameCount = 0;
-			// InvokeRepeating with reloadTime as the repeat rate means each of the eight frames
-			// lasts reloadTime seconds, so a full reload takes eight times reloadTime.
+			// reloadTime is the length of each of the eight frames: the weapons pass an eighth of
+			// their reload.
 			InvokeRepeating("Cycle", 0, reloadTime);
 			reloading = true;
 			rend.enabled = true;
