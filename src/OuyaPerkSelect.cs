@@ -342,33 +342,15 @@ public class OuyaPerkSelect : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The name text changes only for an item whose id equals the new index. The index is checked
-	/// before wrapping, so stepping past the end leaves the old text.
+	/// The name text changes only for an item whose id equals the new index, looked up after the
+	/// index wraps.
 	/// </summary>
 	public virtual void GoRight (int line){
 		audioComponent.PlayOneShot(scrollSound);
 		if(line == 0)
-		{		
-			curSelectionPerks ++;
-			foreach(Item perk in perksData) {
-				if (curSelectionPerks == perk.id)
-				{
-					itemName.text = perk.name;
-					itemDescription.text = perk.description;
-				}
-			}
-		}
+		curSelectionPerks ++;
 		if(line == 1)
-		{
-			curSelectionStreaks++;
-			foreach(Item streak in streaksData) {
-				if (curSelectionStreaks == streak.id)
-				{
-					itemName.text = streak.name;
-					itemDescription.text = streak.description;
-				}
-			}
-		}
+		curSelectionStreaks++;
 		
 		if(curSelectionPerks < 0)
 		curSelectionPerks = perks.Length-1;
@@ -379,32 +361,35 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionStreaks = streaks.Length-1;
 		if(curSelectionStreaks  > streaks.Length-1)
 		curSelectionStreaks = 0;
+		
+		if(line == 0)
+		{		
+			foreach(Item perk in perksData) {
+				if (curSelectionPerks == perk.id)
+				{
+					itemName.text = perk.name;
+					itemDescription.text = perk.description;
+				}
+			}
+		}
+		if(line == 1)
+		{
+			foreach(Item streak in streaksData) {
+				if (curSelectionStreaks == streak.id)
+				{
+					itemName.text = streak.name;
+					itemDescription.text = streak.description;
+				}
+			}
+		}
 	}
 	
 	public virtual void GoLeft (int line){
 	 	audioComponent.PlayOneShot(scrollSound);
 		if(line == 0)
-		{		
-			curSelectionPerks --;
-			foreach(Item perk in perksData) {
-				if (curSelectionPerks == perk.id)
-				{
-					itemName.text = perk.name;
-					itemDescription.text = perk.description;
-				}
-			}
-		}
+		curSelectionPerks --;
 		if(line == 1)
-		{
-			curSelectionStreaks--;
-			foreach(Item streak in streaksData) {
-				if (curSelectionStreaks == streak.id)
-				{
-					itemName.text = streak.name;
-					itemDescription.text = streak.description;
-				}
-			}
-		}
+		curSelectionStreaks--;
 		
 		if(curSelectionPerks < 0)
 		curSelectionPerks = perks.Length-1;
@@ -415,5 +400,26 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionStreaks = streaks.Length-1;
 		if(curSelectionStreaks  > streaks.Length-1)
 		curSelectionStreaks = 0;
+		
+		if(line == 0)
+		{		
+			foreach(Item perk in perksData) {
+				if (curSelectionPerks == perk.id)
+				{
+					itemName.text = perk.name;
+					itemDescription.text = perk.description;
+				}
+			}
+		}
+		if(line == 1)
+		{
+			foreach(Item streak in streaksData) {
+				if (curSelectionStreaks == streak.id)
+				{
+					itemName.text = streak.name;
+					itemDescription.text = streak.description;
+				}
+			}
+		}
 	}
 }
