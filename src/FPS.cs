@@ -33,6 +33,7 @@ public class FPS : MonoBehaviour
 		timeleft -= Time.deltaTime;
 		// Adds the frame's rate scaled by timeScale, so a paused game (timeScale 0) reports 0
 		// rather than the true render rate.
+		if (Time.deltaTime > 0)
 		accum += Time.timeScale / Time.deltaTime;
 		frames++;
 		// Written as "not above zero" so a window that lands exactly on zero still flushes.
