@@ -140,6 +140,8 @@ public class HudTests : HostTest
 		Click(Vector3.zero);
 		Assert.False(board);
 		Assert.Equal(1f, Time.timeScale);
+		Host.Run(0.5f);
+		Assert.Equal("52.94", fps.guiText.text);
 		Application.LoadLevel("Next");
 		Host.Step();
 		Assert.True(memory && !clear);

@@ -252,6 +252,9 @@ public class MenuTests : HostTest
         Host.Step();
         Assert.Equal("Item 1", perks.itemName.text);
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedPerk"));
+        Tap(0.9f, 0.7f); Tap(0.9f, 0.7f);
+        Assert.Equal(0, perks.curSelectionPerks);
+        Assert.Equal("Item 0", perks.itemName.text);
         Tap(0.9f, 0.3f);
         Host.Step();
         Assert.True(perks.streaksData[1].lockedGUI.enabled);

@@ -142,6 +142,7 @@ public class WeaponTests : HostTest
         Assert.True(circle.reloading && circle.rend.enabled);
         Host.Run(0.2f);
         Assert.Equal(3, smg.ammoLeft);
+        Assert.False(circle.reloading || circle.rend.enabled);
         Hold(0.1f);
         player.BroadcastMessage("SendReload");
         Host.Run(0.6f);
@@ -169,6 +170,12 @@ public class WeaponTests : HostTest
         Host.Run(0.9f);
         Assert.Equal(2, gun.ammoLeft);
         Assert.True(gun.reloading);
+        player.BroadcastMessage("AddGunXP", 95);
+        Host.Run(2f);
+        Assert.Equal(4, gun.currentLevel);
+        Assert.Equal(7, gun.ammoLeft);
+        Hold(1f);
+        Assert.Equal(2, gun.ammoLeft);
     }
 
     [Fact]
