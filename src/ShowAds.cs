@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
-using System.Collections;
 
 public class ShowAds : MonoBehaviour
 {

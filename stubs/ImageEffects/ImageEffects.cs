@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class Vignetting : MonoBehaviour
 {
-    public float chromaticAberration = 0.2f;
-    public float blur = 0.1f;
+    public float chromaticAberration;
+    public float blur;
 }
 
 public class DepthOfField34 : MonoBehaviour

@@ -6,15 +6,11 @@ namespace UnityEngine.Advertisements
     {
         public static bool allowPrecache { get; set; }
         public static bool isInitialized { get; private set; }
-        public static string gameId { get; private set; }
-        public static bool testMode { get; private set; }
         /// <summary>How many ads were shown in this run.</summary>
         public static int shownCount { get; private set; }
 
         public static void Initialize(string appId, bool testMode)
         {
-            gameId = appId;
-            Advertisement.testMode = testMode;
             isInitialized = true;
         }
 
@@ -28,6 +24,6 @@ namespace UnityEngine.Advertisements
         }
 
         /// <summary>The host's side: back to a service that was never initialised.</summary>
-        public static void Reset() { isInitialized = false; allowPrecache = false; shownCount = 0; gameId = null; }
+        public static void Reset() { isInitialized = false; allowPrecache = false; shownCount = 0; }
     }
 }

@@ -26,20 +26,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Material(Shader shader) { this.shader = shader; color = Color.white; }
-        public Material(Material source)
-        {
-            name = source.name; shader = source.shader;
-            properties = new Dictionary<string, object>(source.properties);
-        }
-        public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Material(Shader shader) { }
+        public Material(Material source) { name = source.name; color = source.color; }
+        public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public void SetColor(string name, Color value) { properties[name] = value; }
-        public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
     }
 
     public class Renderer : Component
@@ -126,8 +118,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public int cullingMask { get; set; } = -1;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -137,18 +127,18 @@ namespace UnityEngine
             get { GameObject g = GameObject.FindWithTag("MainCamera"); return g == null ? null : g.GetComponent<Camera>(); }
         }
 
-        /// <summary>Pinhole or orthographic projection: x and y in pixels, z the depth in world units.</summary>
+        /// <summary>Pinhole projection: x and y in pixels, z the depth in world units.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * local.z;
+            float halfHeight = Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * local.z;
             if (Mathf.Abs(halfHeight) < 1e-6f) halfHeight = 1e-6f;
             float nx = local.x / (halfHeight * aspect), ny = local.y / halfHeight;
             return new Vector3((nx + 1f) / 2f * Screen.width, (ny + 1f) / 2f * Screen.height, local.z);
         }
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            float halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * position.z;
+            float halfHeight = Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * position.z;
             float nx = position.x / Screen.width * 2f - 1f, ny = position.y / Screen.height * 2f - 1f;
             Vector3 local = new Vector3(nx * halfHeight * aspect, ny * halfHeight, position.z);
             return transform.position + transform.rotation * local;
@@ -158,7 +148,6 @@ namespace UnityEngine
     }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public class AnimationState
     {
@@ -166,7 +155,6 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float weight { get; set; }
         public int layer { get; set; }
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
@@ -192,15 +180,15 @@ namespace UnityEngine
         public bool IsPlaying(string name) { return this[name] != null && this[name].enabled; }
 
         public bool Play() { return clip != null && Play(clip.name); }
-        public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-        public bool Play(string name, PlayMode mode)
+        /// <summary>Plays the state, stopping the others on its layer.</summary>
+        public bool Play(string name)
         {
             AnimationState state = this[name];
             if (state == null) return false;
             foreach (AnimationState s in states.Values)
-                if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) { s.enabled = false; s.weight = 0; }
+                if (s != state && s.layer == state.layer) s.enabled = false;
             if (!state.enabled) state.time = 0;
-            state.enabled = true; state.weight = 1f;
+            state.enabled = true;
             return true;
         }
         public void CrossFade(string name) { Play(name); }
@@ -258,19 +246,16 @@ namespace UnityEngine
         List<float> ages = new List<float>();
         public bool emit { get; set; } = true;
         public bool enabled { get; set; } = true;
-        public float minEmission { get; set; } = 10f;
-        public float maxEmission { get; set; } = 10f;
-        public float minEnergy { get; set; } = 1f;
-        public float maxEnergy { get; set; } = 1f;
         public int particleCount { get { return ages.Count; } }
-        public void Emit() { Emit(Mathf.RoundToInt(Random.Range(minEmission, maxEmission))); }
-        public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(Random.Range(minEnergy, maxEnergy)); }
+        /// <summary>Ten particles a burst or a second, each living a second.</summary>
+        public void Emit() { Emit(10); }
+        public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(1f); }
         internal void Advance(float dt)
         {
             for (int i = 0; i < ages.Count; i++) ages[i] -= dt;
             ages.RemoveAll(a => a <= 0);
             if (!emit || !enabled) return;
-            pending += Random.Range(minEmission, maxEmission) * dt; // particles per second, fractions carried over
+            pending += 10f * dt; // particles per second, fractions carried over
             Emit((int)pending); pending -= (int)pending;
         }
         float pending;
@@ -283,16 +268,11 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         List<float> ages = new List<float>();
-        public bool isPlaying { get; private set; }
-        public bool enableEmission { get; set; } = true;
-        public float emissionRate { get; set; } = 10f;
-        public float startLifetime { get; set; } = 1f;
-        public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(startLifetime); }
+        public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(1f); }
         internal void Advance(float dt)
         {
             for (int i = 0; i < ages.Count; i++) ages[i] -= dt;
             ages.RemoveAll(a => a <= 0);
-            if (isPlaying && enableEmission) Emit(Mathf.RoundToInt(emissionRate * dt));
         }
         internal override void OnCloned() { ages = new List<float>(ages); }
     }

@@ -22,8 +22,6 @@ namespace UnityEngine
     {
         static readonly HashSet<string> clicks = new HashSet<string>();
         static HashSet<string> clicked = new HashSet<string>();
-        /// <summary>The labels shown in the last OnGUI pass, for the host to read.</summary>
-        public static readonly List<string> Shown = new List<string>();
         public static GUISkin skin { get; set; }
 
         /// <summary>The host's side: the button with this text is clicked in the next frame.</summary>
@@ -32,9 +30,8 @@ namespace UnityEngine
         {
             clicked = new HashSet<string>(clicks);
             clicks.Clear();
-            Shown.Clear();
         }
-        internal static bool Pressed(string text) { Shown.Add(text); return clicked.Contains(text); }
+        internal static bool Pressed(string text) { return clicked.Contains(text); }
 
         public static string TextField(Rect position, string text, int maxLength) { return Type(text, maxLength); }
         internal static string Type(string text, int maxLength)
@@ -57,7 +54,7 @@ namespace UnityEngine
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
-        public static void Label(string text, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
+        public static void Label(string text, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.Type(text, maxLength); }
     }
@@ -70,7 +67,7 @@ namespace UnityEngine
     }
 
     /// <summary>An HTTP GET, or a form POST, run in the background; a coroutine yielding it waits until done.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> request;
@@ -78,7 +75,6 @@ namespace UnityEngine
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             request = Fetch(url, form);
         }
 
@@ -91,14 +87,12 @@ namespace UnityEngine
             return body;
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return request.IsCompleted; } }
         public string text { get { return isDone && request.Status == TaskStatus.RanToCompletion ? request.Result : ""; } }
         public string error
         {
             get { return isDone && request.IsFaulted ? request.Exception.GetBaseException().Message : null; }
         }
-        public void Dispose() { }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
     }

@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public struct Bounds
     {
         public Vector3 center, extents;
@@ -33,23 +31,13 @@ namespace UnityEngine
     {
         internal Vector3 force;
         public Vector3 velocity { get; set; }
-        public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public int solverIterationCount { get; set; } = 6;
 
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(Vector3 f, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: force += f / mass; break;
-                case ForceMode.Acceleration: force += f; break;
-                case ForceMode.Impulse: velocity += f / mass; break;
-                default: velocity += f; break;
-            }
-        }
+        /// <summary>A force on a body of mass 1, applied over the next fixed step.</summary>
+        public void AddForce(Vector3 f) { force += f; }
         public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f)); }
     }
 
@@ -138,15 +126,12 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         /// <summary>The hit rigidbody's transform, else the collider's, as Unity documents it.</summary>
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
@@ -172,11 +157,7 @@ namespace UnityEngine
         internal static void Reset() { touching.Clear(); ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 
         /// <summary>The project's layer collision matrix: pairs of layers whose colliders never meet.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-            if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2));
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2) { ignoredLayers.Add(LayerPair(layer1, layer2)); }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(LayerPair(layer1, layer2)); }
         static int LayerPair(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
 
@@ -263,11 +244,8 @@ namespace UnityEngine
             if ((ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) return;
             Vector3 n = Normal(a, b, out _);
             Vector3 point = b.ClosestPointOnBounds(a.bounds.center);
-            Vector3 rel = (ra == null ? Vector3.zero : ra.velocity) - (rb == null ? Vector3.zero : rb.velocity);
-            Send(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = rel,
-                contacts = new[] { new ContactPoint { point = point, normal = n, thisCollider = a, otherCollider = b } } });
-            Send(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = -rel,
-                contacts = new[] { new ContactPoint { point = point, normal = -n, thisCollider = b, otherCollider = a } } });
+            Send(a, "OnCollision" + phase, new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, normal = n } } });
+            Send(b, "OnCollision" + phase, new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
         }
 
         static void Send(Collider target, string message, object argument)
