@@ -265,15 +265,9 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Particles are only drawn, and nothing reads them back, so Emit keeps none.</summary>
     public class ParticleSystem : Component
     {
-        List<float> ages = new List<float>();
-        public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(1f); }
-        internal void Advance(float dt)
-        {
-            for (int i = 0; i < ages.Count; i++) ages[i] -= dt;
-            ages.RemoveAll(a => a <= 0);
-        }
-        internal override void OnCloned() { ages = new List<float>(ages); }
+        public void Emit(int count) { }
     }
 }

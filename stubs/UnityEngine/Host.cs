@@ -27,8 +27,6 @@ namespace UnityEngine
 
         /// <summary>Exceptions that scripts threw; Unity logs them and goes on, and so does the host.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
-        /// <summary>Messages sent with RequireReceiver that found no receiver.</summary>
-        public static readonly List<string> MissingReceivers = new List<string>();
         public static bool QuitRequested { get; internal set; }
 
         sealed class Invocation
@@ -41,7 +39,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in scene.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             scene.Clear(); pendingSync.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
-            builders.Clear(); sceneNames.Clear(); Exceptions.Clear(); MissingReceivers.Clear();
+            builders.Clear(); sceneNames.Clear(); Exceptions.Clear();
             levelToLoad = null; mouseDownOn = null; inFrame = false; fixedTimeLeft = 0; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Application.Reset(); Screen.Reset();
             Physics.Reset(); Random.InitState(1); AudioListener.volume = 1f; Debug.Messages.Clear(); GUI.BeginFrame();
@@ -118,7 +116,6 @@ namespace UnityEngine
                     if (c is Animation a && a.enabled) a.Advance(Time.deltaTime);
                     else if (c is AudioSource s) s.Advance(Time.deltaTime);
                     else if (c is ParticleEmitter e) e.Advance(Time.deltaTime);
-                    else if (c is ParticleSystem p) p.Advance(Time.deltaTime);
                 }
             SendToStarted("LateUpdate");
             GUI.BeginFrame();
@@ -277,10 +274,7 @@ namespace UnityEngine
                     if (!mb.destroyed && CallMessage(mb, name, value)) received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                MissingReceivers.Add(name);
                 Debug.LogError("SendMessage " + name + " has no receiver!");
-            }
         }
 
         // ---- invokes and coroutines ----
