@@ -161,6 +161,7 @@ public class AILaserGuy : MonoBehaviour
 			// onto the spot.
 			if (Vector3.Distance(thisTransform.position, moveToPosition) > 1f)
 			{
+				((Component)this).rigidbody.isKinematic = false;
 				MoveTowards();
 				RotateTowards();
 				walkAnimation.CrossFade("Walk");
@@ -244,7 +245,11 @@ public class AILaserGuy : MonoBehaviour
 		((Renderer)laserLineDistortion).enabled = false;
 		if (laserOn)
 		{
-			((Component)this).audio.Play();
+			// The laser sound starts once and plays on while the beam stays on.
+			if (!((Component)this).audio.isPlaying)
+			{
+				((Component)this).audio.Play();
+			}
 			RotateAround();
 			laserLine.SetPosition(0, laserLineStartPoint.position);
 			RaycastHit hitInfo = default(RaycastHit);
@@ -323,7 +328,7 @@ public class AILaserGuy : MonoBehaviour
 				DamagePlayer();
 			}
 		}
-		else if (collision.transform == ((Component)poolScriptLocal.closestPlayer).transform)
+		else if ((bool)poolScriptLocal.closestPlayer && collision.transform == ((Component)poolScriptLocal.closestPlayer).transform)
 		{
 			DamagePlayerMulti();
 		}

@@ -411,6 +411,7 @@ public class AISpikes : MonoBehaviour
 
 	public virtual void DieWithoutComboAddition()
 	{
+		CancelInvoke("UpdateRaycast");
 		CancelInvoke("RotateTowards");
 		CancelInvoke("UpdateMovement");
 		CancelInvoke("Shoot");
@@ -432,7 +433,7 @@ public class AISpikes : MonoBehaviour
 				DamagePlayer();
 			}
 		}
-		else if (collision.transform == ((Component)poolScriptLocal.closestPlayer).transform)
+		else if ((bool)poolScriptLocal.closestPlayer && collision.transform == ((Component)poolScriptLocal.closestPlayer).transform)
 		{
 			DamagePlayerMulti();
 		}

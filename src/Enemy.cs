@@ -55,7 +55,8 @@ public class Enemy  : MonoBehaviour{
 	}
 
 	public virtual void  ApplyDamage (float damage){
-		if (acceptDamage){
+		// A dead body that stays for its 4 s takes no more hits, so it is not killed again.
+		if (acceptDamage && !dead){
 
 			hp  -=  damage;
 		
@@ -82,7 +83,7 @@ public class Enemy  : MonoBehaviour{
 
 	public virtual void  ApplyDamage (int[] damageData){
 		
-		if (acceptDamage){
+		if (acceptDamage && !dead){
 			hp  -=  damageData[0];
 		
 			if (hp  <=  0){
@@ -117,11 +118,13 @@ public class Enemy  : MonoBehaviour{
 
 	public virtual IEnumerator  Die (){
 		
+		// The kill's broadcast, the AI's Die and ApplyDamage can each start this; it runs once.
+		if (dead) yield break;
 		CancelInvoke("DieWithoutComboAddition");
 		
 		if (multiplayer){
-			if (player.closestEnemy  ==  this){
-				player.closestEnemy  = null;
+			if (closestPlayer.closestEnemy  ==  this){
+				closestPlayer.closestEnemy  = null;
 			}
 		}else{
 			if (player.closestEnemy  ==  this){

@@ -73,6 +73,42 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
+    public void J26_ABodyThatStaysForItsFourSecondsIsPaidOnceAndTakesNoMoreHits()
+    {
+        World(false);
+        Enemy e = Walker("AISpider");
+        e.disappearWhenDead = false;
+        EnemyPool pool = Pool("SpiderPool", e, 1);
+        Host.Step();
+        Enemy spider = pool.enemyArray[0];
+        pool.Spawn(new Vector3(30, 0, 0));
+        Host.Step();
+        spider.ApplyDamage(10f);
+        spider.ApplyDamage(10f);
+        Host.Run(3.9f);
+        Assert.True(spider.gameObject.active && spider.hp == 0 && player.points == 10);
+        Host.Run(0.2f);
+        Assert.False(spider.gameObject.active);
+    }
+
+    [Fact]
+    public void J26_ALaserGuyBeamsWithOneSoundAtItsSpotThenWalksToTheNext()
+    {
+        World(false);
+        EnemyPool pool = Pool("LaserPool", Walker("AILaserGuy"), 1);
+        Host.Step();
+        pool.Spawn(new Vector3(10, 0, 10));
+        AILaserGuy guy = pool.enemyArray[0].GetComponent<AILaserGuy>();
+        guy.audio.clip = new AudioClip { length = 5 };
+        guy.UpdateWalkToPosition(new Vector3(10, 0, 10.5f));
+        Host.Run(0.5f);
+        Assert.True(guy.laserOn && guy.rigidbody.isKinematic && guy.audio.time > 0.4f);
+        guy.UpdateWalkToPosition(new Vector3(10, 0, 20));
+        Host.Run(1f);
+        Assert.True(!guy.laserOn && guy.transform.position.z > 12);
+    }
+
+    [Fact]
     public void J27_ADeathLeavesSplatsAPitchedTimedSoundAndPacksTheSpine()
     {
         World(false);
