@@ -263,7 +263,8 @@ public class GrenadeLauncher : MonoBehaviour
             grenadeArray[activeIndex].transform.position = weapon.position;
             grenadeArray[activeIndex].transform.rotation = weapon.rotation;
             grenadeArray[activeIndex].rigidbody.velocity = weapon.TransformDirection(Vector3.forward) * levelAttributes[currentLevel - 1].bulletSpeed;
-            StartCoroutine(grenadeArray[activeIndex].Fire());
+            // The fuse runs on the grenade, so it still explodes once the launcher is put away.
+            grenadeArray[activeIndex].StartCoroutine(grenadeArray[activeIndex].Fire());
             weapon.rotation = fixedRotation;
 
             // Advances through the pool and wraps at cache; the modulo by 100 only matters when

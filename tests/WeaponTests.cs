@@ -242,6 +242,15 @@ public class WeaponTests : HostTest
     }
 
     [Fact]
+    public void J20_AGrenadeStillExplodesOnceTheLauncherIsPutAway()
+    {
+        Enemy e = Lob(Tank, 2f);
+        GameObject.Find("GrenadeLauncher").active = false;
+        Host.Run(4.1f);
+        Assert.Equal(140, e.hp, 3);
+    }
+
+    [Fact]
     public void J21_FlamethrowerBurnsWhileGIsHeld()
     {
         player = new GameObject("Player");
