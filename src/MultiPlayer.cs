@@ -300,7 +300,10 @@ public virtual void GetBonus(int type)
 	// Restores a heart only below 4, though Tank starts at 5.
 	if(type == 2)
 		if(hp < 4)	
+		{
 			hp++;
+			hearts.material.mainTexture = heartImages[hp - 1];
+		}
 	if(type == 3)
 		points += 200;
 }

@@ -388,7 +388,7 @@ public class Player2 : MonoBehaviour
 		if(type == 2) // Health
 		{
 			if(hp < 4)
-				hp ++;
+				Heal();
 		}
 		if(type == 3) // Points
 			points += 200;

@@ -166,6 +166,7 @@ public class EnemyTests : SceneTest
     public void J30_AShotRunnerDropsItsWeaponElseTheEndTakesItAndACrateGivesItsBonus(bool shoot)
     {
         WaveManagerIPad wm = World(false);
+        player.heartImages = new[] { new Texture(), new Texture(), new Texture(), new Texture() };
         Camera cam = Make<Camera>("Camera");
         cam.tag = "MainCamera"; cam.transform.position = new Vector3(0, 10, 0); cam.transform.rotation = Quaternion.Euler(90, 0, 0);
         wm.boxRunner = Runner(3000); wm.player = player; wm.boxRunnerWeapons = new[] { -1, -1, 2, -1 };
@@ -195,5 +196,6 @@ public class EnemyTests : SceneTest
         if (shoot) Assert.Equal(at, drop.transform.position);
         Assert.True(!crate && GameObject.Find("Stars(Clone)"));
         Assert.Equal((shoot ? 3 : 4, shoot ? 200 : 0), (player.hp, player.points));
+        Assert.Same(player.heartImages[player.hp - 1], player.hearts.material.mainTexture);
     }
 }

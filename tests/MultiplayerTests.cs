@@ -154,6 +154,17 @@ public class MultiplayerTests : HostTest
         Assert.True(p[0].transform.position.x > -4 && p[1].transform.position.x > 4);
     }
 
+    [Fact]
+    public void J39_AHeartBonusShowsTheHeartItGives()
+    {
+        MultiPlayer p = Pair()[0];
+        Host.Step();
+        p.Hurt();
+        p.GetBonus(2);
+        Assert.Equal(3, p.hp);
+        Assert.Same(p.heartImages[2], p.hearts.material.mainTexture);
+    }
+
     static AISpider Spider(float x, float z)
     {
         if (!GameObject.Find("SpiderPool"))
