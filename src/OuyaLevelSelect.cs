@@ -78,7 +78,7 @@ public class OuyaLevelSelect : MonoBehaviour {
 		// Handle touch input
 		for(int i=0;i<Input.touchCount;++i)
 		{
-			foreach(Touch touch in Input.touches)
+			Touch touch = Input.GetTouch(i);
 			{
 				// Dragging inside the touch area moves every frame by three times the finger delta
 				// and marks the snap as pending.

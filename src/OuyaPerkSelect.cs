@@ -96,11 +96,9 @@ public class OuyaPerkSelect : MonoBehaviour {
 	
 	public virtual void Update (){
 		int i = 0;
-		// Every touch is walked once per touch, so with two fingers down each delta is applied
-		// twice. A touch over a row drags every item of that row by its finger delta divided by
-		// 450.
+		// A touch over a row drags every item of that row by its finger delta divided by 450.
 		for (i = 0; i < Input.touchCount; i++) {
-			foreach (Touch tapCount in Input.touches)
+			Touch tapCount = Input.GetTouch(i);
 	 		{
 			//Calculate how much to move in each direction
 				if(touchAreaPerks.HitTest(tapCount.position)){
@@ -261,9 +259,7 @@ public class OuyaPerkSelect : MonoBehaviour {
 		}
 
 		
-		// Wraps the selection around the row ends. This runs after the selection has already been
-		// read this frame, so an index that is out of range for a frame can reach the data arrays
-		// above.
+		// Wraps the selection around the row ends.
 		if(curSelectionPerks < 0)
 		curSelectionPerks = perks.Length-1;
 		if(curSelectionPerks  > perks.Length-1)
@@ -320,8 +316,7 @@ public class OuyaPerkSelect : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// These overloads move only the focused row and do no wrapping, so the selection is wrapped on
-	/// the next Update.
+	/// These overloads move only the focused row, wrapping it at its ends before Update reads it.
 	/// </summary>
 	public virtual void GoRight (){
 	 	audioComponent.PlayOneShot(scrollSound);
@@ -329,6 +324,10 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionPerks ++;
 		if(lineSelected == 1)
 		curSelectionStreaks++;
+		if(curSelectionPerks  > perks.Length-1)
+		curSelectionPerks = 0;
+		if(curSelectionStreaks  > streaks.Length-1)
+		curSelectionStreaks = 0;
 		
 	}
 	
@@ -338,6 +337,10 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionPerks --;
 		if(lineSelected == 1)
 		curSelectionStreaks--;
+		if(curSelectionPerks < 0)
+		curSelectionPerks = perks.Length-1;
+		if(curSelectionStreaks < 0)
+		curSelectionStreaks = streaks.Length-1;
 		
 	}
 	

@@ -268,6 +268,19 @@ public class MenuTests : HostTest
         Assert.Equal(2, Application.loadedLevel);
     }
 
+    [Fact]
+    public void J7_ThePadStepsWrapAtTheRowEnds()
+    {
+        OuyaPerkSelect perks = PerkSelect(new[] { 1, 1 }, new[] { 1, 1 });
+        Host.Step(2);
+        perks.GoLeft();
+        Host.Step();
+        Assert.Equal(1, PlayerPrefs.GetInt("SelectedPerk"));
+        perks.GoRight();
+        Host.Step();
+        Assert.Equal(0, PlayerPrefs.GetInt("SelectedPerk"));
+    }
+
     [Theory]
     [InlineData(1, 1, true)]
     [InlineData(2, 1, false)]
