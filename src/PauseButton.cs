@@ -81,7 +81,9 @@ public class PauseButton : MonoBehaviour
         else
         {
         	guiTexture.texture = states[0];
-        	
+        	// A press released off the button is dropped, so it cannot fire a later release here.
+        	if (Input.GetMouseButtonUp(0))
+        		wasHeld = false;
         }
        
     }

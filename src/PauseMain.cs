@@ -66,7 +66,8 @@ public class PauseMain : MonoBehaviour
 			// the button is up.
 			if (ouyaInput.oPressed || Input.GetKey("p"))
 			{
-				if (canPressO)
+				// The actions below are the main menu's; on the options menu O does nothing.
+				if (canPressO && curMenu == 0)
 				{
 					audioComponent.PlayOneShot(selectSound);
 					// Main menu order: 0 resumes, 1 reloads this scene, 2 opens options, and 3

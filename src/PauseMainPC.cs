@@ -51,7 +51,7 @@ public class PauseMainPC : MonoBehaviour
 				visualItemParent.SetActiveRecursively (true);
 				curMenu = 0;
 				open = true;
-			} else
+			} else if (curMenu == 0)
 				Continue ();
 		}
 		if (curMenu == 0) {
@@ -60,8 +60,8 @@ public class PauseMainPC : MonoBehaviour
 			foreach (GUIText element in optionsElements)
 				element.enabled = false;
 		}
-		// While the options page is open, Escape returns to the main page in the same frame that
-		// the check above may close the menu.
+		// While the options page is open, Escape returns to the main page; only there does it close
+		// the menu.
 		if (curMenu == 1) {
 			if (Input.GetKey (KeyCode.Escape) && open)
 				curMenu = 0;

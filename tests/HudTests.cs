@@ -49,6 +49,11 @@ public class HudTests : HostTest
 		Assert.Equal(0f, PlayerPrefs.GetFloat("Sound", 1));
 		Click(new Vector3(600, 140));
 		Assert.Equal(0f, PlayerPrefs.GetFloat("Music", 1));
+		Input.SetKey(KeyCode.Escape, true);
+		Host.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		Assert.True(pause.open && pause.curMenu == 0);
+		Click(new Vector3(600, 240));
 		Click(new Vector3(600, 240));
 		Click(new Vector3(600, 340));
 		Assert.Equal("Main Menu 1", Application.loadedLevelName);
@@ -56,14 +61,29 @@ public class HudTests : HostTest
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	[Fact]
-	public void J34_ThePadOpensThePauseAndUpWrapsToQuit()
+	/// <summary>The pad's pause menu, opened by the Pause button.</summary>
+	static PauseMain Pad()
 	{
 		PauseMain pad = Game.Obj<PauseMain>("", null, typeof(AudioSource));
 		pad.ouyaInput = Game.Obj<OuyaController>(); pad.visualItemParent = new GameObject(); pad.audioComponent = pad.audio; pad.pauseLoad = Game.Gui();
 		pad.mainElements = Texts(4); pad.optionsElements = Texts(2); pad.buttons = pad.mainElements.Select(t => Game.Gui()).ToArray(); pad.buttonStates = Game.Tex(2);
 		Input.SetButton("Pause", true);
 		Host.Step(2);
+		return pad;
+	}
+
+	static void Press(string key)
+	{
+		Input.SetKey(key, true);
+		Host.Step();
+		Input.SetKey(key, false);
+		Host.Step();
+	}
+
+	[Fact]
+	public void J34_ThePadOpensThePauseAndUpWrapsToQuit()
+	{
+		PauseMain pad = Pad();
 		Assert.True(pad.open);
 		Assert.Equal(0f, Time.timeScale);
 		Input.SetKey("up", true);
@@ -73,6 +93,17 @@ public class HudTests : HostTest
 		Host.Step();
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(1, PlayerPrefs.GetInt("StartMenu"));
+	}
+
+	[Fact]
+	public void J34_SelectOnThePadsOptionsRowsRunsNoMainMenuAction()
+	{
+		PauseMain pad = Pad();
+		Press("down"); Press("down"); Press("p");
+		Assert.Equal(1, pad.curMenu);
+		Press("down"); Press("p");
+		Assert.True(pad && pad.open && pad.curMenu == 1);
+		Assert.Equal(0f, Time.timeScale);
 	}
 
 	[Fact]
