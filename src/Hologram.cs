@@ -13,10 +13,10 @@ public class Hologram : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		InvokeRepeating("FlickerOn", 0.5f, 0.5f);
+		InvokeRepeating("FlickerOn", 0.5f, 1f);
 		// Offset by half a cycle from FlickerOn, so the renderer toggles every 0.5 s once
 		// flickering is on.
-		InvokeRepeating("FlickerOff", 1f, 0.5f);
+		InvokeRepeating("FlickerOff", 1f, 1f);
 		// Flickering begins 3 s before lifeTime has passed. The object is destroyed lifeTime
 		// later, at 2 × lifeTime − 3 seconds in total.
 		yield return new WaitForSeconds(lifeTime - 3);

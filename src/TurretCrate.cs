@@ -16,9 +16,9 @@ public class TurretCrate : MonoBehaviour
 	
 	public virtual void OnCollisionStay ()
 	{
-		// sqrMagnitude 5 is a speed of about 2.24; every slow contact frame queues another Spawn 2
-		// s out.
-		if(rigidbody.velocity.sqrMagnitude < 5)
+		// sqrMagnitude 5 is a speed of about 2.24; the first slow contact queues the one Spawn 2 s
+		// out.
+		if(rigidbody.velocity.sqrMagnitude < 5 && !IsInvoking("Spawn"))
 			Invoke("Spawn", 2);
 	}
 	

@@ -73,6 +73,10 @@ public class TurretGun : MonoBehaviour
 			weapon.rotation = oldRotation;
 
 			m_LastFrameShot = Time.frameCount+1;
+			// Each shot starts the flash at full alpha, for LateUpdate to fade again.
+			Color shotColor = muzzleFlash.material.color;
+			shotColor.a = 1;
+			muzzleFlash.material.color = shotColor;
 			muzzleFlash.enabled = true;
 			
 			ammoLeft--;

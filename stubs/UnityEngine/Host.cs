@@ -288,6 +288,11 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
         }
 
+        internal static bool IsInvoking(MonoBehaviour target, string method)
+        {
+            return invokes.Any(i => i.target == (object)target && i.method == method);
+        }
+
         static void RunInvokes()
         {
             foreach (Invocation inv in invokes.Where(i => i.time <= Time.time).ToList())
