@@ -39,7 +39,8 @@ bool counting;
 		// levels[7] is the last threshold checked; past it the width stops changing.
 		if(xpData.totalProfileXP <= xpData.levels[7]){
 
-			if(xpData.currentLevel > 0){
+			// The shown level picks the thresholds, so level 0 never reads levels[-1].
+			if(curLevel > 0){
 				Rect inset = bar.pixelInset;
 				// Example: levels 100 and 300, total 250, pending 50 gives (250-50-100)/200 = half
 				// of maxWidth. These are int divisions if the fields are ints, which truncates to

@@ -11,7 +11,9 @@ public class OpeningLogo :MonoBehaviour {
 
     public virtual void  Start (){
         // Only these exact sizes are classified; any other size writes nothing, so "Resolution"
-        // keeps whatever an earlier launch saved, or stays empty on a first launch.
+        // keeps whatever an earlier launch saved, or is 720p on a first launch.
+        if (!PlayerPrefs.HasKey("Resolution"))
+            PlayerPrefs.SetString("Resolution", "720p");
         if (Screen.width == 800 && Screen.height == 480 || (Screen.width == 854 && Screen.height == 480 || (Screen.width == 960 && Screen.height == 540 || Screen.width == 1024 && Screen.height == 600))) {
             Debug.Log("480p");
             PlayerPrefs.SetString("Resolution", "480p");
@@ -39,8 +41,7 @@ public class OpeningLogo :MonoBehaviour {
             Application.LoadLevel("Comics");
         }
         else {
-            // If "Resolution" matches none of the three classes, no scene loads and the splash
-            // stays on screen.
+            // "Resolution" always holds one of the three classes here.
             if (PlayerPrefs.GetString("Resolution") == "480p")
                 Application.LoadLevel("Main Menu 480p");
             if (PlayerPrefs.GetString("Resolution") == "720p")

@@ -32,15 +32,17 @@ public class FlowTests : HostTest
         Assert.Equal(menu, Application.loadedLevelName);
     }
 
-    [Fact]
-    public void J1_AnUnknownScreenSizeKeepsTheSavedResolution()
+    [Theory]
+    [InlineData("480p", "Main Menu 480p")]
+    [InlineData(null, "Main Menu 1")]
+    public void J1_AnUnknownScreenSizeKeepsTheSavedResolutionElseTakes720p(string saved, string menu)
     {
         PlayerPrefs.SetInt("SeenStartComic", 1);
-        PlayerPrefs.SetString("Resolution", "480p");
+        if (saved != null) PlayerPrefs.SetString("Resolution", saved);
         Screen.SetResolution(1000, 1000, false);
         Make<OpeningLogo>("Logo");
         Host.Run(6.1f);
-        Assert.Equal("Main Menu 480p", Application.loadedLevelName);
+        Assert.Equal(menu, Application.loadedLevelName);
     }
 
     static ComicList Viewer(int pages, int destination)
