@@ -36,10 +36,10 @@ public class SmoothPosition : UnityEngine.MonoBehaviour
     public virtual void Update()
     {
         // Once set, smoothing is never cleared here, so easing continues every frame and the
-        // texture stays disabled.
+        // texture stays shown.
         if (smoothing)
         {
-            guiTexture.enabled = false;
+            guiTexture.enabled = true;
             // velocityX and velocityY are passed by ref so SmoothDamp keeps each axis's speed from
             // frame to frame; smoothTime is roughly how long it takes to reach endPosition.
             float temp_newPositionX_2 = UnityEngine.Mathf.SmoothDamp(((UnityEngine.Component)this).transform.position.x, endPosition.x, ref velocityX, smoothTime);

@@ -160,7 +160,7 @@ public class HudTests : HostTest
 		Assert.InRange(ring.transform.localScale.x, 2.56f, 3.24f);
 		Assert.InRange(drift.guiTexture.pixelInset.x, 90f, 110f);
 		Assert.Equal(0.5f, slide.transform.position.x, 1);
-		Assert.False(slide.guiTexture.enabled || group.gameObject.active);
+		Assert.True(slide.guiTexture.enabled && !group.gameObject.active);
 		Assert.True(clear.audio.isPlaying);
 		BlackboardTutorial board = Game.Obj<BlackboardTutorial>("", null, typeof(GUITexture));
 		board.touchControls = new Texture();
