@@ -82,16 +82,16 @@ public class HSController : MonoBehaviour
 			scrollPosition = GUILayout.BeginScrollView (scrollPosition);
 			GUILayout.BeginVertical();
 			if (highScoreRows.Length > 0) {
-				// Each row is expected as "name|score". Every row overwrites the same two labels,
-				// so only the last valid row stays visible.
+				// Each row is expected as "name|score"; each valid row adds a line to the two labels.
+				scoreGUINames.text = scoreGUIScores.text = String.Empty;
 				foreach (String score in highScoreRows) {
 					GUILayout.BeginHorizontal();
 					String[] scoreValues = new String[2];
 					scoreValues = score.Split("|"[0]);
 					if (scoreValues.Length > 1)
 					{
-						scoreGUINames.text = scoreValues[0];
-						scoreGUIScores.text = scoreValues[1];
+						scoreGUINames.text += scoreValues[0] + "\n";
+						scoreGUIScores.text += scoreValues[1] + "\n";
 					}
 					GUILayout.EndHorizontal();
 				}
@@ -116,7 +116,7 @@ public class HSController : MonoBehaviour
 	
 	public IEnumerator postScore (String name, int score)
 	{
-		String hash = String.Empty;
+		String hash = Md5.Sum(name + score + secretKey);
 		// The name is URL-escaped, while the score is an int and needs no escaping.
 		String highscore_url = addScoreUrl + "name=" + WWW.EscapeURL(name) + "&score=" + score + "&hash=" + hash;
 		postScoreResults = "Submitting score...";

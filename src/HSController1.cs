@@ -35,7 +35,7 @@ public class HSController1 : MonoBehaviour {
 	}
 	public virtual IEnumerator postScore ( string name  ,   int score  ){
 
-		var hash = string.Empty;
+		var hash = Md5.Sum(name + score + secretKey);
 		string highscore_url = (((addScoreUrl + "name=") + WWW.EscapeURL(name)) + "&score=") + score + "&hash=" + hash;
 
 		postScoreResults = "Submitting score...";

@@ -8,7 +8,7 @@ public class NewScores : MonoBehaviour {
 	public string addScoreUrl = "http://localhost/unity_test/addscore.php?"; // be sure to add a ? to your url
 	public string highscoreUrl = "http://localhost/unity_test/display.php";
 	public string moreScoresUrl = "http://localhost/unity_test/display.php";
-	public string myhighscoreUrl = "http://localhost/unity_test/display.php";
+	public string myhighscoreUrl = "http://localhost/unity_test/display.php?";
 	public GUIText myScoreGUI;
 	public GUIText firstPlaceGUI;
 	public string firstPlace;
@@ -118,8 +118,8 @@ public class NewScores : MonoBehaviour {
 		// This connects to a server side php script that will add the name and score to a MySQL DB.
 		// Supply it with a string representing the players name and the players score.
 		enteringName = false;
-		var hash = "";
-		var highscore_url = (((addScoreUrl + "name=") + WWW.EscapeURL(name)) + "&score=") + score;
+		var hash = Md5.Sum(name + score + secretKey);
+		var highscore_url = (((addScoreUrl + "name=") + WWW.EscapeURL(name)) + "&score=") + score + "&hash=" + hash;
 		
 		postScoreResults = "Submitting score...";
 		submitting = true;

@@ -32,9 +32,12 @@ public class ScoreTests : HostTest
     string Serve(int port = 0)
     {
         if (port == 0) port = FreePort();
-        server = HighscoreServer.Start(port);
+        server = HighscoreServer.Start(port, "mySecretKey");
         return Url(port);
     }
+
+    /// <summary>An add request signed as the scripts sign it.</summary>
+    static string Signed(string name, int score) { return "add?name=" + name + "&score=" + score + "&hash=" + Md5.Sum(name + score + "mySecretKey"); }
 
     static void Get(string url)
     {
@@ -160,8 +163,8 @@ public class ScoreTests : HostTest
     public void J38_ANameIsSubmittedTheRankAndTableShowThenContinueFadesToTheMenu()
     {
         string url = Serve();
-        Get(url + "add?name=ANN&score=900");
-        Get(url + "add?name=BOB&score=100");
+        Get(url + Signed("ANN", 900));
+        Get(url + Signed("BOB", 100));
         Host.RegisterScene(1, "Main Menu 1", null);
         PlayerPrefs.SetString("Resolution", "720p");
         Death d = DeathScreen(url);
@@ -210,7 +213,7 @@ public class ScoreTests : HostTest
         Assert.True(d.hs.enteringName);
         Assert.Equal("Downloading Scores...", d.hs.scoreGUINames.text);
         System.Threading.Thread.Sleep(300); // the retry in flight fails before the server starts
-        Get(Serve(port) + "add?name=DEE&score=5");
+        Get(Serve(port) + Signed("DEE", 5));
         StepUntil(() => d.hs.scoreGUINames.text == "DEE\n");
         d.hs.Submit();
         StepUntil(() => d.hs.myRank == "1");
@@ -223,6 +226,7 @@ public class ScoreTests : HostTest
         HighscoresPL pl = Make<HighscoresPL>("Highscores");
         pl.highscore_url = url + "highscores.pl"; pl.playName = "Pat"; pl.score = 700;
         StepUntil(() => Debug.Messages.Contains("Pat|700\n"));
+        Get(url + Signed("Lee", 100));
         HSController hc = Make<HSController>("HS");
         hc.addScoreUrl = url + "add?"; hc.highscoreUrl = url + "first"; hc.moreScoresUrlNames = url + "scores";
         hc.myScoreGUI = Text("Score"); hc.firstPlaceGUI = Text("First"); hc.postStatusGUI = Text("Status");
@@ -230,7 +234,7 @@ public class ScoreTests : HostTest
         hc.enteringName = true; hc.highScoreRows = new string[0]; hc.myName = "";
         Host.Step();
         hc.DoStuff(300);
-        StepUntil(() => hc.scoreGUINames.text == "Pat" && hc.firstPlaceGUI.text == "1ST PLACE HOLDS Pat WITH 700");
+        StepUntil(() => hc.scoreGUINames.text == "Pat\nLee\n" && hc.firstPlaceGUI.text == "1ST PLACE HOLDS Pat WITH 700");
         Input.Type("Zed");
         GUI.Click("Submit Score");
         StepUntil(() => hc.postScoreResults == "Submitted score successfully!");
@@ -239,6 +243,6 @@ public class ScoreTests : HostTest
         Host.Step();
         h1.StartCoroutine(h1.postScore("Kim", 900));
         StepUntil(() => h1.firstPlace == "Kim WITH 900");
-        Assert.Equal(3, PlayerPrefs.GetInt("MyID"));
+        Assert.Equal(4, PlayerPrefs.GetInt("MyID"));
     }
 }

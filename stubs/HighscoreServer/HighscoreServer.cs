@@ -1,18 +1,21 @@
 // Stand-in for the game's score server: the scripts behind NewScores', HSController's and
 // HSController1's URL fields and HighscoresPL's highscore_url. A small HTTP program on 127.0.0.1
 // that keeps names and scores in memory (lost when it stops) and answers what the code asks:
-//   GET  /add?name=N&score=S    adds a score, replies its id (a hash parameter is ignored)
+//   GET  /add?name=N&score=S&hash=H   adds a score signed with H, the hex MD5 of N, S and the
+//                               secret key shared with the scripts; replies its id (403 if unsigned)
 //   GET  /scores                the table, one "name|score" line each, best first
 //   GET  /first                 the first place, "name WITH score" ("NOBODY" when empty)
 //   GET  /rank?id=I             the rank of that id, 1 for the best
 //   POST /highscores.pl         form fields playerName and score (and game): adds it, replies the table
-// Run: dotnet run --project stubs/HighscoreServer -- PORT
+// Run: dotnet run --project stubs/HighscoreServer -- PORT [KEY]   (KEY: the scripts' secretKey,
+// mySecretKey unless given)
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Web;
@@ -21,20 +24,21 @@ public sealed class HighscoreServer : IDisposable
 {
     readonly HttpListener listener = new HttpListener();
     readonly List<(int id, string name, int score)> entries = new List<(int, string, int)>();
+    string secretKey;
 
     public static void Main(string[] args)
     {
-        using (Start(int.Parse(args[0])))
+        using (Start(int.Parse(args[0]), args.Length > 1 ? args[1] : "mySecretKey"))
         {
             Console.WriteLine("score server on http://127.0.0.1:" + args[0] + "/");
             Thread.Sleep(Timeout.Infinite);
         }
     }
 
-    /// <summary>Starts listening on 127.0.0.1 at the port; Dispose stops it.</summary>
-    public static HighscoreServer Start(int port)
+    /// <summary>Starts listening on 127.0.0.1 at the port, taking scores signed with the key; Dispose stops it.</summary>
+    public static HighscoreServer Start(int port, string secretKey)
     {
-        HighscoreServer server = new HighscoreServer();
+        HighscoreServer server = new HighscoreServer { secretKey = secretKey };
         server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.listener.Start();
         new Thread(server.Serve) { IsBackground = true }.Start();
@@ -69,7 +73,10 @@ public sealed class HighscoreServer : IDisposable
         NameValueCollection query = request.QueryString;
         switch (request.Url.AbsolutePath)
         {
-            case "/add": return Add(query["name"], query["score"], ref status);
+            case "/add":
+                string hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(query["name"] + query["score"] + secretKey)));
+                if (!hash.Equals(query["hash"], StringComparison.OrdinalIgnoreCase)) { status = 403; return "bad hash"; }
+                return Add(query["name"], query["score"], ref status);
             case "/scores": return Table();
             case "/first":
                 return entries.Count == 0 ? "NOBODY" : Ranked()[0].name + " WITH " + Ranked()[0].score;
