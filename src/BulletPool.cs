@@ -44,9 +44,8 @@ public class BulletPool : MonoBehaviour
 		
 		bulletArray[activeIndex].Fire();
 		
-		// Wraps at 100 and at cache, so only the first min(cache, 100) bullets are used; cache 150
-		// leaves 50 idle.
-		activeIndex = (activeIndex+1)%100;
+		// Wraps at cache, so each of the cache bullets is used in turn.
+		activeIndex = (activeIndex+1)%cache;
 		if(activeIndex >= cache)
 			activeIndex = 0;
 		

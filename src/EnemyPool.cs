@@ -89,8 +89,8 @@ public class EnemyPool : MonoBehaviour
 			enemyArray[activeIndex].transform.position = new Vector3(spawnPosition.x, enemyArray[activeIndex].transform.position.y, spawnPosition.z);
 			enemyArray[activeIndex].Spawn();
 			
-			// Round-robin advance, e.g. with cache 20, index 19 becomes 20 and is reset to 0.
-			activeIndex = (activeIndex + 1) % 100;
+			// Round-robin advance, e.g. with cache 20, index 19 wraps to 0.
+			activeIndex = (activeIndex + 1) % cache;
 			if (activeIndex >= cache)
 			{
 				activeIndex = 0;
@@ -114,7 +114,7 @@ public class EnemyPool : MonoBehaviour
 			enemyArray[activeIndex].Spawn();
 			
 			Transform spawnedEnemy = enemyArray[activeIndex].transform;
-			activeIndex = (activeIndex + 1) % 100;
+			activeIndex = (activeIndex + 1) % cache;
 			if (activeIndex >= cache)
 			{
 				activeIndex = 0;

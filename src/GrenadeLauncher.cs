@@ -267,9 +267,8 @@ public class GrenadeLauncher : MonoBehaviour
             grenadeArray[activeIndex].StartCoroutine(grenadeArray[activeIndex].Fire());
             weapon.rotation = fixedRotation;
 
-            // Advances through the pool and wraps at cache; the modulo by 100 only matters when
-            // cache is greater than 100.
-            activeIndex = (activeIndex + 1) % 100;
+            // Advances through the pool and wraps at cache.
+            activeIndex = (activeIndex + 1) % cache;
             if (activeIndex >= cache)
             {
                 activeIndex = 0;

@@ -50,6 +50,8 @@ public class Joystick : MonoBehaviour
 			guiTexture.pixelInset = new Rect(defaultRect.x + position.x * defaultRect.width/2, defaultRect.y + position.y * defaultRect.height/2, defaultRect.width, defaultRect.height);
 			return;
 		}
+		// Its finger was lifted, here or outside the stick's area: reset and hide it.
 		ResetJoystick();
+		guiTexture.enabled = false;
 	}
 }

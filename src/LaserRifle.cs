@@ -45,9 +45,9 @@ public class LaserRifle : MonoBehaviour
 
 	public virtual void  Start ()
 	{
-		// Generosity starts with five extra rounds, but AddBullets refills to clipSize + 20.
+		// Generosity starts with twenty extra rounds, as AddBullets refills to clipSize + 20.
 		if (perks.perks == AllPerks.Generosity)
-			ammoLeft = clipSize + 5;
+			ammoLeft = clipSize + 20;
 		else 
 			ammoLeft = clipSize;
 		weapon = transform;
@@ -176,9 +176,9 @@ public class LaserRifle : MonoBehaviour
 			bulletArray [activeIndex].rigidbody.velocity = weapon.TransformDirection (Vector3.forward) * levelAttributes [currentLevel - 1].bulletSpeed;
 			bulletArray [activeIndex].Fire ();
 			weapon.rotation = savedRotation;
-			// The modulo 100 and the cache check together wrap the index; with a cache of 30 it
+			// The modulo and the cache check together wrap the index; with a cache of 30 it
 			// goes 29 to 0.
-			activeIndex = (activeIndex + 1) % 100;
+			activeIndex = (activeIndex + 1) % cache;
 			if (activeIndex >= cache)
 				activeIndex = 0;
 			lastShot = Time.time;

@@ -204,7 +204,7 @@ weapon.rotation = currentRotation;
 }
 // Restarts at 0 once the index reaches cache, so the oldest bullet is reused even if still in
 // flight.
-activeIndex = (activeIndex + 1) % 100;
+activeIndex = (activeIndex + 1) % cache;
 if (activeIndex >= cache)
 activeIndex = 0;
 
@@ -224,7 +224,7 @@ bulletArray[activeIndex].transform.rotation = muzzles[0].rotation;
 bulletArray[activeIndex].rigidbody.velocity = muzzles[0].TransformDirection(Vector3.forward) * levelAttributes[currentLevel - 1].bulletSpeed;
 bulletArray[activeIndex].Fire();
 muzzles[0].rotation = currentRotation2;
-activeIndex = (activeIndex + 1) % 100;
+activeIndex = (activeIndex + 1) % cache;
 if (activeIndex >= cache)
 activeIndex = 0;
 
@@ -242,7 +242,7 @@ bulletArray[activeIndex].transform.rotation = muzzles[1].rotation;
 bulletArray[activeIndex].rigidbody.velocity = muzzles[1].TransformDirection(Vector3.forward) * levelAttributes[currentLevel - 1].bulletSpeed;
 bulletArray[activeIndex].Fire();
 muzzles[1].rotation = currentRotation3;
-activeIndex = (activeIndex + 1) % 100;
+activeIndex = (activeIndex + 1) % cache;
 if (activeIndex >= cache)
 activeIndex = 0;
 }

@@ -26,6 +26,7 @@ public class MenuSwitchButton : MonoBehaviour
 					menuSwitch.currentMenu = stateIndex;
 				}
 			}
+			else if(Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled) selected.enabled = false;
 		}
 	}
 }

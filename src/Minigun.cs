@@ -176,9 +176,8 @@ public class Minigun : MonoBehaviour
 			bulletArray[activeIndex].rigidbody.velocity = weapon.TransformDirection(Vector3.forward) * levelAttributes[currentLevel - 1].bulletSpeed;
 			bulletArray[activeIndex].Fire();
 			weapon.rotation = savedRotation;
-			// The index wraps at 100 and again at cache, so pool sizes above 100 leave slots
-			// unused.
-			activeIndex = (activeIndex + 1) % 100;
+			// The index wraps at cache.
+			activeIndex = (activeIndex + 1) % cache;
 			if (activeIndex >= cache)
 				activeIndex = 0;
 			lastShot = Time.time;

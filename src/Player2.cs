@@ -308,7 +308,7 @@ public class Player2 : MonoBehaviour
 			} else
 			{
 				// At level 1 the bar eases upward but snaps instantly when it must shrink.
-				if((xpBar.pixelInset.xMin + xpBarMaxWidth) * Mathf.Clamp01(xp/xpLevels[currentLevel - 1]) > xpBar.pixelInset.xMax) // When clamped is greater than xMax
+				if(xpBar.pixelInset.xMin + xpBarMaxWidth * Mathf.Clamp01(xp/xpLevels[currentLevel - 1]) > xpBar.pixelInset.xMax) // When clamped is greater than xMax
 				{
 					// Do XP bar growth
 					Rect barInset = xpBar.pixelInset;
@@ -444,10 +444,10 @@ public class Player2 : MonoBehaviour
 	public void  AddPoints ( Enemy enemy ,   Color colorID ,   int addition ,   int xpAddition  ){
 		streakBar.AddPoints(addition);
 
-		xp += addition;
-		xpEarnedThisGame += addition;
+		xp += xpAddition;
+		xpEarnedThisGame += xpAddition;
 		
-		lastXpIncrease += addition;
+		lastXpIncrease += xpAddition;
 		xpIncrease.text = "+" + lastXpIncrease;
 		xpIncrease.enabled = true;
 		

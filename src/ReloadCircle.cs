@@ -32,7 +32,7 @@ int curFrameCount = 0;
 		Vector2 offset = mat.mainTextureOffset;
 		offset.x += .25f;
 		mat.mainTextureOffset = offset;
-		if(mat.mainTextureOffset.x > 1){
+		if(mat.mainTextureOffset.x >= 1){
 			offset.x = 0;
 			offset.y = .5f;
 			mat.mainTextureOffset = offset;

@@ -114,7 +114,7 @@ if (fakeXP >= xp)
 fakeXP = xp;
 
 if (currentLevel < 4 && currentLevel < levelAttributes.Length && fakeXP > levelAttributes[currentLevel - 1].xpRequired)
-ammoLeft = levelAttributes[currentLevel].clipSize + 4;
+ammoLeft = levelAttributes[currentLevel].clipSize + (perks.perks == AllPerks.Generosity ? 4 : 0);
 
 // Only three thresholds are checked, so the level goes no higher than 4, capped at the array
 // length.
@@ -182,7 +182,7 @@ bulletArray[activeIndex].transform.position = weapon.position;
 bulletArray[activeIndex].transform.rotation = weapon.rotation;
 bulletArray[activeIndex].rigidbody.velocity = weapon.TransformDirection(Vector3.forward) * bulletSpeed;
 bulletArray[activeIndex].Fire();
-activeIndex = (activeIndex + 1) % 100;
+activeIndex = (activeIndex + 1) % cache;
 if (activeIndex >= cache)
 activeIndex = 0;
 weapon.rotation = currentRotation;

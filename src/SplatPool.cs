@@ -55,8 +55,8 @@ public class SplatPool : MonoBehaviour
 				tempRotation.y=random;
 				splatArray[activeIndex].transform.eulerAngles=tempRotation;
 				
-				// Round-robin, e.g. with cache 10, index 9 becomes 10 and is reset to 0.
-				activeIndex = (activeIndex + 1) % 100;//this spawns and old splat
+				// Round-robin, e.g. with cache 10, index 9 wraps to 0.
+				activeIndex = (activeIndex + 1) % cache;//this spawns and old splat
 				if (activeIndex >= cache)
 				{
 					activeIndex = 0;
@@ -74,7 +74,7 @@ public class SplatPool : MonoBehaviour
 				var tempRotation=splatArray[activeIndex].transform.eulerAngles;
 				tempRotation.y=random;
 				splatArray[activeIndex].transform.eulerAngles=tempRotation;
-			activeIndex = (activeIndex + 1) % 100;//this spawns and old splat
+			activeIndex = (activeIndex + 1) % cache;//this spawns and old splat
 			if (activeIndex >= cache)
 			{
 				activeIndex = 0;

@@ -115,7 +115,7 @@ public class Pistol : MonoBehaviour
 			bulletArray[activeIndex].transform.rotation = weapon.rotation;
 			bulletArray[activeIndex].rigidbody.velocity = transform.TransformDirection(Vector3.forward) * bulletSpeed;
 			bulletArray[activeIndex].Fire();
-			activeIndex = (activeIndex + 1) % 100;
+			activeIndex = (activeIndex + 1) % cache;
 			if (activeIndex >= cache)
 				activeIndex = 0;
 			transform.rotation = savedRotation;

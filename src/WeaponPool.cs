@@ -39,9 +39,9 @@ public class WeaponPool : MonoBehaviour
 	{
 		((Component)splatArray[activeIndex]).gameObject.SetActiveRecursively(true);
 		splatArray[activeIndex].Spawn(spawnPosition, rot, velocity);
-		// Round robin: the index wraps at cache and never passes 99. With cache 30, the 31st shot
+		// Round robin: the index wraps at cache. With cache 30, the 31st shot
 		// reuses the first even if it is still flying. cache must be at least 1.
-		activeIndex = (activeIndex + 1) % 100;
+		activeIndex = (activeIndex + 1) % cache;
 		if (activeIndex >= cache)
 		{
 			activeIndex = 0;

@@ -10,6 +10,7 @@ public class WeaponSwitchButton : MonoBehaviour
 {
     public Texture[] states;
     public WeaponSwitcher playerWeapons;
+    private int fingerId = -1;
 
     public virtual void Update()
     {
@@ -19,6 +20,7 @@ public class WeaponSwitchButton : MonoBehaviour
             {
                 if (Input.GetTouch(touchIndex).phase == TouchPhase.Began)
                 {
+                    fingerId = Input.GetTouch(touchIndex).fingerId;
                     guiTexture.texture = states[1];
                 }
 
@@ -28,9 +30,9 @@ public class WeaponSwitchButton : MonoBehaviour
                 }
             }
 
-            // A finger that slides off the button restores the idle texture even though no Ended
-            // phase happens over it.
-            if (Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
+            // The finger that pressed the button restores the idle texture when it slides off,
+            // though no Ended phase happens over it.
+            if (Input.GetTouch(touchIndex).phase == TouchPhase.Moved && Input.GetTouch(touchIndex).fingerId == fingerId)
             {
                 if (!guiTexture.HitTest(Input.GetTouch(touchIndex).position))
                 {

@@ -173,9 +173,9 @@ public class WeaponTests : HostTest
         player.BroadcastMessage("AddGunXP", 95);
         Host.Run(2f);
         Assert.Equal(4, gun.currentLevel);
-        Assert.Equal(7, gun.ammoLeft);
+        Assert.Equal(3, gun.ammoLeft);
         Hold(1f);
-        Assert.Equal(2, gun.ammoLeft);
+        Assert.Equal(0, gun.ammoLeft);
     }
 
     [Fact]
@@ -338,7 +338,7 @@ public class WeaponTests : HostTest
 
     [Theory]
     [InlineData(typeof(MachineGun), 23, 23)]
-    [InlineData(typeof(LaserRifle), 8, 23)]
+    [InlineData(typeof(LaserRifle), 23, 23)]
     [InlineData(typeof(GrenadeLauncher), 6, 6)]
     [InlineData(typeof(Shotgun), 7, 7)]
     public void GenerosityWidensTheClipAndTheReload(Type type, int first, int refilled)
