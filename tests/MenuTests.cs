@@ -210,6 +210,7 @@ public class MenuTests : HostTest
         Host.Run(0.6f);
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentComic"));
         Assert.Equal("Comics", Application.loadedLevelName);
+        Assert.True(brief.messenger && brief.messenger.curObjectives[2] == brief.mapTwoObjectives[2]);
     }
 
     static OuyaPerkSelect PerkSelect(int[] perkLevels, int[] streakLevels)
