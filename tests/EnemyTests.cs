@@ -48,17 +48,23 @@ public class EnemyTests : SceneTest
         Assert.True(player.hp < 3);
     }
 
+    /// <summary>A spider pool of one, its spider spawned at x 30.</summary>
+    static Enemy Spawned(Enemy prefab, out EnemyPool pool)
+    {
+        pool = Pool("SpiderPool", prefab, 1);
+        Host.Step();
+        pool.Spawn(new Vector3(30, 0, 0));
+        Host.Step();
+        return pool.enemyArray[0];
+    }
+
     [Fact]
     public void J26_RespawnRestoresHpThroughHitTriggersAndPastLevel15ItIsFourfold()
     {
         WaveManagerIPad wm = World(false);
         Enemy e = Walker("AISpider");
         Child(e, "HitBox", typeof(BoxCollider)).AddComponent<HitTrigger>().parent = e;
-        EnemyPool pool = Pool("SpiderPool", e, 1);
-        Host.Step();
-        Enemy spider = pool.enemyArray[0];
-        pool.Spawn(new Vector3(30, 0, 0));
-        Host.Step();
+        Enemy spider = Spawned(e, out EnemyPool pool);
         spider.ApplyDamage(10f);
         pool.Spawn(new Vector3(30, 0, 0));
         Host.Step();
@@ -78,11 +84,7 @@ public class EnemyTests : SceneTest
         World(false);
         Enemy e = Walker("AISpider");
         e.disappearWhenDead = false;
-        EnemyPool pool = Pool("SpiderPool", e, 1);
-        Host.Step();
-        Enemy spider = pool.enemyArray[0];
-        pool.Spawn(new Vector3(30, 0, 0));
-        Host.Step();
+        Enemy spider = Spawned(e, out _);
         spider.ApplyDamage(10f);
         spider.ApplyDamage(10f);
         Host.Run(3.9f);
