@@ -198,7 +198,7 @@ public class Enemy  : MonoBehaviour{
 		
 		BroadcastMessage("ShowRedness");
 		
-		if (hp  <=  0){
+		if (hp  <=  0 && !dead){
 			BroadcastMessage("Die");
 			StartCoroutine(Die());
 		}
@@ -210,7 +210,7 @@ public class Enemy  : MonoBehaviour{
 		
 		BroadcastMessage("ShowRedness");
 		
-		if (hp  <=  0){
+		if (hp  <=  0 && !dead){
 			BroadcastMessage("Die", damageData[1]);
 		}
 	}

@@ -84,11 +84,14 @@ public class EnemyTests : SceneTest
         World(false);
         Enemy e = Walker("AISpider");
         e.disappearWhenDead = false;
+        Child(e, "HitBox", typeof(BoxCollider)).AddComponent<HitTrigger>().parent = e;
         Enemy spider = Spawned(e, out _);
         spider.ApplyDamage(10f);
         spider.ApplyDamage(10f);
+        spider.GetComponentInChildren<HitTrigger>().ApplyDamage(10f);
+        Assert.Equal(10, spider.GetComponent<AISpider>().splatParticle.particleCount);
         Host.Run(3.9f);
-        Assert.True(spider.gameObject.active && spider.hp == 0 && player.points == 10);
+        Assert.True(spider.gameObject.active && spider.hp == -10 && player.points == 10);
         Host.Run(0.2f);
         Assert.False(spider.gameObject.active);
     }
