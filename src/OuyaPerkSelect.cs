@@ -259,7 +259,13 @@ public class OuyaPerkSelect : MonoBehaviour {
 		}
 
 		
-		// Wraps the selection around the row ends.
+		WrapSelection();
+	}
+	
+	/// <summary>
+	/// Wraps the selection around the row ends.
+	/// </summary>
+	public virtual void WrapSelection (){
 		if(curSelectionPerks < 0)
 		curSelectionPerks = perks.Length-1;
 		if(curSelectionPerks  > perks.Length-1)
@@ -269,7 +275,6 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionStreaks = streaks.Length-1;
 		if(curSelectionStreaks  > streaks.Length-1)
 		curSelectionStreaks = 0;
-
 	}
 	
 	/// <summary>
@@ -324,10 +329,7 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionPerks ++;
 		if(lineSelected == 1)
 		curSelectionStreaks++;
-		if(curSelectionPerks  > perks.Length-1)
-		curSelectionPerks = 0;
-		if(curSelectionStreaks  > streaks.Length-1)
-		curSelectionStreaks = 0;
+		WrapSelection();
 		
 	}
 	
@@ -337,10 +339,7 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionPerks --;
 		if(lineSelected == 1)
 		curSelectionStreaks--;
-		if(curSelectionPerks < 0)
-		curSelectionPerks = perks.Length-1;
-		if(curSelectionStreaks < 0)
-		curSelectionStreaks = streaks.Length-1;
+		WrapSelection();
 		
 	}
 	
@@ -354,16 +353,7 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionPerks ++;
 		if(line == 1)
 		curSelectionStreaks++;
-		
-		if(curSelectionPerks < 0)
-		curSelectionPerks = perks.Length-1;
-		if(curSelectionPerks  > perks.Length-1)
-		curSelectionPerks = 0;
-		
-		if(curSelectionStreaks < 0)
-		curSelectionStreaks = streaks.Length-1;
-		if(curSelectionStreaks  > streaks.Length-1)
-		curSelectionStreaks = 0;
+		WrapSelection();
 		
 		if(line == 0)
 		{		
@@ -393,16 +383,7 @@ public class OuyaPerkSelect : MonoBehaviour {
 		curSelectionPerks --;
 		if(line == 1)
 		curSelectionStreaks--;
-		
-		if(curSelectionPerks < 0)
-		curSelectionPerks = perks.Length-1;
-		if(curSelectionPerks  > perks.Length-1)
-		curSelectionPerks = 0;
-		
-		if(curSelectionStreaks < 0)
-		curSelectionStreaks = streaks.Length-1;
-		if(curSelectionStreaks  > streaks.Length-1)
-		curSelectionStreaks = 0;
+		WrapSelection();
 		
 		if(line == 0)
 		{		
