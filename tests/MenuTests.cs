@@ -245,11 +245,14 @@ public class MenuTests : HostTest
         PlayButton play = Gui<PlayButton>(0.5f, 0.1f);
         play.fade = perks.fade; play.backButton = new GameObject("Back");
         perks.playButton = play.gameObject;
-        PerkArrow perkRight = Gui<PerkArrow>(0.9f, 0.7f), streakRight = Gui<PerkArrow>(0.9f, 0.3f);
-        perkRight.perks = streakRight.perks = perks;
+        PerkArrow perkRight = Gui<PerkArrow>(0.9f, 0.7f), streakRight = Gui<PerkArrow>(0.9f, 0.3f), perkLeft = Gui<PerkArrow>(0.1f, 0.7f);
+        perkRight.perks = streakRight.perks = perkLeft.perks = perks;
         perkRight.direction = streakRight.direction = streakRight.row = 1;
+        perkLeft.direction = -1;
         Host.Step(2);
-        Tap(0.9f, 0.7f);
+        Tap(0.1f, 0.7f);
+        Assert.Equal("Item 2", perks.itemName.text);
+        Tap(0.9f, 0.7f); Tap(0.9f, 0.7f);
         Host.Step();
         Assert.Equal("Item 1", perks.itemName.text);
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedPerk"));
