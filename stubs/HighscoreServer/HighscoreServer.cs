@@ -79,7 +79,9 @@ public sealed class HighscoreServer : IDisposable
                 return Add(query["name"], query["score"], ref status);
             case "/scores": return Table();
             case "/first":
-                return entries.Count == 0 ? "NOBODY" : Ranked()[0].name + " WITH " + Ranked()[0].score;
+                if (entries.Count == 0) return "NOBODY";
+                (int id, string name, int score) best = Ranked()[0];
+                return best.name + " WITH " + best.score;
             case "/rank":
                 int rank = int.TryParse(query["id"], out int id) ? Ranked().FindIndex(e => e.id == id) + 1 : 0;
                 if (rank == 0) { status = 404; return "no such id"; }
