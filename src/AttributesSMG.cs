@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = Boo.Lang.Runtime.RuntimeServices;
 
 /// <summary>
 /// Per-level values for the laser rifle, stored in LaserRifle.levelAttributes.

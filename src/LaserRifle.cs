@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Object = Boo.Lang.Runtime.RuntimeServices;
+using Boo.Lang.Runtime;
 
 /// <summary>
 /// Laser rifle with a clip, timed reload and levels 1 to 7 driven by XP; projectiles come from a
@@ -85,7 +85,7 @@ public class LaserRifle : MonoBehaviour
 		}
 		xpBar.curWeaponName = "Laser Rifle";
 		if (!reloading)
-			ammoText.text = Object.op_Addition(ammoLeft, string.Empty);
+			ammoText.text = RuntimeServices.op_Addition(ammoLeft, string.Empty);
 		else
 			ammoText.text = "Reloading...";
 		// An empty clip starts a reload by itself; the reloading check stops a new Invoke being

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Object = Boo.Lang.Runtime.RuntimeServices;
+using Boo.Lang.Runtime;
 
 /// <summary>
 /// Per-level minigun values; overheatTime is the heat at which firing stops.
@@ -90,9 +90,9 @@ public class Minigun : MonoBehaviour
 		xpBar.curWeaponName = "Minigun";
 		// Heat is shown as a percentage of the level's limit: 1.2 heat of a 3.0 limit shows 40%.
 		if (!overheated)
-			ammoText.text = Object.op_Addition(Mathf.Round((curHeat / levelAttributes[currentLevel - 1].overheatTime * 100)), "%");
+			ammoText.text = RuntimeServices.op_Addition(Mathf.Round((curHeat / levelAttributes[currentLevel - 1].overheatTime * 100)), "%");
 		else
-			ammoText.text = Object.op_Addition(Object.op_Addition("Overheated! ", Mathf.Round((curHeat / levelAttributes[currentLevel - 1].overheatTime * 100))), "%");
+			ammoText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Overheated! ", Mathf.Round((curHeat / levelAttributes[currentLevel - 1].overheatTime * 100))), "%");
 		if (currentLevel > 1)
 		{
 			xpBar.curXP = fakeXP - levelAttributes[currentLevel - 2].xpRequired;
