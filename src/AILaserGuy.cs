@@ -115,15 +115,15 @@ public class AILaserGuy : MonoBehaviour
 		thisTransform = transform;
 		thisRigidbody = rigidbody;
 		startingHP = poolScriptLocal.hp;
-		GameObject gameObject = GameObject.Find(splatPoolName);
-		splatPool = (SplatPool)gameObject.GetComponent(typeof(SplatPool));
-		gameObject = GameObject.Find(myPoolName);
-		myPool = (EnemyPool)gameObject.GetComponent(typeof(EnemyPool));
+		GameObject poolObject = GameObject.Find(splatPoolName);
+		splatPool = (SplatPool)poolObject.GetComponent(typeof(SplatPool));
+		poolObject = GameObject.Find(myPoolName);
+		myPool = (EnemyPool)poolObject.GetComponent(typeof(EnemyPool));
 		// A single solver iteration keeps physics work low for this body.
 		rigidbody.solverIterationCount = 1;
-		if (target == null && (bool)GameObject.FindWithTag("Player"))
+		if (target == null && GameObject.FindWithTag("Player"))
 		{
-			target = (Player2)((GameObject)GameObject.FindWithTag("Player")).GetComponent(typeof(Player2));
+			target = (Player2)GameObject.FindWithTag("Player").GetComponent(typeof(Player2));
 		}
 		dead = false;
 		// Started only here, not on each enable.
@@ -140,8 +140,8 @@ public class AILaserGuy : MonoBehaviour
 	{
 		dead = false;
 		walkAnimation.Play("Walk");
-		((Component)this).audio.PlayOneShot(laugh);
-		((Component)this).collider.enabled = true;
+		audio.PlayOneShot(laugh);
+		collider.enabled = true;
 		laserOn = false;
 	}
 
@@ -151,9 +151,8 @@ public class AILaserGuy : MonoBehaviour
 		{
 			if (!multiplayer)
 			{
-				foreach (object item in walkAnimation)
+				foreach (AnimationState animationState in walkAnimation)
 				{
-					AnimationState animationState = (AnimationState)item;
 					animationState.speed = Mathf.Clamp01(speed / maxSpeed) * (target.warp - 0.2f);
 				}
 			}
@@ -161,14 +160,14 @@ public class AILaserGuy : MonoBehaviour
 			// onto the spot.
 			if (Vector3.Distance(thisTransform.position, moveToPosition) > 1f)
 			{
-				((Component)this).rigidbody.isKinematic = false;
+				rigidbody.isKinematic = false;
 				MoveTowards();
 				RotateTowards();
 				walkAnimation.CrossFade("Walk");
 				laserOn = false;
 				return;
 			}
-			((Component)this).rigidbody.isKinematic = true;
+			rigidbody.isKinematic = true;
 			laserOn = true;
 			// With 5 * deltaTime at 60 fps, each call closes about 8% of the gap.
 			thisTransform.position = Vector3.Lerp(thisTransform.position, moveToPosition, 5f * Time.deltaTime);
@@ -222,33 +221,33 @@ public class AILaserGuy : MonoBehaviour
 	{
 		Vector3 position = thisTransform.position;
 		// Height is pinned to constrainty every frame.
-		float num = (position.y = constrainty);
-		Vector3 vector2 = (thisTransform.position = position);
+		position.y = constrainty;
+		thisTransform.position = position;
 		lastDamage -= Time.deltaTime;
-		if ((bool)redness)
+		if (redness)
 		{
 			if (redness.material.color.a > 0f)
 			{
 				float a = redness.material.color.a - Time.deltaTime * 2f;
 				Color color = redness.material.color;
-				float num2 = (color.a = a);
-				Color color2 = (redness.material.color = color);
+				color.a = a;
+				redness.material.color = color;
 			}
 			else
 			{
 				redness.enabled = false;
 			}
 		}
-		((Renderer)laserLine).enabled = laserOn;
-		((Component)laserGround).renderer.enabled = laserOn;
-		((Component)laserHit).renderer.enabled = laserOn;
-		((Renderer)laserLineDistortion).enabled = false;
+		laserLine.enabled = laserOn;
+		laserGround.renderer.enabled = laserOn;
+		laserHit.renderer.enabled = laserOn;
+		laserLineDistortion.enabled = false;
 		if (laserOn)
 		{
 			// The laser sound starts once and plays on while the beam stays on.
-			if (!((Component)this).audio.isPlaying)
+			if (!audio.isPlaying)
 			{
-				((Component)this).audio.Play();
+				audio.Play();
 			}
 			RotateAround();
 			laserLine.SetPosition(0, laserLineStartPoint.position);
@@ -260,26 +259,25 @@ public class AILaserGuy : MonoBehaviour
 				laserLine.SetPosition(1, hitInfo.point);
 				laserHit.position = new Vector3(hitInfo.point.x, hitInfo.point.y + 0.2f, hitInfo.point.z);
 				laserGround.position = new Vector3(hitInfo.point.x, 0f, hitInfo.point.z);
-				float num3 = hitInfo.distance;
-				Vector2 mainTextureScale = ((Renderer)laserLine).material.mainTextureScale;
+				Vector2 mainTextureScale = laserLine.material.mainTextureScale;
 				// Texture scale follows beam length so the pattern keeps its size, and the offset
 				// scrolls 7 units per second.
-				float num4 = (mainTextureScale.x = num3);
-				Vector2 vector6 = (((Renderer)laserLine).material.mainTextureScale = mainTextureScale);
-				float num5 = ((Renderer)laserLine).material.mainTextureOffset.x - Time.deltaTime * 7f;
-				Vector2 mainTextureOffset = ((Renderer)laserLine).material.mainTextureOffset;
-				float num6 = (mainTextureOffset.x = num5);
-				Vector2 vector7 = (((Renderer)laserLine).material.mainTextureOffset = mainTextureOffset);
+				mainTextureScale.x = hitInfo.distance;
+				laserLine.material.mainTextureScale = mainTextureScale;
+				float offsetX = laserLine.material.mainTextureOffset.x - Time.deltaTime * 7f;
+				Vector2 mainTextureOffset = laserLine.material.mainTextureOffset;
+				mainTextureOffset.x = offsetX;
+				laserLine.material.mainTextureOffset = mainTextureOffset;
 				// Hurt is sent every frame the beam rests on a Player-tagged object, with no
 				// cooldown here. The receiver is required.
-				if (((Component)hitInfo.transform).tag == "Player")
+				if (hitInfo.transform.tag == "Player")
 				{
-					((Component)hitInfo.transform).SendMessage("Hurt");
+					hitInfo.transform.SendMessage("Hurt");
 				}
 			}
 		}
-		((Renderer)laserLineDistortion).enabled = laserOn;
-		((Renderer)laserLine).enabled = laserOn;
+		laserLineDistortion.enabled = laserOn;
+		laserLine.enabled = laserOn;
 	}
 
 	public virtual void Blood(Vector3 pos)
@@ -293,25 +291,25 @@ public class AILaserGuy : MonoBehaviour
 		// s.
 		float a = 0.65f;
 		Color color = redness.material.color;
-		float num = (color.a = a);
-		Color color2 = (redness.material.color = color);
+		color.a = a;
+		redness.material.color = color;
 	}
 
 	public virtual void Die()
 	{
-		if ((bool)deathSound)
+		if (deathSound)
 		{
 			Instantiate(deathSound, thisTransform.position, thisTransform.rotation);
 		}
 		Vector3 position = default(Vector3);
-		position.x = ((Component)this).transform.position.x;
+		position.x = transform.position.x;
 		position.y = -0.11f;
-		position.z = ((Component)this).transform.position.z;
+		position.z = transform.position.z;
 		splatPool.Spawn(position, splatSize, 0.4f);
 		// The beam switches off from the next Update, and UpdateMovement skips dead enemies.
 		laserOn = false;
 		dead = true;
-		((Component)this).collider.enabled = false;
+		collider.enabled = false;
 		StartCoroutine(poolScriptLocal.Die());
 	}
 
@@ -323,12 +321,12 @@ public class AILaserGuy : MonoBehaviour
 	{
 		if (!multiplayer)
 		{
-			if ((bool)target && collision.transform == ((Component)target).transform)
+			if (target && collision.transform == target.transform)
 			{
 				DamagePlayer();
 			}
 		}
-		else if ((bool)poolScriptLocal.closestPlayer && collision.transform == ((Component)poolScriptLocal.closestPlayer).transform)
+		else if (poolScriptLocal.closestPlayer && collision.transform == poolScriptLocal.closestPlayer.transform)
 		{
 			DamagePlayerMulti();
 		}
