@@ -142,32 +142,32 @@ public class AISpikes : MonoBehaviour
 		startingHP = poolScriptLocal.hp;
 		// Each named pool object must exist before Awake, or GetComponent on the null result
 		// throws.
-		GameObject gameObject = GameObject.Find(splatPoolName);
-		splatPool = (SplatPool)gameObject.GetComponent(typeof(SplatPool));
-		gameObject = GameObject.Find(myPoolName);
-		myPool = (EnemyPool)gameObject.GetComponent(typeof(EnemyPool));
-		gameObject = GameObject.Find(sprayPoolName);
-		sprayPool = (SplatPool)gameObject.GetComponent(typeof(SplatPool));
+		GameObject poolObject = GameObject.Find(splatPoolName);
+		splatPool = (SplatPool)poolObject.GetComponent(typeof(SplatPool));
+		poolObject = GameObject.Find(myPoolName);
+		myPool = (EnemyPool)poolObject.GetComponent(typeof(EnemyPool));
+		poolObject = GameObject.Find(sprayPoolName);
+		sprayPool = (SplatPool)poolObject.GetComponent(typeof(SplatPool));
 		if (canIShootPlasma)
 		{
-			gameObject = GameObject.Find(plasmaPoolName);
-			plasmaPool = (WeaponPool)gameObject.GetComponent(typeof(WeaponPool));
+			poolObject = GameObject.Find(plasmaPoolName);
+			plasmaPool = (WeaponPool)poolObject.GetComponent(typeof(WeaponPool));
 		}
 		smoothRotationGO = new GameObject("SmoothRotation");
 		smoothRotation = smoothRotationGO.transform;
-		if (target == null && (bool)GameObject.FindWithTag("Player"))
+		if (target == null && GameObject.FindWithTag("Player"))
 		{
-			target = (Player2)((GameObject)GameObject.FindWithTag("Player")).GetComponent(typeof(Player2));
+			target = (Player2)GameObject.FindWithTag("Player").GetComponent(typeof(Player2));
 		}
 		dead = false;
 	}
 
 	public virtual void OnEnable()
 	{
-		((Component)blood).transform.localPosition = Vector3.zero;
+		blood.transform.localPosition = Vector3.zero;
 		dead = false;
 		walkAnimation.Play();
-		((Component)this).collider.enabled = true;
+		collider.enabled = true;
 		// These timers restart on each enable from the pool, and Die cancels them by name.
 		InvokeRepeating("UpdateRaycast", 0.15f, 0.15f);
 		InvokeRepeating("RotateTowards", 0.35f, 0.35f);
@@ -180,15 +180,14 @@ public class AISpikes : MonoBehaviour
 
 	public virtual void UpdateMovement()
 	{
-		if ((bool)spine)
+		if (spine)
 		{
-			((Component)spine).gameObject.SetActiveRecursively(false);
+			spine.gameObject.SetActiveRecursively(false);
 		}
 		if (!multiplayer)
 		{
-			foreach (object item in walkAnimation)
+			foreach (AnimationState animationState in walkAnimation)
 			{
-				AnimationState animationState = (AnimationState)item;
 				// Example: speed 5, maxSpeed 10 and warp 1 give 0.5 * 0.8 = 0.4. A warp of 0.2
 				// stops the animation.
 				animationState.speed = Mathf.Clamp01(speed / maxSpeed) * (target.warp - 0.2f);
@@ -201,31 +200,31 @@ public class AISpikes : MonoBehaviour
 		// In single player, moveToPosition keeps its last value while dead or without a target.
 		if (!poolScriptLocal.multiplayer)
 		{
-			if (!dead && (bool)target)
+			if (!dead && target)
 			{
-				if ((bool)target.enemyTarget)
+				if (target.enemyTarget)
 				{
 					moveToPosition = target.enemyTarget.position;
 				}
 				else
 				{
-					moveToPosition = ((Component)target).transform.position;
+					moveToPosition = target.transform.position;
 				}
 			}
 		}
-		else if ((bool)poolScriptLocal.closestPlayer)
+		else if (poolScriptLocal.closestPlayer)
 		{
-			moveToPosition = ((Component)poolScriptLocal.closestPlayer).transform.position;
+			moveToPosition = poolScriptLocal.closestPlayer.transform.position;
 		}
 	}
 
 	public virtual void Respawn()
 	{
-		((Component)blood).transform.localPosition = Vector3.zero;
+		blood.transform.localPosition = Vector3.zero;
 		if (poolScriptLocal.dead)
 		{
-			((Component)splatParticle).transform.parent = ((Component)this).transform;
-			((Component)splatParticle).transform.localPosition = Vector3.zero;
+			splatParticle.transform.parent = transform;
+			splatParticle.transform.localPosition = Vector3.zero;
 			poolScriptLocal.hp = startingHP;
 		}
 	}
@@ -236,11 +235,10 @@ public class AISpikes : MonoBehaviour
 		{
 			return;
 		}
-		((Renderer)mesh).material.mainTextureOffset = new Vector2(0.5f, 0f);
-		Transform[] array = firePoints;
-		foreach (Transform transform in array)
+		mesh.material.mainTextureOffset = new Vector2(0.5f, 0f);
+		foreach (Transform firePoint in firePoints)
 		{
-			plasmaPool.Spawn(transform.position, transform.rotation, transform.TransformDirection(Vector3.forward) * 7f);
+			plasmaPool.Spawn(firePoint.position, firePoint.rotation, firePoint.TransformDirection(Vector3.forward) * 7f);
 		}
 		Invoke("CloseMouth", 1f);
 	}
@@ -281,12 +279,12 @@ public class AISpikes : MonoBehaviour
 		{
 			// With both feelers clear, it turns only when the target is more than 0.3 units to
 			// either side.
-			Vector3 vector = thisTransform.InverseTransformPoint(moveToPosition);
-			if (vector.x < -0.3f)
+			Vector3 localTarget = thisTransform.InverseTransformPoint(moveToPosition);
+			if (localTarget.x < -0.3f)
 			{
 				smoothRotation.Rotate(Vector3.up * -720f * Time.deltaTime);
 			}
-			else if (vector.x > 0.3f)
+			else if (localTarget.x > 0.3f)
 			{
 				smoothRotation.Rotate(Vector3.up * 720f * Time.deltaTime);
 			}
@@ -303,7 +301,7 @@ public class AISpikes : MonoBehaviour
 
 	public virtual void CloseMouth()
 	{
-		((Renderer)mesh).material.mainTextureOffset = new Vector2(0f, 0f);
+		mesh.material.mainTextureOffset = new Vector2(0f, 0f);
 	}
 
 	public virtual void RotateTowards()
@@ -345,8 +343,8 @@ public class AISpikes : MonoBehaviour
 		if (!(thisTransform.position.y >= constrainty))
 		{
 			Vector3 position = thisTransform.position;
-			float num = (position.y = constrainty);
-			Vector3 vector2 = (thisTransform.position = position);
+			position.y = constrainty;
+			thisTransform.position = position;
 			artificialVelocityY = 0f;
 		}
 		lastDamage -= Time.deltaTime;
@@ -355,8 +353,8 @@ public class AISpikes : MonoBehaviour
 			// Alpha falls by 2 per second, so the 0.65 flash lasts about 0.33 s.
 			float a = redness.material.color.a - Time.deltaTime * 2f;
 			Color color = redness.material.color;
-			float num2 = (color.a = a);
-			Color color2 = (redness.material.color = color);
+			color.a = a;
+			redness.material.color = color;
 		}
 		else
 		{
@@ -372,8 +370,8 @@ public class AISpikes : MonoBehaviour
 		redness.enabled = true;
 		float a = 0.65f;
 		Color color = redness.material.color;
-		float num = (color.a = a);
-		Color color2 = (redness.material.color = color);
+		color.a = a;
+		redness.material.color = color;
 	}
 
 	public virtual void ApplyDamage(int[] damage)
@@ -382,30 +380,30 @@ public class AISpikes : MonoBehaviour
 
 	public virtual void Die()
 	{
-		if ((bool)spine)
+		if (spine)
 		{
-			spine.parent = ((Component)mesh).transform;
+			spine.parent = mesh.transform;
 			spine.localPosition = Vector3.zero;
 			spine.localRotation = Quaternion.identity;
-			((Component)spine).gameObject.SetActiveRecursively(false);
+			spine.gameObject.SetActiveRecursively(false);
 		}
 		CancelInvoke("UpdateRaycast");
 		CancelInvoke("RotateTowards");
 		CancelInvoke("UpdateMovement");
 		CancelInvoke("Shoot");
-		if ((bool)deathSound)
+		if (deathSound)
 		{
 			Instantiate(deathSound, thisTransform.position, thisTransform.rotation);
 		}
 		Vector3 position = default(Vector3);
-		position.x = ((Component)this).transform.position.x;
+		position.x = transform.position.x;
 		position.y = -0.11f;
-		position.z = ((Component)this).transform.position.z;
+		position.z = transform.position.z;
 		splatPool.Spawn(position, splatSize, 0.4f);
 		sprayPool.Spawn(position, splatSize, 1.2f);
 		// Set before the pool's death coroutine starts, so contact damage stops at once.
 		dead = true;
-		((Component)this).collider.enabled = false;
+		collider.enabled = false;
 		StartCoroutine(poolScriptLocal.Die());
 	}
 
@@ -416,7 +414,7 @@ public class AISpikes : MonoBehaviour
 		CancelInvoke("UpdateMovement");
 		CancelInvoke("Shoot");
 		dead = true;
-		((Component)this).collider.enabled = false;
+		collider.enabled = false;
 		StartCoroutine(poolScriptLocal.DieWithoutComboAddition());
 	}
 
@@ -428,12 +426,12 @@ public class AISpikes : MonoBehaviour
 	{
 		if (!multiplayer)
 		{
-			if ((bool)target && collision.transform == ((Component)target).transform)
+			if (target && collision.transform == target.transform)
 			{
 				DamagePlayer();
 			}
 		}
-		else if ((bool)poolScriptLocal.closestPlayer && collision.transform == ((Component)poolScriptLocal.closestPlayer).transform)
+		else if (poolScriptLocal.closestPlayer && collision.transform == poolScriptLocal.closestPlayer.transform)
 		{
 			DamagePlayerMulti();
 		}
