@@ -73,17 +73,17 @@ public class ComboWithTimer : MonoBehaviour {
 		if (comboLife > 0){
 			
 			messageSent = false;
-			var newXPos = Mathf.Lerp(guiTexture.pixelInset.y, 313, 10 * Time.deltaTime);
-			var oldSize = guiTexture.pixelInset;
-			oldSize.y = newXPos;
-			guiTexture.pixelInset = oldSize;
+			var newY = Mathf.Lerp(guiTexture.pixelInset.y, 313, 10 * Time.deltaTime);
+			var inset = guiTexture.pixelInset;
+			inset.y = newY;
+			guiTexture.pixelInset = inset;
 		}
 		else
 		{
-			var nnewXPos = Mathf.Lerp(guiTexture.pixelInset.y, 410, 10 * Time.deltaTime);
-			var noldSize = guiTexture.pixelInset;
-			noldSize.y = nnewXPos;
-			guiTexture.pixelInset = noldSize;
+			var newY = Mathf.Lerp(guiTexture.pixelInset.y, 410, 10 * Time.deltaTime);
+			var inset = guiTexture.pixelInset;
+			inset.y = newY;
+			guiTexture.pixelInset = inset;
 		}
 		if (comboLife == 0){
 			Kill();
