@@ -11,9 +11,9 @@ public class DeathSound : MonoBehaviour
 	/// </summary>
 	public virtual void Awake()
 	{
-		((Component)this).audio.clip = sounds[UnityEngine.Random.Range(0, ((Array)sounds).Length)];
-		((Component)this).audio.pitch = UnityEngine.Random.Range(0.6f, 1.5f);
-		((Component)this).audio.Play();
+		audio.clip = sounds[UnityEngine.Random.Range(0, sounds.Length)];
+		audio.pitch = UnityEngine.Random.Range(0.6f, 1.5f);
+		audio.Play();
 	}
 
 	public virtual void Update()

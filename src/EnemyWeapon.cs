@@ -10,9 +10,9 @@ public class EnemyWeapon : MonoBehaviour
 	public virtual void Spawn(Vector3 pos, Quaternion rot, Vector3 velocity)
 	{
 		Debug.Log(RuntimeServices.op_Addition("Spawn", pos));
-		((Component)this).transform.position = pos;
-		((Component)this).transform.rotation = rot;
-		((Component)this).rigidbody.velocity = velocity;
+		transform.position = pos;
+		transform.rotation = rot;
+		rigidbody.velocity = velocity;
 		// Clears the previous timer so a reused shot is not removed early.
 		CancelInvoke();
 		Invoke("RemoveBullet", destroyTimer);
@@ -20,12 +20,12 @@ public class EnemyWeapon : MonoBehaviour
 
 	public virtual void Update()
 	{
-		((Component)this).transform.Rotate(0f, 2000f * Time.deltaTime, 0f);
+		transform.Rotate(0f, 2000f * Time.deltaTime, 0f);
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		((Component)collision.transform).SendMessage("Hurt", SendMessageOptions.DontRequireReceiver);
+		collision.transform.SendMessage("Hurt", SendMessageOptions.DontRequireReceiver);
 		CancelInvoke();
 		RemoveBullet();
 	}
@@ -35,7 +35,7 @@ public class EnemyWeapon : MonoBehaviour
 	/// </summary>
 	public virtual void RemoveBullet()
 	{
-		((Component)this).transform.position = new Vector3(-61.80394f, 0f, -0.03922749f);
-		((Component)this).gameObject.active = false;
+		transform.position = new Vector3(-61.80394f, 0f, -0.03922749f);
+		gameObject.active = false;
 	}
 }

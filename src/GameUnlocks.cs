@@ -33,7 +33,7 @@ public class GameUnlocks : MonoBehaviour
 
 	public virtual void Start()
 	{
-		((IList)newlyUnlockedPerks).Clear();
+		newlyUnlockedPerks.Clear();
 	}
 
 	public virtual void Update()
@@ -42,7 +42,7 @@ public class GameUnlocks : MonoBehaviour
 		// never carry into a later run.
 		if (Application.loadedLevelName != "deathscreen" && Application.loadedLevelName != "deathscreen 1080p" && Application.loadedLevelName != "deathscreen 480p" && Application.loadedLevelName != "GameScene SinglePlayer")
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 		if (Application.loadedLevelName == "deathscreen" || Application.loadedLevelName == "deathscreen 1080p" || Application.loadedLevelName == "deathscreen 480p")
 		{
@@ -111,7 +111,7 @@ public class GameUnlocks : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		UnityEngine.Object.DontDestroyOnLoad(this);
+		DontDestroyOnLoad(this);
 		InvokeRepeating("Cycle", 1.5f, 1.5f);
 	}
 }

@@ -22,7 +22,7 @@ public class Hologram : MonoBehaviour
 		yield return new WaitForSeconds(lifeTime - 3);
 		flickering = true;
 		yield return new WaitForSeconds(lifeTime);
-		UnityEngine.Object.Destroy(gameObject);
+		Destroy(gameObject);
 	}
 
 	public virtual void FlickerOn()
