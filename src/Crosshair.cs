@@ -12,7 +12,6 @@ public class Crosshair : MonoBehaviour
 	public virtual void Update()
 	{
 		Screen.showCursor = false;
-		bool mouse = this.mouse;
 		if (!mouse)
 		{
 			// The offset is relative to the full screen size. This assumes the texture is

@@ -95,15 +95,13 @@ public class Flamethrower : MonoBehaviour
             Quaternion fixedRotation = flames.transform.rotation;
             flames.transform.rotation = Quaternion.Euler(UnityEngine.Random.insideUnitSphere * inaccuracy) * flames.transform.rotation;
 
-            float fixI = 0;
             Quaternion fixedX = flames.transform.rotation;
-            float num = fixedX.x = fixI;
-            Quaternion fixedI = flames.transform.rotation = fixedX;
+            fixedX.x = 0;
+            flames.transform.rotation = fixedX;
 
-            float fixK = 0;
             Quaternion fixedZ = flames.transform.rotation;
-            float num2 = fixedZ.z = fixK;
-            Quaternion fixedK = flames.transform.rotation = fixedZ;
+            fixedZ.z = 0;
+            flames.transform.rotation = fixedZ;
 
             flames.transform.rotation = fixedRotation;
         }

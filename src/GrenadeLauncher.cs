@@ -98,9 +98,9 @@ public class GrenadeLauncher : MonoBehaviour
         else
         {
             float newColorAlpha = muzzleFlash.material.color.a - 15 * Time.deltaTime;
-            Color colorOne = muzzleFlash.material.color;
-            float num = colorOne.a = newColorAlpha;
-            Color colorClone = muzzleFlash.material.color = colorOne;
+            Color flashColor = muzzleFlash.material.color;
+            flashColor.a = newColorAlpha;
+            muzzleFlash.material.color = flashColor;
         }
 
         xpBar.curWeaponName = "Grenade Launcher";
@@ -276,10 +276,9 @@ public class GrenadeLauncher : MonoBehaviour
 
             lastShot = Time.time;
             m_LastFrameShot = Time.frameCount + 1;
-            float newAlpha = 1.5f;
-            Color colorOne = muzzleFlash.material.color;
-            float num = colorOne.a = newAlpha;
-            Color colorClone = muzzleFlash.material.color = colorOne;
+            Color flashColor = muzzleFlash.material.color;
+            flashColor.a = 1.5f;
+            muzzleFlash.material.color = flashColor;
             muzzleFlash.enabled = true;
             
             ammoLeft--;
