@@ -10,24 +10,24 @@ public class DeathFade : MonoBehaviour {
 	/// </summary>
 	public void DoFade(){
 		fadingIn = true;
-		var temp1 = guiTexture.color;
-		temp1.a = 0;
-		guiTexture.color = temp1;
+		var color = guiTexture.color;
+		color.a = 0;
+		guiTexture.color = color;
 		
 	}
 
 	public void Update () {
 		if(fadingIn){
 			guiTexture.enabled = true;
-			var temp  = guiTexture.color.a + Time.deltaTime * fadeSpeed;
-			var temp1 = guiTexture.color;
-			temp1.a = temp;
-			guiTexture.color = temp1;
+			var alpha = guiTexture.color.a + Time.deltaTime * fadeSpeed;
+			var color = guiTexture.color;
+			color.a = alpha;
+			guiTexture.color = color;
 		}else{
-			var temp  = guiTexture.color.a - Time.deltaTime * fadeSpeed;
-			var temp1 = guiTexture.color;
-			temp1.a = temp;
-			guiTexture.color = temp1;
+			var alpha = guiTexture.color.a - Time.deltaTime * fadeSpeed;
+			var color = guiTexture.color;
+			color.a = alpha;
+			guiTexture.color = color;
 			// Alpha keeps falling below zero; the overlay is only hidden once it goes negative.
 			if(guiTexture.color.a < 0) guiTexture.enabled = false;
 		}

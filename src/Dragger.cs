@@ -12,7 +12,7 @@ public class Dragger : MonoBehaviour
 	private int currentSelectionIndex;
 	private float startingTouchPosition;
 	private float lastTouchPosition;
-	private float[] builtinArray;
+	private float[] starStartX;
 	public Dragger()
 	{
 		starsNeutralPositions = (new UnityScript.Lang.Array());
@@ -21,7 +21,7 @@ public class Dragger : MonoBehaviour
 	public virtual void Start()
 	{
 		foreach(GameObject star in stars) starsNeutralPositions.Add(star.guiTexture.pixelInset.x);
-		builtinArray = (float[])starsNeutralPositions.ToBuiltin(typeof(float));
+		starStartX = (float[])starsNeutralPositions.ToBuiltin(typeof(float));
 	}
 	
 	public virtual void Update()
@@ -88,7 +88,7 @@ public class Dragger : MonoBehaviour
 				starIndex++;
 				Rect starInset = star.guiTexture.pixelInset;
 				// Each star returns to its position from Start, shifted by 1024 px per page.
-				starInset.x = Mathf.Lerp(starInset.x, (builtinArray[(starIndex - 1)] + (1024 * currentSelectionIndex)), (10 * Time.deltaTime));
+				starInset.x = Mathf.Lerp(starInset.x, (starStartX[(starIndex - 1)] + (1024 * currentSelectionIndex)), (10 * Time.deltaTime));
 				star.guiTexture.pixelInset = starInset;
 			}
 		}

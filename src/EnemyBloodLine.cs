@@ -28,45 +28,42 @@ public class EnemyBloodLine   : MonoBehaviour{
 			// Non-animated lines deactivate after 3 s.
 			Invoke("DeleteSplat", 3);	
 		}
-		var  pos  = myRenderer.material.color;
-		pos.a   = 1f;
-		myRenderer.material.color   = pos;
+		var color = myRenderer.material.color;
+		color.a = 1f;
+		myRenderer.material.color = color;
 	}
 
 	public virtual void  Update (){
 		if (PlayerPrefs.GetInt("Gore")  ==  0){
 			if (transform.localScale.x  <  finalScale.x){
 				var x  = transform.localScale.x + speed * Time.deltaTime ;
-				var  pos  = transform.localScale;
-				pos.x   = x;
-				transform.localScale   = pos;
+				var scale = transform.localScale;
+				scale.x = x;
+				transform.localScale = scale;
 			}
 			if (transform.localScale.z  <  finalScale.z){
 				// x grows by speed per second, and z by speed × finalScale.z per second. For
 				// example, speed 1 and finalScale.z 4 give 4 units per second.
 				var z  = transform.localScale.z +speed * Time.deltaTime * finalScale.z ;
-				var  pos  = transform.localScale;
-				pos.z   = z;
-				transform.localScale   = pos;
+				var scale = transform.localScale;
+				scale.z = z;
+				transform.localScale = scale;
 			}	
 		}else{
 			// With gore off, the line is kept collapsed every frame.
-			var z  = 0;
-			var  pos  = transform.localScale;
-			pos.z   = z;
-			transform.localScale   = pos;
-			var x  = 0;
-			var  pos2  = transform.localScale;
-			pos2.x   = x;
-			transform.localScale   = pos2;	
+			var scale = transform.localScale;
+			scale.z = 0;
+			transform.localScale = scale;
+			var scale2 = transform.localScale;
+			scale2.x = 0;
+			transform.localScale = scale2;	
 		}
 	}
 
 	public virtual void  DeleteSplat (){
-		var offset  = 0;
-		var  pos  = myRenderer.material.mainTextureOffset;
-		pos.x   = offset;
-		myRenderer.material.mainTextureOffset   = pos;
+		var offset = myRenderer.material.mainTextureOffset;
+		offset.x = 0;
+		myRenderer.material.mainTextureOffset = offset;
 		gameObject.SetActiveRecursively(false);
 	}
 }
