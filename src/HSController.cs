@@ -86,8 +86,7 @@ public class HSController : MonoBehaviour
 				scoreGUINames.text = scoreGUIScores.text = String.Empty;
 				foreach (String score in highScoreRows) {
 					GUILayout.BeginHorizontal();
-					String[] scoreValues = new String[2];
-					scoreValues = score.Split("|"[0]);
+					String[] scoreValues = score.Split('|');
 					if (scoreValues.Length > 1)
 					{
 						scoreGUINames.text += scoreValues[0] + "\n";
@@ -123,8 +122,7 @@ public class HSController : MonoBehaviour
 		// This flag hides the submit button until the request finishes, preventing duplicate
 		// posts.
 		sumbitting = true;
-		WWW hs_post = null;
-		hs_post = new WWW(highscore_url);
+		WWW hs_post = new WWW(highscore_url);
 		yield return hs_post;
 		if (!String.IsNullOrEmpty(hs_post.error)) {
 			print ("There was an error posting the high score: " + hs_post.error);
@@ -138,9 +136,8 @@ public class HSController : MonoBehaviour
 	
 	public IEnumerator getScores ()
 	{
-		WWW hs_get = null;
 		firstPlace = "(Loading Score...)";
-		hs_get = new WWW(highscoreUrl);
+		WWW hs_get = new WWW(highscoreUrl);
 		yield return hs_get;
 		if (!String.IsNullOrEmpty(hs_get.error)) {
 			print ("There was an error \ngetting the high score: \n" + hs_get .error);
@@ -153,8 +150,7 @@ public class HSController : MonoBehaviour
 	
 	public IEnumerator getMoreScoresScores ()
 	{
-		WWW hs_get = null;
-		hs_get = new WWW(moreScoresUrlNames);
+		WWW hs_get = new WWW(moreScoresUrlNames);
 		yield return hs_get;
 		if (!String.IsNullOrEmpty(hs_get.error)) {
 			print ("There was an error \ngetting the high score: \n" + hs_get .error);
@@ -162,7 +158,7 @@ public class HSController : MonoBehaviour
 		} else {
 			// Split on newline, so a trailing newline gives an empty last row, which the length
 			// check in OnGUI skips.
-			highScoreRows = hs_get.text.Split("\n"[0]);
+			highScoreRows = hs_get.text.Split('\n');
 		}
 	}
 	

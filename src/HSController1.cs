@@ -39,8 +39,7 @@ public class HSController1 : MonoBehaviour {
 		string highscore_url = (((addScoreUrl + "name=") + WWW.EscapeURL(name)) + "&score=") + score + "&hash=" + hash;
 
 		postScoreResults = "Submitting score...";
-		WWW hs_post = null;
-		hs_post = new WWW(highscore_url);
+		WWW hs_post = new WWW(highscore_url);
 		yield return hs_post;
 		if ( !string.IsNullOrEmpty(hs_post.error) ){
 			print ( "There was an error posting the high score: " + hs_post.error  );
@@ -57,9 +56,8 @@ public class HSController1 : MonoBehaviour {
 
 	public virtual IEnumerator getScores (){
 
-		WWW hs_get = null;
 		firstPlace = "(Loading Score...)";
-		hs_get = new WWW(highscoreUrl);			
+		WWW hs_get = new WWW(highscoreUrl);			
 		yield return hs_get;
 		if ( !string.IsNullOrEmpty(hs_get.error) ){
 			print ( "There was an error \ngetting the high score: \n" + hs_get.error  );
