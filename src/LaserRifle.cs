@@ -184,9 +184,8 @@ public class LaserRifle : MonoBehaviour
 			lastShot = Time.time;
 			// m_LastFrameShot is written here but read only by the pistol's flash logic.
 			m_LastFrameShot = Time.frameCount + 1;
-			float alpha = 1.5f;
 			Color color = muzzleFlash.material.color;
-			color.a = alpha;
+			color.a = 1.5f;
 			muzzleFlash.material.color = color;
 			muzzleFlash.enabled = true;
 			ammoLeft -= 1;

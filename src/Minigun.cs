@@ -182,9 +182,8 @@ public class Minigun : MonoBehaviour
 				activeIndex = 0;
 			lastShot = Time.time;
 			m_LastFrameShot = Time.frameCount + 1;
-			float alpha = 1.5f;
 			Color color = muzzleFlash.material.color;
-			color.a = alpha;
+			color.a = 1.5f;
 			muzzleFlash.material.color = color;
 			muzzleFlash.enabled = true;
 		}
