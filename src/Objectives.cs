@@ -58,14 +58,14 @@ public virtual void Update () {
 		// no objective list here.
 		if(PlayerPrefs.GetInt("Map") == 0){
 			int count = 0;
-			foreach(ObjectiveSpace obj in objectiveSpacesGUI){
-				obj.icon.texture = mapOneObjectives[count].icon;
-				obj.title.text = mapOneObjectives[count].name;
-				obj.description.text = mapOneObjectives[count].description;
+			foreach(ObjectiveSpace space in objectiveSpacesGUI){
+				space.icon.texture = mapOneObjectives[count].icon;
+				space.title.text = mapOneObjectives[count].name;
+				space.description.text = mapOneObjectives[count].description;
 				// The green mark is only ever switched on, never off, so a completed objective
 				// stays marked.
 				if(PlayerPrefs.GetInt(mapOneObjectives[count].prefsName) == 1){
-					obj.completionGreen.enabled = true;
+					space.completionGreen.enabled = true;
 				}
 				messenger.curObjectives[count] = mapOneObjectives[count];
 				messenger.receivedObjectives = true;
@@ -74,12 +74,12 @@ public virtual void Update () {
 		}
 		if(PlayerPrefs.GetInt("Map") == 1){
 			int count = 0;
-			foreach(ObjectiveSpace obj in objectiveSpacesGUI){
-				obj.icon.texture = mapTwoObjectives[count].icon;
-				obj.title.text = mapTwoObjectives[count].name;
-				obj.description.text = mapTwoObjectives[count].description;
+			foreach(ObjectiveSpace space in objectiveSpacesGUI){
+				space.icon.texture = mapTwoObjectives[count].icon;
+				space.title.text = mapTwoObjectives[count].name;
+				space.description.text = mapTwoObjectives[count].description;
 				if(PlayerPrefs.GetInt(mapTwoObjectives[count].prefsName) == 1){
-					obj.completionGreen.enabled = true;
+					space.completionGreen.enabled = true;
 				}
 				messenger.curObjectives[count] = mapTwoObjectives[count];
 				messenger.receivedObjectives = true;
