@@ -209,13 +209,12 @@ public class Pilgrim : MonoBehaviour {
 	}
 	
 	public void OnCollisionEnter (Collision collision) {
-		Transform go = null;
-		go = collision.transform;
+		Transform other = collision.transform;
 		
 		// When a closest player exists it takes precedence over target for contact damage.
 		if (poolScriptLocal.closestPlayer) {
-			if (go == poolScriptLocal.closestPlayer.transform || go == poolScriptLocal.closestPlayer.enemyTarget) {
-				go.SendMessage ("Hurt", SendMessageOptions.DontRequireReceiver);
+			if (other == poolScriptLocal.closestPlayer.transform || other == poolScriptLocal.closestPlayer.enemyTarget) {
+				other.SendMessage ("Hurt", SendMessageOptions.DontRequireReceiver);
 				// The teleporting check avoids restarting the Invoke timer while already
 				// mid-teleport.
 				if (!teleporting)
@@ -224,8 +223,8 @@ public class Pilgrim : MonoBehaviour {
 		}
 		else {
 			if (target) {
-				if (go == target.transform || go == target.enemyTarget) {
-					go.SendMessage ("Hurt", SendMessageOptions.DontRequireReceiver);
+				if (other == target.transform || other == target.enemyTarget) {
+					other.SendMessage ("Hurt", SendMessageOptions.DontRequireReceiver);
 					if (!teleporting)
 						Teleport ();
 				}
@@ -261,11 +260,8 @@ public class Pilgrim : MonoBehaviour {
 	
 	public void Update() {
 		// Align the Pilgrim onto the plane.
-		float height;
-		height = 0.8f;
-		Vector3 position;
-		position = thisTransform.position;
-		position.y = height;
+		Vector3 position = thisTransform.position;
+		position.y = 0.8f;
 		// Height is forced every frame before the death lerp, so the shake's own y is overridden
 		// next frame.
 		thisTransform.position = position;
@@ -274,13 +270,10 @@ public class Pilgrim : MonoBehaviour {
 			thisTransform.position = Vector3.Lerp(thisTransform.position, newPos, 30*Time.deltaTime);
 		
 		if (hurtFlash.material.color.a > 0) {
-			Color flashColor;
-			flashColor = hurtFlash.material.color;
-			float flashAlpha;
+			Color flashColor = hurtFlash.material.color;
 			// Alpha drops 2 per second, so a full flash fades in 0.5 s before the renderer is
 			// turned off.
-			flashAlpha = hurtFlash.material.color.a - Time.deltaTime*2;
-		    flashColor.a = flashAlpha;
+		    flashColor.a = hurtFlash.material.color.a - Time.deltaTime*2;
 		  	hurtFlash.material.color = flashColor;
 		}
 		else
@@ -290,22 +283,16 @@ public class Pilgrim : MonoBehaviour {
 		if (!dying) {
 			if (teleporting) {
 				if (mesh.material.color.a > 0) {
-					Color fadeOutColor;
-					fadeOutColor = mesh.material.color;
-					float fadeOutAlpha;
+					Color fadeOutColor = mesh.material.color;
 					// At 3 per second a fully opaque mesh fades out in about 0.33 s.
-					fadeOutAlpha = mesh.material.color.a - Time.deltaTime*3;
-				    fadeOutColor.a = fadeOutAlpha;
+				    fadeOutColor.a = mesh.material.color.a - Time.deltaTime*3;
 				  	mesh.material.color = fadeOutColor;
 				}
 			}
 			else {
 				if (mesh.material.color.a < 1.0f) {
-					Color fadeInColor;
-					fadeInColor = mesh.material.color;
-					float fadeInAlpha;
-					fadeInAlpha = mesh.material.color.a + Time.deltaTime*3;
-				    fadeInColor.a = fadeInAlpha;
+					Color fadeInColor = mesh.material.color;
+				    fadeInColor.a = mesh.material.color.a + Time.deltaTime*3;
 				  	mesh.material.color = fadeInColor;
 				}
 			}
@@ -321,9 +308,8 @@ public class Pilgrim : MonoBehaviour {
 		}
 		
 		if (dying) {
-			float dyingAlpha = 1;
 			Color dyingMatColor = mesh.material.color;
-			dyingMatColor.a = dyingAlpha;
+			dyingMatColor.a = 1;
 			mesh.material.color = dyingMatColor;
 			mesh.enabled = true;
 			myCollider.enabled = false;
@@ -337,11 +323,8 @@ public class Pilgrim : MonoBehaviour {
 		if (colliding) {
 			// Trigger overlap dims the mesh to about 0.3 alpha at 6 per second.
 			if (mesh.material.color.a > 0.3f) {
-				Color collideColor;
-				collideColor = mesh.material.color;
-				float collideAlpha;
-				collideAlpha = mesh.material.color.a - Time.deltaTime*6;
-			    collideColor.a = collideAlpha;
+				Color collideColor = mesh.material.color;
+			    collideColor.a = mesh.material.color.a - Time.deltaTime*6;
 			  	mesh.material.color = collideColor;
 			}
 		}
