@@ -77,49 +77,48 @@ public class OuyaPerkSelect : MonoBehaviour {
 	public virtual void  OnEnable (){
 		int i = 0;
 		int i1 = 0;
-		foreach (GUITexture PerkArray in perks)
+		foreach (GUITexture icon in perks)
 	 	{
-			Rect inset = PerkArray.pixelInset;
+			Rect inset = icon.pixelInset;
 		 	inset.x = (i-curSelectionPerks+2)*itemSpacing;
-			PerkArray.pixelInset = inset;
+			icon.pixelInset = inset;
 		 	i++;	
 		 }
-		foreach (GUITexture PerkArray in streaks)
+		foreach (GUITexture icon in streaks)
 	 	{
-			Rect inset = PerkArray.pixelInset;
+			Rect inset = icon.pixelInset;
 		 	inset.x = (i1-curSelectionStreaks+2)*itemSpacing;
-			PerkArray.pixelInset = inset;
+			icon.pixelInset = inset;
 		 	i1++;	
 		 }
 	}
 	
 	
 	public virtual void Update (){
-		int i = 0;
 		// A touch over a row drags every item of that row by its finger delta divided by 450.
-		for (i = 0; i < Input.touchCount; i++) {
-			Touch tapCount = Input.GetTouch(i);
+		for (int i = 0; i < Input.touchCount; i++) {
+			Touch touch = Input.GetTouch(i);
 	 		{
 			//Calculate how much to move in each direction
-				if(touchAreaPerks.HitTest(tapCount.position)){
+				if(touchAreaPerks.HitTest(touch.position)){
 					// Marks the row as dragged, so on release the item nearest the centre becomes
 					// the selection.
 					checkedFrameDistancePerks = false;
-					foreach (GUITexture PerkArray in perks)
+					foreach (GUITexture icon in perks)
 	 				{
-						Vector3 pos = PerkArray.transform.localPosition;
-		 				pos.x = PerkArray.transform.localPosition.x + tapCount.deltaPosition.x / 450;
-						PerkArray.transform.localPosition = pos;
+						Vector3 pos = icon.transform.localPosition;
+		 				pos.x = icon.transform.localPosition.x + touch.deltaPosition.x / 450;
+						icon.transform.localPosition = pos;
 		 			}
 		 		
 		 		}
-				if(touchAreaStreaks.HitTest(tapCount.position)){
+				if(touchAreaStreaks.HitTest(touch.position)){
 					checkedFrameDistanceStreaks = false;
-					foreach (GUITexture PerkArray in streaks)
+					foreach (GUITexture icon in streaks)
 	 				{
-						Vector3 pos = PerkArray.transform.localPosition;
-		 				pos.x = PerkArray.transform.localPosition.x + tapCount.deltaPosition.x / 450;
-						PerkArray.transform.localPosition = pos;
+						Vector3 pos = icon.transform.localPosition;
+		 				pos.x = icon.transform.localPosition.x + touch.deltaPosition.x / 450;
+						icon.transform.localPosition = pos;
 		 			}		 		
 		 		}
 			}	
@@ -131,43 +130,43 @@ public class OuyaPerkSelect : MonoBehaviour {
 		{	
 			int curSelectionMovePerks =0;
 		//Calculate the current selection
-			foreach (GUITexture PerkArray in perks)
+			foreach (GUITexture icon in perks)
 	 		{
-		 		if(!checkedFrameDistancePerks && PerkArray == FindClosestPerk())
+		 		if(!checkedFrameDistancePerks && icon == FindClosestPerk())
 		 		curSelectionPerks = curSelectionMovePerks;
 		 		
 		 		curSelectionMovePerks++;
 			}
 			
 			curSelectionMovePerks =0;
-			foreach (GUITexture PerkArray in perks)
+			foreach (GUITexture icon in perks)
 	 		{
 	 			// The lerp factor scales with the frame time, so at 60 fps with 0.3 it is about
 	 			// 1.1 and the item jumps straight to its slot.
-	 			float newX = Mathf.Lerp(PerkArray.transform.localPosition.x, (curSelectionMovePerks - curSelectionPerks + 2) * itemSpacing - 0.5f, frameSmoothTime * 220 * Time.deltaTime);
-				Vector3 pos = PerkArray.transform.localPosition;
+	 			float newX = Mathf.Lerp(icon.transform.localPosition.x, (curSelectionMovePerks - curSelectionPerks + 2) * itemSpacing - 0.5f, frameSmoothTime * 220 * Time.deltaTime);
+				Vector3 pos = icon.transform.localPosition;
 	 			pos.x = newX;
-				PerkArray.transform.localPosition = pos;
+				icon.transform.localPosition = pos;
 	 			curSelectionMovePerks++;
 			}
 			checkedFrameDistancePerks = true;
 			
 			int curSelectionMoveStreaks =0;
 		//Calculate the current selection
-			foreach (GUITexture PerkArray in streaks)
+			foreach (GUITexture icon in streaks)
 	 		{
-		 		if(!checkedFrameDistanceStreaks && PerkArray == FindClosestStreak())
+		 		if(!checkedFrameDistanceStreaks && icon == FindClosestStreak())
 		 		curSelectionStreaks = curSelectionMoveStreaks;
 		 		
 		 		curSelectionMoveStreaks++;
 			}
 			curSelectionMoveStreaks =0;
-			foreach (GUITexture PerkArray in streaks)
+			foreach (GUITexture icon in streaks)
 	 		{		
-	 			float newX2 = Mathf.Lerp(PerkArray.transform.localPosition.x, (curSelectionMoveStreaks - curSelectionStreaks + 2) * itemSpacing - 0.5f, frameSmoothTime * 220 * Time.deltaTime);
-				Vector3 pos = PerkArray.transform.localPosition;
+	 			float newX2 = Mathf.Lerp(icon.transform.localPosition.x, (curSelectionMoveStreaks - curSelectionStreaks + 2) * itemSpacing - 0.5f, frameSmoothTime * 220 * Time.deltaTime);
+				Vector3 pos = icon.transform.localPosition;
 	 			pos.x = newX2;
-				PerkArray.transform.localPosition = pos;
+				icon.transform.localPosition = pos;
 		 		curSelectionMoveStreaks++;	
 		 	}
 		 	
@@ -198,16 +197,16 @@ public class OuyaPerkSelect : MonoBehaviour {
 			int curSelectionMovePSHACK =0;
 			int curSelectionMovePSHACK2 =0;
 		//Calculate the current selection
-			foreach (GUITexture PerkArray in perks)
+			foreach (GUITexture icon in perks)
 	 		{
-		 		if(PerkArray == FindClosestPerk())
+		 		if(icon == FindClosestPerk())
 		 		curSelectionPerks = curSelectionMovePSHACK;
 		 		
 		 		curSelectionMovePSHACK++;
 			}
-			foreach (GUITexture PerkArray in streaks)
+			foreach (GUITexture icon in streaks)
 	 		{
-		 		if(PerkArray == FindClosestStreak())
+		 		if(icon == FindClosestStreak())
 		 		curSelectionStreaks = curSelectionMovePSHACK2;
 		 		
 		 		curSelectionMovePSHACK2++;
@@ -284,14 +283,14 @@ public class OuyaPerkSelect : MonoBehaviour {
 	public virtual GUITexture FindClosestPerk (){
 		temp.text = timesCalled.ToString();
 		GUITexture closest = null;
-		float distance1 = 999999f;
-		foreach (GUITexture gripper in perks) {
+		float closestDistance = 999999f;
+		foreach (GUITexture icon in perks) {
 			
-			Debug.Log(gripper + "" + Mathf.Abs(gripper.transform.localPosition.x)	);
-			if (Mathf.Abs(gripper.transform.localPosition.x - 0) < distance1) {
-				closest= gripper;
+			Debug.Log(icon + "" + Mathf.Abs(icon.transform.localPosition.x)	);
+			if (Mathf.Abs(icon.transform.localPosition.x - 0) < closestDistance) {
+				closest= icon;
 				timesCalled++;
-				distance1 = Mathf.Abs(gripper.transform.localPosition.x - 0);
+				closestDistance = Mathf.Abs(icon.transform.localPosition.x - 0);
 			}
 		}
 		Debug.Log(closest);
@@ -300,13 +299,13 @@ public class OuyaPerkSelect : MonoBehaviour {
 	
 	public virtual GUITexture FindClosestStreak (){
 		GUITexture closest = null;
-		float distance1 = 999999f;
-		foreach (GUITexture gripper in streaks) {
+		float closestDistance = 999999f;
+		foreach (GUITexture icon in streaks) {
 			
-			Debug.Log(gripper + "" + Mathf.Abs(gripper.transform.localPosition.x)	);
-			if (Mathf.Abs(gripper.transform.localPosition.x - 0) < distance1) {
-				closest= gripper;
-				distance1 = Mathf.Abs(gripper.transform.localPosition.x - 0);
+			Debug.Log(icon + "" + Mathf.Abs(icon.transform.localPosition.x)	);
+			if (Mathf.Abs(icon.transform.localPosition.x - 0) < closestDistance) {
+				closest= icon;
+				closestDistance = Mathf.Abs(icon.transform.localPosition.x - 0);
 			}
 		}
 		Debug.Log(closest);
