@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class PauseMain : MonoBehaviour
@@ -9,7 +7,7 @@ public class PauseMain : MonoBehaviour
 	public virtual void Start()
 	{
 		// Without a saved value, both volumes default to full (1).
-		if (PlayerPrefs.HasKey("Sound") == true)
+		if (PlayerPrefs.HasKey("Sound"))
 		{
 			soundValue = PlayerPrefs.GetFloat("Sound");
 		}
@@ -18,7 +16,7 @@ public class PauseMain : MonoBehaviour
 			soundValue = 1;
 		}
 
-		if (PlayerPrefs.HasKey("Music") == true)
+		if (PlayerPrefs.HasKey("Music"))
 		{
 			musicValue = PlayerPrefs.GetFloat("Music");
 		}
@@ -30,8 +28,8 @@ public class PauseMain : MonoBehaviour
 
 	public virtual void Update()
 	{
-		optionsElements[0].text = ("Sound < " + Mathf.RoundToInt(soundValue * 100) + " >");
-		optionsElements[1].text = ("Music < " + Mathf.RoundToInt(musicValue * 100) + " >");
+		optionsElements[0].text = "Sound < " + Mathf.RoundToInt(soundValue * 100) + " >";
+		optionsElements[1].text = "Music < " + Mathf.RoundToInt(musicValue * 100) + " >";
 
 		// Setting timeScale to 0 freezes scaled time. Anything waiting on WaitForSeconds stalls
 		// until the game resumes.
@@ -43,21 +41,21 @@ public class PauseMain : MonoBehaviour
 			open = true;
 		}
 
-		int memory = 0;
+		int index = 0;
 		// The button at curSelection is given the highlighted texture, and every other button gets
 		// the normal one. The buttons array must line up with the menu order.
-		foreach (GUITexture i in buttons)
+		foreach (GUITexture button in buttons)
 		{
-			if (memory == curSelection)
+			if (index == curSelection)
 			{
-				i.texture = buttonStates[1];
+				button.texture = buttonStates[1];
 
 			}
 			else
 			{
-				i.texture = buttonStates[0];
+				button.texture = buttonStates[0];
 			}
-			memory++;
+			index++;
 		}
 
 		if (open)
@@ -127,24 +125,24 @@ public class PauseMain : MonoBehaviour
 
 			if (curMenu == 0)
 			{
-				foreach (GUIText i in mainElements)
-					i.enabled = true;
+				foreach (GUIText element in mainElements)
+					element.enabled = true;
 
-				foreach (GUIText i in optionsElements)
-					i.enabled = false;
+				foreach (GUIText element in optionsElements)
+					element.enabled = false;
 
 			}
 
 			if (curMenu == 1)
 			{
-				foreach (GUIText i in mainElements)
+				foreach (GUIText element in mainElements)
 				{
-					i.enabled = false;
+					element.enabled = false;
 				}
 
-				foreach (GUIText i in optionsElements)
+				foreach (GUIText element in optionsElements)
 				{
-					i.enabled = true;
+					element.enabled = true;
 				}
 
 				if (curMenu == 1)
