@@ -59,9 +59,8 @@ public class OuyaLevelSelect : MonoBehaviour {
 
 		int arrayNo = 0;
 		foreach(GUITexture selection in selections){
-			int v = (arrayNo - curSelection)*670;
 			Rect inset = selection.pixelInset;
-			inset.x = v;
+			inset.x = (arrayNo - curSelection)*670;
 			selection.pixelInset = inset;
 			arrayNo ++;
 		}

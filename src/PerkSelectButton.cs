@@ -12,7 +12,7 @@ public class PerkSelectButton : MonoBehaviour
 	public GameObject backButton;
 	public PerkSelectButton()
 	{
-		states = (new Texture[3]);
+		states = new Texture[3];
 	}
 	
 	public virtual void Update()
@@ -27,7 +27,7 @@ public class PerkSelectButton : MonoBehaviour
 				// otherwise the player is sent to menu 2. Map 2 has no such gate.
 				if(PlayerPrefs.GetInt("Map") == 0)
 				{
-					if((((PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[0].prefsName) == 1) && (PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[1].prefsName) == 1)) && (PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[2].prefsName) == 1)) && (PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[3].prefsName) == 1))
+					if(PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[0].prefsName) == 1 && PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[1].prefsName) == 1 && PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[2].prefsName) == 1 && PlayerPrefs.GetInt(objectivesMenu.mapOneObjectives[3].prefsName) == 1)
 					{
 						// The fade runs before the button and back button are destroyed, so a
 						// second release cannot trigger it again.
@@ -42,7 +42,7 @@ public class PerkSelectButton : MonoBehaviour
 				}
 				if(PlayerPrefs.GetInt("Map") == 1)
 				{
-					if((((PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[0].prefsName) == 1) && (PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[1].prefsName) == 1)) && (PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[2].prefsName) == 1)) && (PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[3].prefsName) == 1))
+					if(PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[0].prefsName) == 1 && PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[1].prefsName) == 1 && PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[2].prefsName) == 1 && PlayerPrefs.GetInt(objectivesMenu.mapTwoObjectives[3].prefsName) == 1)
 					{
 						fade.DoFade();
 						Destroy(this.gameObject);
