@@ -7,14 +7,12 @@ public class SmoothPosition : UnityEngine.MonoBehaviour
     {
         // Only x and y are set; z is kept. Each edit goes through a copy of the position struct,
         // which is why it is written back.
-        float startX = startPosition.x;
-        UnityEngine.Vector3 position = ((UnityEngine.Component)this).transform.position;
-        position.x = startX;
-        ((UnityEngine.Component)this).transform.position = position;
-        float startY = startPosition.y;
-        position = ((UnityEngine.Component)this).transform.position;
-        position.y = startY;
-        ((UnityEngine.Component)this).transform.position = position;
+        UnityEngine.Vector3 position = transform.position;
+        position.x = startPosition.x;
+        transform.position = position;
+        position = transform.position;
+        position.y = startPosition.y;
+        transform.position = position;
     }
 
     /// <summary>
@@ -23,9 +21,7 @@ public class SmoothPosition : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator Start()
     {
-        var _temp5 = new StartGenerator(this);
-        System.Collections.IEnumerator _temp4 = _temp5.GetEnumerator();
-        return _temp4;
+        return new StartGenerator(this).GetEnumerator();
     }
 
     public virtual void StartSmoothing() // This function starts the actual smoothing
@@ -42,17 +38,14 @@ public class SmoothPosition : UnityEngine.MonoBehaviour
             guiTexture.enabled = true;
             // velocityX and velocityY are passed by ref so SmoothDamp keeps each axis's speed from
             // frame to frame; smoothTime is roughly how long it takes to reach endPosition.
-            float temp_newPositionX_2 = UnityEngine.Mathf.SmoothDamp(((UnityEngine.Component)this).transform.position.x, endPosition.x, ref velocityX, smoothTime);
-            float temp_newPositionY_3 = UnityEngine.Mathf.SmoothDamp(((UnityEngine.Component)this).transform.position.y, endPosition.y, ref velocityY, smoothTime);
-            UnityEngine.Vector3 _temp855;
-            float _temp856;
-            float _temp859;
-            float _temp860;
-            UnityEngine.Vector3 _temp861;
-            _temp860 = _temp856 = temp_newPositionX_2; _temp855 = ((UnityEngine.Component)(UnityEngine.Component)this).transform.position; _temp855.x = _temp860; ;
-            ((UnityEngine.Component)this).transform.position = _temp861 = _temp855;
-            _temp860 = _temp859 = temp_newPositionY_3; _temp855 = ((UnityEngine.Component)this).transform.position; _temp855.y = _temp860; ;
-            ((UnityEngine.Component)this).transform.position = _temp861 = _temp855;
+            float newPositionX = UnityEngine.Mathf.SmoothDamp(transform.position.x, endPosition.x, ref velocityX, smoothTime);
+            float newPositionY = UnityEngine.Mathf.SmoothDamp(transform.position.y, endPosition.y, ref velocityY, smoothTime);
+            UnityEngine.Vector3 position = transform.position;
+            position.x = newPositionX;
+            transform.position = position;
+            position = transform.position;
+            position.y = newPositionY;
+            transform.position = position;
         }
     }
 
