@@ -24,10 +24,9 @@ public class SpecialButton : MonoBehaviour
         // gives 0.25, and the button becomes usable only at 0.5.
         progressPercentage = Mathf.Clamp01(progress / limit) / 2;
 
-        float value = progressPercentage;
         Color c = guiTexture.color;
-        float num = c.a = value;
-        Color color = guiTexture.color = c;
+        c.a = progressPercentage;
+        guiTexture.color = c;
     }
 
     public virtual void FillProgress()
@@ -35,10 +34,9 @@ public class SpecialButton : MonoBehaviour
         progress = limit;
 
         // A full alpha of 1 marks the ability as charged.
-        float value = 1f;
         Color c = guiTexture.color;
-        float num = c.a = value;
-        Color color = guiTexture.color = c;
+        c.a = 1f;
+        guiTexture.color = c;
     }
 
     public virtual void ResetProgress()
@@ -46,10 +44,9 @@ public class SpecialButton : MonoBehaviour
         progress = 0;
         progressPercentage = Mathf.Clamp01(progress / limit) / 2;
 
-        float value = 0;
         Color c = guiTexture.color;
-        float num = c.a = value;
-        Color color = guiTexture.color = c;
+        c.a = 0;
+        guiTexture.color = c;
     }
 
     public virtual void Update()

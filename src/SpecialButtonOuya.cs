@@ -54,10 +54,9 @@ public class SpecialButtonOuya : MonoBehaviour
         barProgress += addition;
 
         // Each point flashes the glow at half alpha, and Update then fades it by 1 per second.
-        float value = 0.5f;
         Color c = glow.color;
-        float num = c.a = value;
-        Color color = glow.color = c;
+        c.a = 0.5f;
+        glow.color = c;
     }
 
     public virtual void ResetProgress()
@@ -70,9 +69,9 @@ public class SpecialButtonOuya : MonoBehaviour
     public virtual void Update()
     {
         float newGlow = glow.color.a - 1 * Time.deltaTime;
-        Color colorOne = glow.color;
-        float num = colorOne.a = newGlow;
-        Color colorClone = glow.color = colorOne;
+        Color glowColor = glow.color;
+        glowColor.a = newGlow;
+        glow.color = glowColor;
 
         if (!(barProgress <= 0))
         {
@@ -92,8 +91,8 @@ public class SpecialButtonOuya : MonoBehaviour
         float pixels = barMax * (barProgress / streakPointBarValue);
 
         Rect insetClone = bar.pixelInset;
-        float num2 = insetClone.width = pixels;
-        Rect inset = bar.pixelInset = insetClone;
+        insetClone.width = pixels;
+        bar.pixelInset = insetClone;
 
         // A full bar turns into one charge and the bar restarts from zero.
         if (!(barProgress < streakPointBarValue))
