@@ -184,10 +184,8 @@ public class Player2 : MonoBehaviour
 			
 			// Overlay alpha rises as warp falls; at warp 0.2 it is 0.4 times a pulse between 2/3
 			// and 4/3. At warp 1 it is negative and the overlay is off.
-			var i = ( 1 - warp - 0.4f ) * ( Mathf.Sin(Time.time * 2) / 3 + 1 );
-			
 			Color warpColor = timeWarpGUI.color;
-			warpColor.a = i;
+			warpColor.a = ( 1 - warp - 0.4f ) * ( Mathf.Sin(Time.time * 2) / 3 + 1 );
 			timeWarpGUI.color = warpColor;
 		}
 		
@@ -198,17 +196,15 @@ public class Player2 : MonoBehaviour
 		// Grenade______________
 		if(grenadeFlash.color.a > 0)
 		{
-			var j = grenadeFlash.color.a - Time.deltaTime * 3;
 			Color flashColor = grenadeFlash.color;
-			flashColor.a = j;
+			flashColor.a = grenadeFlash.color.a - Time.deltaTime * 3;
 			grenadeFlash.color = flashColor;
 		}
 		else
 		{
 			grenadeFlash.enabled = false;
-			var k = 0;
 			Color flashColor = grenadeFlash.color;
-			flashColor.a = k;
+			flashColor.a = 0;
 			grenadeFlash.color = flashColor;
 		}
 			
@@ -280,17 +276,15 @@ public class Player2 : MonoBehaviour
 		
 			if(hurtFlash.material.color.a > 0)
 			{
-				var l = hurtFlash.material.color.a - 2 * Time.deltaTime;
 				Color hurtColor = hurtFlash.material.color;
-				hurtColor.a = l;
+				hurtColor.a = hurtFlash.material.color.a - 2 * Time.deltaTime;
 				hurtFlash.material.color = hurtColor;
 			} else hurtFlash.enabled = false;
 				
 			if(xpIncrease.material.color.a > 0)
 			{
-				var m = xpIncrease.material.color.a - 2 * Time.deltaTime;
 				Color increaseColor = xpIncrease.material.color;
-				increaseColor.a = m;
+				increaseColor.a = xpIncrease.material.color.a - 2 * Time.deltaTime;
 				xpIncrease.material.color = increaseColor;
 			} else
 			{

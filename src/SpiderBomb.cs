@@ -168,9 +168,8 @@ public class SpiderBomb   : MonoBehaviour{
 		artificialVelocityY  -=  Time.deltaTime / 4;
 		
 		if (thisTransform.position.y  <  constrainty){
-			var  y  = constrainty;
 			var pos  = thisTransform.position;
-			pos.y   = y;
+			pos.y   = constrainty;
 			thisTransform.position   = pos;
 			artificialVelocityY  = 0;
 		}
@@ -182,10 +181,9 @@ public class SpiderBomb   : MonoBehaviour{
 		// The flash fades at 2 alpha per second, so from 0.65 it is gone in about 0.33 s. After
 		// that the renderer is switched off.
 		if (redness.material.color.a  >  0){
-			var a  = redness.material.color.a - (Time.deltaTime * 2);
-			var pos  = redness.material.color;
-			pos.a   = a;
-			redness.material.color   = pos;	
+			var color  = redness.material.color;
+			color.a   = redness.material.color.a - (Time.deltaTime * 2);
+			redness.material.color   = color;	
 		}else{
 			redness.enabled  = false;
 		}
@@ -196,18 +194,16 @@ public class SpiderBomb   : MonoBehaviour{
 	/// </summary>
 	public virtual void  ApplyDamage (float damage){
 		redness.enabled  = true;
-		var alpha  = 0.65f;
-		var  pos  = redness.material.color;
-		pos.a   = alpha;
-		redness.material.color   = pos;	
+		var  color  = redness.material.color;
+		color.a   = 0.65f;
+		redness.material.color   = color;	
 	}
 
 	public virtual void  ApplyDamage (int[] damage){
 		redness.enabled  = true;
-		var alpha  = 0.65f;
-		var  pos  = redness.material.color;
-		pos.a   = alpha;
-		redness.material.color   = pos;	
+		var  color  = redness.material.color;
+		color.a   = 0.65f;
+		redness.material.color   = color;	
 	}
 
 	public virtual void  Die (){
