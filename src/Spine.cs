@@ -17,6 +17,6 @@ public class Spine : MonoBehaviour
 
 	public virtual void Disappear()
 	{
-		((Component)this).gameObject.SetActiveRecursively(false);
+		gameObject.SetActiveRecursively(false);
 	}
 }
