@@ -11,9 +11,9 @@ public class Progress : MonoBehaviour
 
 	public float acurracy;
 
-	private float a;
+	private float hitRatio;
 
-	private float b;
+	private float hitPercent;
 
 	public GUIStyle style;
 
@@ -57,10 +57,10 @@ public class Progress : MonoBehaviour
 		}
 		else
 		{
-			a = shotsHit / shotsFired;
-			b = a * 100;
+			hitRatio = shotsHit / shotsFired;
+			hitPercent = hitRatio * 100;
 			// Example: 7 hits from 9 shots gives 77.77, floored to 77.
-			acurracy = Mathf.Floor(b);
+			acurracy = Mathf.Floor(hitPercent);
 		}
 		gameEnded = true;
 	}
