@@ -39,8 +39,8 @@ public class TopDownCamera : MonoBehaviour
         // used in this code.
         float newX = Mathf.Clamp(player.position.x, cameraBounds.x[0], cameraBounds.x[1]);
         Vector3 vectorX = thisTransform.position;
-        float num = vectorX.x = newX;
-        Vector3 posX = thisTransform.position = vectorX;
+        vectorX.x = newX;
+        thisTransform.position = vectorX;
 
         if (goToCameraHeight)
         {
@@ -48,21 +48,21 @@ public class TopDownCamera : MonoBehaviour
             // frame.
             float newY = Mathf.Lerp(thisTransform.position.y, cameraHeight, 3 * Time.deltaTime);
             Vector3 posY = thisTransform.position;
-            float num2 = posY.y = newY;
-            Vector3 vector = thisTransform.position = posY;
+            posY.y = newY;
+            thisTransform.position = posY;
         }
         else
         {
             // Otherwise the camera snaps straight to the height.
             float newY = cameraHeight;
             Vector3 posY = thisTransform.position;
-            float num3 = posY.y = newY;
-            Vector3 vectorY = thisTransform.position = posY;
+            posY.y = newY;
+            thisTransform.position = posY;
         }
 
         float newZ = Mathf.Clamp(player.position.z, cameraBounds.y[0], cameraBounds.y[1]);
         Vector3 vectorZ = thisTransform.position;
-        float num4 = vectorZ.z = newZ;
-        Vector3 posZ = thisTransform.position = vectorZ;
+        vectorZ.z = newZ;
+        thisTransform.position = vectorZ;
     }
 }
