@@ -28,16 +28,16 @@ public class WeaponPool : MonoBehaviour
 		splatArray = new EnemyWeapon[cache];
 		for (int i = 0; i < cache; i++)
 		{
-			newSplat = (EnemyWeapon)Instantiate(splat, restPoint.position, ((Component)splat).transform.rotation);
+			newSplat = (EnemyWeapon)Instantiate(splat, restPoint.position, splat.transform.rotation);
 			splatArray[i] = newSplat;
-			((Component)newSplat).transform.parent = cleanUpParent;
-			((Component)newSplat).gameObject.active = false;
+			newSplat.transform.parent = cleanUpParent;
+			newSplat.gameObject.active = false;
 		}
 	}
 
 	public virtual void Spawn(Vector3 spawnPosition, Quaternion rot, Vector3 velocity)
 	{
-		((Component)splatArray[activeIndex]).gameObject.SetActiveRecursively(true);
+		splatArray[activeIndex].gameObject.SetActiveRecursively(true);
 		splatArray[activeIndex].Spawn(spawnPosition, rot, velocity);
 		// Round robin: the index wraps at cache. With cache 30, the 31st shot
 		// reuses the first even if it is still flying. cache must be at least 1.
