@@ -46,7 +46,7 @@ public class WaveManagerIPad : MonoBehaviour
 			GC.Collect();
 			// The int overload of Random.Range excludes the upper bound, so this is 3, 4 or 5. It
 			// is used as the modulus for bonusCrateDetector.
-			iDontKnowWhatToCallThis = UnityEngine.Random.Range(3, 6);
+			bonusCrateModulus = UnityEngine.Random.Range(3, 6);
 			// This blocks Update from completing a wave during the 4 second setup wait.
 			canSendNewWave = false;
 			yield return new WaitForSeconds(4f);
@@ -103,14 +103,14 @@ public class WaveManagerIPad : MonoBehaviour
 		// This is recounted from every pool each frame, so it never drifts from the pools' own
 		// counts.
 		livingEnemies = 0;
-		foreach (EnemyPool i in allEnemyPools)
-			livingEnemies += i.enemiesAlive;
+		foreach (EnemyPool pool in allEnemyPools)
+			livingEnemies += pool.enemiesAlive;
 
 		livingEnemiesGUI.text = livingEnemies.ToString();
 
 		// This is level modulo 3, 4 or 5, chosen at Start. For example, level 7 with a modulus of
 		// 3 gives 1.
-		bonusCrateDetector = level % iDontKnowWhatToCallThis;
+		bonusCrateDetector = level % bonusCrateModulus;
 		// NewWave reads this before it increments level. Level 3 gives 3, so wave 4 is special,
 		// and waves 8, 12 and so on follow.
 		wavesUntilSpecial = level % 4;
@@ -155,12 +155,10 @@ public class WaveManagerIPad : MonoBehaviour
 		waveInProgress = true;
 
 		//disable all enemy sequencers
-		EnemyWaveData[] tempArray;
 		// Every sequencer is paused first, so only the sequences chosen below resume.
 		foreach (AllWaveData i in waves)
 		{
-			tempArray = i.enemies;
-			foreach (EnemyWaveData j in tempArray)
+			foreach (EnemyWaveData j in i.enemies)
 				j.enemy.PauseSequence();
 		}
 
@@ -242,7 +240,7 @@ public class WaveManagerIPad : MonoBehaviour
 
 	public virtual void DecideNextWave()
 	{
-		int randChosenWave = default(int);
+		int randChosenWave = 0;
 		if (level >= 1 && level < mediumWavesStart)
 		{
 			// Range(0, 3) is exclusive of 3, so easyWaves must hold at least 3 entries. The other
@@ -436,7 +434,7 @@ public class WaveManagerIPad : MonoBehaviour
 
 	public bool multiplayer;
 
-	private int iDontKnowWhatToCallThis;
+	private int bonusCrateModulus;
 
 	public GUIText livingEnemiesGUI;
 
