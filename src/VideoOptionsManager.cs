@@ -62,9 +62,9 @@ public class VideoOptionsManager : MonoBehaviour
 		
 		// Picks the last listed resolution matching the current screen size; if none matches,
 		// curResolution keeps its old value.
-		foreach(Resolution a in availableResolutions)
+		foreach(Resolution resolution in availableResolutions)
 		{
-			if((Screen.width == a.width) && (Screen.height == a.height)) curResolution = resIndex;
+			if((Screen.width == resolution.width) && (Screen.height == resolution.height)) curResolution = resIndex;
 			resIndex++;
 		}
 		// An unset or zero pref defaults to index 1 ("On"); a stored value of 2 also maps back to

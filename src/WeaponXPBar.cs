@@ -28,9 +28,9 @@ maxWidth = width1080p;
 public void Update() {
 // Scales with progress, e.g. maxWidth 420 at 75 of 150 gives 210.
 float width = maxWidth * (curXP / curMaxXP);
-Rect thing = this.guiTexture.pixelInset;
-thing.width = width;
-this.guiTexture.pixelInset = thing;
+Rect inset = this.guiTexture.pixelInset;
+inset.width = width;
+this.guiTexture.pixelInset = inset;
 
 levelNumberGUI.text = curWeaponName + ": " + level;
 
