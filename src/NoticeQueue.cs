@@ -10,24 +10,24 @@ public class NoticeQueue : MonoBehaviour
 
 	public NoticeData[] queueBuiltin;
 
-	public NoticeData noticeDataBleh;
+	public NoticeData newNoticeData;
 
 	public virtual void AddToQueue(Notice notice)
 	{
-		noticeDataBleh = new NoticeData();
-		noticeDataBleh.notice = notice;
-		noticeDataBleh.data = -1;
-		queue.Add(noticeDataBleh);
+		newNoticeData = new NoticeData();
+		newNoticeData.notice = notice;
+		newNoticeData.data = -1;
+		queue.Add(newNoticeData);
 		// The builtin copy is rebuilt after every change so Update can index it directly.
 		queueBuiltin = ((NoticeData[])queue.ToBuiltin(typeof(NoticeData)));
 	}
 
 	public virtual void AddToQueue(Notice notice, int data)
 	{
-		noticeDataBleh = new NoticeData();
-		noticeDataBleh.notice = notice;
-		noticeDataBleh.data = data;
-		queue.Add(noticeDataBleh);
+		newNoticeData = new NoticeData();
+		newNoticeData.notice = notice;
+		newNoticeData.data = data;
+		queue.Add(newNoticeData);
 		queueBuiltin = ((NoticeData[])queue.ToBuiltin(typeof(NoticeData)));
 	}
 
